@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class OldBattleScene
+{
+    public static void Register()
+    {
+    }
+}
