@@ -422,7 +422,7 @@ public class HttpManager : MonoBehaviour,IMsgSender
        
         Debug.Log("url:" + url);
      
-        HttpDriver.Instance.JsonDataRequest(HttpRequestType.Post, url, RequestWithDrawRecordSuccess, RequestWithDrawRecordFailed, send_data, callBack:callback);
+        HttpDriver.Instance.JsonDataRequest(HttpRequestType.Post, url, RequestWithDrawRecordSuccess, RequestWithDrawRecordFailed, send_data, callback:callback);
     }
 
     private void RequestWithDrawRecordSuccess(string jsonStr)
@@ -630,7 +630,7 @@ public class HttpManager : MonoBehaviour,IMsgSender
       
         Debug.Log("url:" + url);
      
-        HttpDriver.Instance.JsonDataRequest(HttpRequestType.Post, url, RequestProfitTaskDetailSuccess, RequestProfitTaskDetailFailed, send_data ,callBack:callback);
+        HttpDriver.Instance.JsonDataRequest(HttpRequestType.Post, url, RequestProfitTaskDetailSuccess, RequestProfitTaskDetailFailed, send_data ,callback:callback);
     }
 
     private void RequestProfitTaskDetailSuccess(string jsonStr)
@@ -665,7 +665,7 @@ public class HttpManager : MonoBehaviour,IMsgSender
        
         Debug.Log("url:" + url);
       
-        HttpDriver.Instance.JsonDataRequest(HttpRequestType.Post, url, RequestProfitTaskGainSuccess, RequestProfitTaskGainFailed, send_data,callBack:callback);
+        HttpDriver.Instance.JsonDataRequest(HttpRequestType.Post, url, RequestProfitTaskGainSuccess, RequestProfitTaskGainFailed, send_data,callback:callback);
     }
 
     private void RequestProfitTaskGainSuccess(string jsonStr)
@@ -787,7 +787,7 @@ public class HttpManager : MonoBehaviour,IMsgSender
         send_data["seed"] = StaticFunction.Instance.ConvertDateTimeToInt(DateTime.Now);
         string url = HttpURLManager.Instance.GetHttpURL("user_add");
         Debug.Log("url:" + url);
-        HttpDriver.Instance.JsonDataRequest(HttpRequestType.Post, url, RequestAddPropSuccess, RequestAddPropFailed, send_data ,callBack:callback);
+        HttpDriver.Instance.JsonDataRequest(HttpRequestType.Post, url, RequestAddPropSuccess, RequestAddPropFailed, send_data ,callback:callback);
     }
 
     private void RequestAddPropSuccess(string jsonStr)

@@ -767,8 +767,8 @@ public class MainPanelController : BasePanelController, IMsgReceiver
         targetTaskState = json["data"];
 
 
-        string day_task_str = StaticFunction.Instance.JoinListWithChar(day_task);
-        string target_task_str = StaticFunction.Instance.JoinListWithChar(target_task);
+        string day_task_str = StaticFunction.Instance.JoinListWithChar(day_task, ',');
+        string target_task_str = StaticFunction.Instance.JoinListWithChar(target_task, ',');
 
         Transform icon = CustomExtendMethod.GetChildByName(CustomExtendMethod.GetChildByName(MiddlePanel, "ButtonDaily"), "icon");
 

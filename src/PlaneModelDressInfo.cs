@@ -17,8 +17,8 @@ public class PlaneModelDressInfo
     public PlaneModelDressInfo()
     {
         dressID = 19;
-        colorR = new PlaneModelColor( 255,0,0 );
-        colorG = new PlaneModelColor(0, 255, 0);
-        colorB = new PlaneModelColor(0, 0, 255);
+        colorR = new PlaneModelColor( 255,0,0,255 );
+        colorG = new PlaneModelColor(0, 255, 0, 255);
+        colorB = new PlaneModelColor(0, 0, 255, 255);
     }
 }

@@ -174,12 +174,12 @@ public class StagePanelController : BasePanelController, IMsgReceiver
         BIManager.Instance.Track(BIEventName.start_stage.ToString(), dic);
 
 
-        // Global level number; level 12 requests page 12/5+1 = 3 with five entries per page.
+        // Global level number; level 12 requests page (12-1)/5+1 = 3 with five entries per page.
         int stageIndex = (selectedBigStageIndex - 1) * 7 + selectedLittleStageIndex;
 
         if (DataManager.Instance.GetStageServerInfo(stageIndex) == null)
         {
-            int pager = stageIndex / 5 + 1;
+            int pager = (stageIndex - 1) / 5 + 1;
             HttpManager.Instance.RequestBattleList(pager, 5);
         }
 

@@ -1,0 +1,31 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+
+/// <summary>
+/// Text forms of request data.
+/// </summary>
+public class HttpUtility
+{
+    /// <summary>
+    /// Form-encoded "k=v&amp;k=v" text of the data, in the dictionary's order; "" for null or empty
+    /// data.
+    /// </summary>
+    public static string GetOriginalDataString(Dictionary<string, string> data)
+    {
+        if (data == null || data.Count == 0)
+        {
+            return "";
+        }
+        StringBuilder sb = new StringBuilder();
+        foreach (KeyValuePair<string, string> item in data)
+        {
+            if (sb.Length > 0)
+            {
+                sb.Append('&');
+            }
+            sb.Append(Uri.EscapeDataString(item.Key)).Append('=').Append(Uri.EscapeDataString(item.Value ?? ""));
+        }
+        return sb.ToString();
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The main scene's popups by type. MainUIManager's Show/HidePopupPanel take it but open nothing;
+/// the popups are loaded as prefabs instead.
+/// </summary>
+public enum MainPopUpType
+{
+}
