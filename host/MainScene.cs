@@ -163,7 +163,7 @@ public static class MainScene
                 map.textBlackList.Add(Texts(button, "TextBlack"));
                 GameObject line = Child("Line" + stage, page);
                 Child("1", line);
-                Child("2", line);
+                Child("2", line, false);
                 map.lineList.Add((RectTransform)line.transform);
             }
         }

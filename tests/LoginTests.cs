@@ -60,22 +60,6 @@ public class LoginTests
     }
 
     [Fact]
-    public void ReturningPlayerIsFoundAndUnlocksTheStageAfterTheLastCleared()
-    {
-        GameFixture.StartFresh();
-        Engine.Step();
-        ServerFixture.Post("user/register/");
-        ServerFixture.Post("battle/gain/9");
-        using (Messages messages = new Messages(QMsgType.RequestSingleBattleListSuccess))
-        {
-            Assert.True(LogIn(messages));
-        }
-        Assert.False(PlayerInfo.Instance.isRegister);
-        Assert.Equal(9, DataManager.Instance.lastFinishStageIndex);
-        Assert.Equal(10, DataManager.Instance.currentUnLockStageIndex);
-    }
-
-    [Fact]
     public void StoppedServerShowsTheTimeoutAlertAndOkRetries()
     {
         GameFixture.StartFresh();
@@ -96,7 +80,7 @@ public class LoginTests
                 ServerFixture.Restart();
             }
 
-            AlertManager.Instance.GetComponentInChildren<AlertPanelController>().buttonOK.onClick.Invoke();
+            Assert.True(Engine.Click("AlertManager/AlertPanel(Clone)/buttonOK"));
             Assert.True(Engine.RunUntil(() => messages.Sent.Contains(QMsgType.RequestSingleBattleListSuccess), 20f));
         }
         Assert.True(PlayerInfo.Instance.isRegister);

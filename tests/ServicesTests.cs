@@ -16,6 +16,8 @@ public class ServicesTests
     public void RewardedVideoRunsTheCallbackThenSendsClosedWithItsType()
     {
         GameFixture.StartFresh();
+        // The start scene's first frame inits the SDK; the ads are ready a frame or two later.
+        Engine.Step();
         Assert.True(Engine.RunUntil(Agent.isRewardedVideoReady, 1f));
         List<string> seen = new List<string>();
         VoidDelegate.WithParams closed = p => seen.Add("closed " + p[0]);

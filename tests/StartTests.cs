@@ -127,6 +127,7 @@ public class StartTests
         Assert.True(RunUntilShown("MainUI/MainPanel", 20f));
         Assert.Equal("0/30", Text("MainUI/MainPanel/textVitality"));
         Click("MainUI/MainPanel/buttonSelect");
+        Engine.Step();
         ThinkingAnalyticsAPI.Events.Clear();
 
         Click("MainUI/StagePanel/buttonGO");
@@ -157,6 +158,7 @@ public class StartTests
         Assert.Null(Engine.Find("MainUI/AlertContainer/TipsPanel(Clone)"));
 
         Click("MainUI/MainPanel/buttonSelect");
+        Engine.Step();
         ServerFixture.Stop();
         try
         {
