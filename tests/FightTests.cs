@@ -5,43 +5,52 @@ using Xunit;
 
 public class FightTests
 {
-    static void P(string s) => File.AppendAllText("/tmp/fightgen/flow.txt", s + "\n");
-    [Fact]
-    public void Scratch()
+    static void P(string s) => File.AppendAllText("/tmp/fightgen/" + Environment.ProcessId + "-stages.txt", s + "\n");
+    [Theory]
+    [InlineData(2)][InlineData(3)][InlineData(4)][InlineData(5)][InlineData(6)][InlineData(7)][InlineData(8)][InlineData(9)][InlineData(10)]
+    public void Scratch(int stage)
     {
         var log = new StringWriter();
         var old = Console.Out;
         Console.SetOut(log);
+        var sw = System.Diagnostics.Stopwatch.StartNew();
+        string outcome = "timeout";
         try
         {
             GameFixture.StartFresh();
             Engine.Step();
             LoadingPanelController.Instance.StartLogin();
             Engine.RunUntil(() => Engine.Find("MapUI/DialogPanel") != null, 30f);
+            FightPlayerInfoManager.Instance.bigStageIndex = (stage - 1) / 7 + 1;
+            FightPlayerInfoManager.Instance.littleStageIndex = (stage - 1) % 7 + 1;
+            SceneLoadManager.Instance.LoadScene("FightScene");
             Engine.Run(1f);
-            P("dialog: " + Engine.ScreenText().Substring(Engine.ScreenText().IndexOf("DialogPanel")).Split("\n  F")[0]);
             Engine.Click("MapUI/DialogPanel/buttonContinue");
-            var sw = System.Diagnostics.Stopwatch.StartNew();
-            string last = "";
-            for (int i = 0; i < 3000; i++)
+            float start = Time.time;
+            for (int i = 0; i < 7500; i++)
             {
                 Engine.Step();
-                string s = "";
-                foreach (var n in new[] { "ReadyPanel", "WarningPanel", "SuccessPanel", "DialogPanel", "RedEnvelopePanel", "StageCompletePanel", "GameOverPanel", "GirlPanel", "FightInfoPanel/bossLifeContainer" })
-                    if (Engine.Find("MapUI/" + n) != null) s += n + " ";
-                if (Engine.Find("MainUI") != null) s += "MAIN";
-                if (s != last) { P(Time.time + " ms=" + sw.ElapsedMilliseconds + " " + s + " kills=" + FightPlayerInfoManager.Instance.killEnemyCount + " dia=" + FightPlayerInfoManager.Instance.diamondCount + " life=" + FightPlayerInfoManager.Instance.life + " hits=" + FightPlayerInfoManager.Instance.beDemageTimes + " gun=" + FightPlayerInfoManager.Instance.gunType + " lvl=" + FightPlayerInfoManager.Instance.gunLevel + " pb=" + Engine.Find("MapManager/PlayerBulletContainer").transform.childCount); last = s; }
-                if (s.Contains("RedEnvelopePanel") && Engine.Find("MapUI/RedEnvelopePanel/buttonGiveUp") != null) Engine.Click("MapUI/RedEnvelopePanel/buttonGiveUp");
-                if (s.Contains("DialogPanel") && Time.time > 20) Engine.Click("MapUI/DialogPanel/buttonContinue");
-                if (s.Contains("StageCompletePanel")) { P(Engine.ScreenText().Substring(Engine.ScreenText().IndexOf("StageCompletePanel"))); Engine.Click("MapUI/StageCompletePanel/buttonContinue"); }
-                if (s.Contains("MAIN")) break;
+                PlayerPlaneController.Instance.SetInvincible(true);
+                if (Engine.Find("MapUI/RedEnvelopePanel/buttonGiveUp") != null) Engine.Click("MapUI/RedEnvelopePanel/buttonGiveUp");
+                if (Engine.Find("MapUI/DialogPanel") != null) Engine.Click("MapUI/DialogPanel/buttonContinue");
+                if (Engine.Find("MapUI/StageCompletePanel") != null) { outcome = "complete"; break; }
             }
-            File.WriteAllText("/tmp/fightgen/screen2.txt", Engine.ScreenText());
+            var ec = Engine.Find("MapManager/EnemyContainer").transform;
+            for (int k = 0; k < ec.childCount; k++) { var e = ec.GetChild(k); var c = e.GetComponent<EnemyController>(); outcome += "\n   " + e.name + " active=" + e.gameObject.activeSelf + " pos=" + e.position + " life=" + c?.life + " state=" + c?.state; }
+            var sm = StageManager.Instance;
+            outcome += "\n   run=" + sm.isRun + " allIn=" + sm.isAllEnemyEnter + " boss=" + sm.isBossFighting + " pause=" + sm.isPause + " dead=" + PlayerPlaneController.Instance.isDead + " pstate=" + PlayerPlaneController.Instance.playerState;
+            outcome += "\n   " + Engine.ScreenText().Replace("\n", " | ").Substring(0, 600);
+            outcome += " t=" + (Time.time - start) + " kills=" + FightPlayerInfoManager.Instance.killEnemyCount + " gun=" + FightPlayerInfoManager.Instance.gunType;
         }
+        catch (Exception e) { outcome = "test exception " + e; }
         finally
         {
             Console.SetOut(old);
-            File.WriteAllText("/tmp/fightgen/log.txt", log.ToString());
+            string l = log.ToString();
+            File.WriteAllText("/tmp/fightgen/" + Environment.ProcessId + "-log" + stage + ".txt", l);
+            int n = 0;
+            foreach (var line in l.Split('\n')) if (line.Contains("Exception") && !line.Contains("Key: 101")) n++;
+            P("stage " + stage + " " + outcome + " ms=" + sw.ElapsedMilliseconds + " exceptions=" + n);
         }
     }
 }
