@@ -15,7 +15,7 @@ fi
 $DOTNET build stubs/GameServer/GameServer.csproj -v q -nologo >&2
 $DOTNET build host/Host.csproj -v q -nologo >&2
 echo "{\"url\": \"http://127.0.0.1:$PORT\"}" >$OUT/Resources/Settings/Server.json
-stubs/GameServer/bin/Debug/net10.0/GameServer $PORT >"${TMPDIR:-/tmp}/gameserver.log" 2>&1 &
+stubs/GameServer/bin/Debug/net10.0/GameServer $PORT >"${TMPDIR:-/tmp}/gameserver-$PORT.log" 2>&1 &
 SERVER=$!
 trap 'kill -INT $SERVER 2>/dev/null; wait $SERVER 2>/dev/null || true' EXIT
 for _ in $(seq 50); do

@@ -96,11 +96,15 @@ public static class FightScene
         player.layer = LayerMask.NameToLayer("PlayerPlane");
         player.transform.position = new Vector3(0, 2, -5);
         player.AddComponent<BoxCollider>().size = new Vector3(0.5f, 1, 0.5f);
-        player.AddComponent<PlayerPlaneController>();
-        Child(player, "FireGunContainer").localPosition = new Vector3(0, 0, 0.5f);
-        Transform plane = Child(player, "Plane_6");
-        plane.gameObject.AddComponent<Animator>();
-        plane.gameObject.AddComponent<Animation>();
+        PlayerPlaneController plane = player.AddComponent<PlayerPlaneController>();
+        Transform guns = Child(player, "FireGunContainer");
+        guns.localPosition = new Vector3(0, 0, 0.5f);
+        // The plane comes with the pink gun (gun type 0) mounted.
+        GameObject pinkGun = Object.Instantiate(Resources.Load<GameObject>("Prefabs/PlayerFireGun/PlayerPinkFireGun"), guns);
+        plane.playerFireGunController = pinkGun.GetComponent<PlayerFireGunController>();
+        GameObject model = Child(player, "Plane_6").gameObject;
+        model.AddComponent<Animator>();
+        model.AddComponent<Animation>();
         Child(player, "FirePoint").localPosition = new Vector3(0, 0, 0.5f);
         Child(player, "SheildContainer");
         return player;
@@ -182,12 +186,13 @@ public static class FightScene
         return child;
     }
 
-    // An enemy or boss spawner at the top of the fight area, facing down the screen.
+    // An enemy spawner at the top of the fight area, facing down the screen; a boss spawner faces up it,
+    // as the bosses fly in backwards.
     static T Spawner<T>(GameObject parent, string name, float x) where T : EnemyGeneratorController
     {
         Transform spawner = Child(parent, name);
         spawner.position = new Vector3(x, 2, 8);
-        spawner.rotation = Down;
+        spawner.rotation = name.StartsWith("Boss") ? Quaternion.identity : Down;
         return spawner.gameObject.AddComponent<T>();
     }
 

@@ -1,56 +1,324 @@
-using System;
-using System.IO;
+// Jobs 17-22 played in the host's FightScene, entered as the game enters it (a new player's login, or
+// GO on the main menu), on the server and ad stand-ins: a stage fought from the briefing to the
+// results, pause and give up, game over and the revive ad, the in-fight red envelope, the rescued
+// girl; and the rules the fight rests on (hits, flash, shield and death; mission flags; drag).
+using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
 using Xunit;
 
 public class FightTests
 {
-    static void P(string s) => File.AppendAllText("/tmp/fightgen/" + Environment.ProcessId + "-stages.txt", s + "\n");
-    [Theory]
-    [InlineData(2)][InlineData(3)][InlineData(4)][InlineData(5)][InlineData(6)][InlineData(7)][InlineData(8)][InlineData(9)][InlineData(10)]
-    public void Scratch(int stage)
+    private static bool Shown(string path) => Engine.Find(path) != null;
+
+    /// <summary>A tap, and the frame it is handled in.</summary>
+    private static void Click(string path)
     {
-        var log = new StringWriter();
-        var old = Console.Out;
-        Console.SetOut(log);
-        var sw = System.Diagnostics.Stopwatch.StartNew();
-        string outcome = "timeout";
-        try
+        Assert.True(Engine.Click(path), "no button at " + path + "\n" + Engine.ScreenText());
+        Engine.Step();
+    }
+
+    /// <summary>
+    /// Plays on until the condition holds; red envelope offers that a drop brings up meanwhile are
+    /// given up (once their button shows).
+    /// </summary>
+    private static bool Fight(System.Func<bool> until, float seconds)
+    {
+        return Engine.RunUntil(() =>
         {
-            GameFixture.StartFresh();
-            Engine.Step();
-            LoadingPanelController.Instance.StartLogin();
-            Engine.RunUntil(() => Engine.Find("MapUI/DialogPanel") != null, 30f);
-            FightPlayerInfoManager.Instance.bigStageIndex = (stage - 1) / 7 + 1;
-            FightPlayerInfoManager.Instance.littleStageIndex = (stage - 1) % 7 + 1;
-            SceneLoadManager.Instance.LoadScene("FightScene");
-            Engine.Run(1f);
-            Engine.Click("MapUI/DialogPanel/buttonContinue");
-            float start = Time.time;
-            for (int i = 0; i < 7500; i++)
+            if (Shown("MapUI/RedEnvelopePanel/buttonGiveUp"))
             {
-                Engine.Step();
-                PlayerPlaneController.Instance.SetInvincible(true);
-                if (Engine.Find("MapUI/RedEnvelopePanel/buttonGiveUp") != null) Engine.Click("MapUI/RedEnvelopePanel/buttonGiveUp");
-                if (Engine.Find("MapUI/DialogPanel") != null) Engine.Click("MapUI/DialogPanel/buttonContinue");
-                if (Engine.Find("MapUI/StageCompletePanel") != null) { outcome = "complete"; break; }
+                Engine.Click("MapUI/RedEnvelopePanel/buttonGiveUp");
             }
-            var ec = Engine.Find("MapManager/EnemyContainer").transform;
-            for (int k = 0; k < ec.childCount; k++) { var e = ec.GetChild(k); var c = e.GetComponent<EnemyController>(); outcome += "\n   " + e.name + " active=" + e.gameObject.activeSelf + " pos=" + e.position + " life=" + c?.life + " state=" + c?.state; }
-            var sm = StageManager.Instance;
-            outcome += "\n   run=" + sm.isRun + " allIn=" + sm.isAllEnemyEnter + " boss=" + sm.isBossFighting + " pause=" + sm.isPause + " dead=" + PlayerPlaneController.Instance.isDead + " pstate=" + PlayerPlaneController.Instance.playerState;
-            outcome += "\n   " + Engine.ScreenText().Replace("\n", " | ").Substring(0, 600);
-            outcome += " t=" + (Time.time - start) + " kills=" + FightPlayerInfoManager.Instance.killEnemyCount + " gun=" + FightPlayerInfoManager.Instance.gunType;
-        }
-        catch (Exception e) { outcome = "test exception " + e; }
-        finally
+            return until();
+        }, seconds);
+    }
+
+    private static string Text(string path)
+    {
+        GameObject go = Engine.Find(path);
+        Assert.True(go != null, "nothing shown at " + path + "\n" + Engine.ScreenText());
+        return go.GetComponent<TMP_Text>().text;
+    }
+
+    /// <summary>Runs until the object shows, and a frame more (its buttons take taps from then on).</summary>
+    private static void RunUntilShown(string path, float seconds)
+    {
+        Assert.True(Engine.RunUntil(() => Shown(path), seconds), path + " did not show\n" + Engine.ScreenText());
+        Engine.Step();
+    }
+
+    /// <summary>A new player agrees to the terms, logs in and is flown to stage 1's briefing.</summary>
+    private static void EnterFirstStage()
+    {
+        GameFixture.StartFresh();
+        Engine.Step();
+        Click("LoadingPanel/ServiceAndPolicyPanel/ButtonAgree");
+        RunUntilShown("MapUI/DialogPanel", 30f);
+    }
+
+    /// <summary>Ends the briefing and waits until the plane has flown in and fights.</summary>
+    private static void StartFight()
+    {
+        Click("MapUI/DialogPanel/buttonContinue");
+        Assert.True(Engine.RunUntil(() => PlayerPlaneController.Instance.playerState == PlayerState.Fight, 5f));
+    }
+
+    private static Transform Container(string name) => Engine.Find("MapManager/" + name).transform;
+
+    [Fact]
+    public void NewPlayerFightsTheFirstStageFromTheBriefingToTheResults()
+    {
+        EnterFirstStage();
+        TMP_Text line = Engine.Find("MapUI/DialogPanel/textDialogContent").GetComponent<TMP_Text>();
+        Assert.StartsWith("第1战区", line.text);
+        Engine.Run(0.5f);
+        Assert.InRange(line.maxVisibleCharacters, 1, line.text.Length - 1);
+        Click("MapUI/DialogPanel/mask");
+        Assert.True(line.maxVisibleCharacters >= line.text.Length);
+        Click("MapUI/DialogPanel/mask");
+        Assert.StartsWith("击落沿途敌机", line.text);
+        Assert.Equal(0, line.maxVisibleCharacters);
+        Click("MapUI/DialogPanel/buttonContinue");
+        Assert.False(Shown("MapUI/DialogPanel"));
+
+        RunUntilShown("MapUI/ReadyPanel", 3f);
+        Assert.Equal("Stage 01", Text("MapUI/ReadyPanel/textStage"));
+        Assert.True(Fight(() => Shown("MapUI/WarningPanel"), 30f), Engine.ScreenText());
+        int kills = FightPlayerInfoManager.Instance.killEnemyCount;
+        int diamonds = FightPlayerInfoManager.Instance.diamondCount;
+        Assert.True(kills > 0 && diamonds > 0, "nothing shot down");
+        Assert.Equal(diamonds * 100 + "", Text("MapUI/FightInfoPanel/textDiamond"));
+
+        Assert.True(Fight(() => Shown("MapUI/FightInfoPanel/bossLifeContainer"), 10f));
+        Assert.Equal("波音747", Text("MapUI/FightInfoPanel/textBossName"));
+        float fullBar = Engine.Find("MapUI/FightInfoPanel/imageBossLife").GetComponent<RectTransform>().sizeDelta.x;
+        Click("MapUI/FightInfoPanel/buttonSheild");
+        Assert.NotNull(Engine.Find("Player/SheildContainer/BlueShield(Clone)"));
+        Engine.Run(2f);
+        Assert.True(Engine.Find("MapUI/FightInfoPanel/imageBossLife").GetComponent<RectTransform>().sizeDelta.x < fullBar);
+
+        // The boss drops diamonds and a red envelope (whose offer is given up), then the stage is won.
+        Assert.True(Fight(() => Shown("MapUI/SuccessPanel"), 40f), Engine.ScreenText());
+        Assert.False(Shown("MapUI/FightInfoPanel/bossLifeContainer"));
+        Assert.True(FightPlayerInfoManager.Instance.diamondCount > diamonds);
+
+        // The plane flies off, the after-fight dialog plays, then the results.
+        RunUntilShown("MapUI/DialogPanel", 10f);
+        Assert.Equal(PlayerState.Exit, PlayerPlaneController.Instance.playerState);
+        Click("MapUI/DialogPanel/buttonContinue");
+        RunUntilShown("MapUI/StageCompletePanel", 0f);
+        FightPlayerInfoManager fight = FightPlayerInfoManager.Instance;
+        Assert.Equal(fight.beDemageTimes + "次", Text("MapUI/StageCompletePanel/textMission1"));
+        Assert.Equal(fight.killEnemyCount + "/15", Text("MapUI/StageCompletePanel/textMission2"));
+        Assert.Equal(fight.getRedEnvelopeCount + "个", Text("MapUI/StageCompletePanel/textMission3"));
+        Assert.Equal("未领取", Text("MapUI/StageCompletePanel/textMission4"));
+        Assert.Equal("0.5元", Text("MapUI/StageCompletePanel/textGold"));
+
+        // Claiming the reward records the clear on the server, plays the ad, then the main menu.
+        Click("MapUI/StageCompletePanel/buttonContinue");
+        Assert.True(Engine.RunUntil(() => Shown("MainUI"), 15f), Engine.ScreenText());
+        Assert.Contains("\"battleId\":1", ServerFixture.Post("single/battleList"));
+        Assert.Equal(2, DataManager.Instance.currentUnLockStageIndex);
+        Assert.True(DataManager.Instance.GetStageMissionCompleteState(1, 1, 3));
+        Assert.Equal(0.5f, PlayerInfo.Instance.gold, 3);
+    }
+
+    [Fact]
+    public void PauseStopsEveryMoverUntilContinueAndTheFirstStageCannotBeGivenUp()
+    {
+        EnterFirstStage();
+        StartFight();
+        Assert.True(Engine.RunUntil(() => Container("EnemyContainer").childCount > 0 && Container("EnemyBulletContainer").childCount > 0, 20f));
+        Engine.Run(0.3f);
+
+        Click("MapUI/FightInfoPanel/buttonPause");
+        Assert.True(Shown("MapUI/PausePanel"));
+        // Diamonds just dropped finish their short burst (a tween the game does not pause).
+        Engine.Run(1.1f);
+        List<Transform> movers = new List<Transform> { Engine.Find("Player").transform, Engine.Find("MapScene").transform };
+        foreach (string container in new[] { "EnemyContainer", "EnemyBulletContainer", "PlayerBulletContainer", "ItemContainer" })
         {
-            Console.SetOut(old);
-            string l = log.ToString();
-            File.WriteAllText("/tmp/fightgen/" + Environment.ProcessId + "-log" + stage + ".txt", l);
-            int n = 0;
-            foreach (var line in l.Split('\n')) if (line.Contains("Exception") && !line.Contains("Key: 101")) n++;
-            P("stage " + stage + " " + outcome + " ms=" + sw.ElapsedMilliseconds + " exceptions=" + n);
+            foreach (Transform t in Container(container))
+            {
+                movers.Add(t);
+            }
         }
+        List<Vector3> before = movers.ConvertAll(t => t.position);
+        Engine.Run(2f);
+        Assert.Equal(before, movers.ConvertAll(t => t.position));
+
+        Click("MapUI/PausePanel/buttonGiveUp");
+        Assert.Equal("本关不可以放弃！", Text("MapUI/AlertManager/TipsPanel(Clone)/textTips"));
+        Assert.True(Shown("MapUI/PausePanel"));
+
+        Click("MapUI/PausePanel/buttonContinue");
+        Assert.False(Shown("MapUI/PausePanel"));
+        Engine.Run(0.2f);
+        Assert.NotEqual(before, movers.ConvertAll(t => t.position));
+    }
+
+    [Fact]
+    public void ReturningPlayerGivesUpAStageFromPauseBackToTheMainMenu()
+    {
+        GameFixture.EnterMainMenu(3);
+        Click("MainUI/MainPanel/buttonStart");
+        RunUntilShown("MapUI/FightInfoPanel", 10f);
+        Assert.Equal(4, (StageManager.Instance.currentBigStageIndex - 1) * 7 + StageManager.Instance.currentLittleStageIndex);
+        Engine.Run(2f);
+        Click("MapUI/FightInfoPanel/buttonPause");
+        Click("MapUI/PausePanel/buttonGiveUp");
+        Assert.True(Engine.RunUntil(() => Shown("MainUI/MainPanel"), 5f), Engine.ScreenText());
+        Assert.Contains("\"battleId\":3", ServerFixture.Post("single/battleList"));
+    }
+
+    [Fact]
+    public void PlaneShotDownShowsGameOverAndTheAdRevivesItForARestart()
+    {
+        EnterFirstStage();
+        StartFight();
+        PlayerPlaneController plane = PlayerPlaneController.Instance;
+        // A hit that takes the last life, with enemies about and the plane not flashing from an earlier hit.
+        Assert.True(Fight(() => Container("EnemyContainer").GetComponentInChildren<EnemyController>() != null && !plane.isFlash, 20f));
+        plane.OnDemage(FightPlayerInfoManager.Instance.life);
+        Assert.True(Shown("MapUI/GameOverPanel"));
+        Assert.False(Shown("Player"));
+        Assert.Equal("0/100", Text("MapUI/FightInfoPanel/textLife"));
+        Assert.False(StageManager.Instance.isRun);
+        Engine.Run(1f);
+        Assert.Null(Engine.Find("MapManager/EnemyContainer").GetComponentInChildren<EnemyController>());
+
+        Click("MapUI/GameOverPanel/buttonContinue");
+        Assert.True(Engine.RunUntil(() => !Shown("MapUI/GameOverPanel"), 2f));
+        Assert.True(Shown("Player"));
+        Assert.Equal("100/100", Text("MapUI/FightInfoPanel/textLife"));
+        Assert.Equal(new Vector3(0, 2, -5), plane.transform.position);
+        // The stage starts over: the plane flies in and the Ready popup shows again.
+        RunUntilShown("MapUI/ReadyPanel", 2f);
+        Assert.True(Engine.RunUntil(() => plane.playerState == PlayerState.Fight, 2f));
+    }
+
+    [Fact]
+    public void RedEnvelopeCaughtInTheFightPausesItAndTheAdPaysItOut()
+    {
+        EnterFirstStage();
+        StartFight();
+        // A red envelope as a boss drops it, falling onto the plane.
+        GameObject envelope = PoolManager.Instance.GetObject("Prefabs/DropItem/RedEnvelopeItem3");
+        envelope.transform.SetParent(Container("ItemContainer"));
+        envelope.transform.position = PlayerPlaneController.Instance.transform.position + new Vector3(0, 0, 1);
+        RunUntilShown("MapUI/RedEnvelopePanel", 1f);
+        Assert.True(StageManager.Instance.isPause);
+        Assert.Equal("0.5元", Text("MapUI/RedEnvelopePanel/textGold"));
+        Assert.False(Shown("MapUI/RedEnvelopePanel/buttonGiveUp"));
+
+        Click("MapUI/RedEnvelopePanel/buttonGetReward");
+        Assert.True(Engine.RunUntil(() => !Shown("MapUI/RedEnvelopePanel"), 5f));
+        Assert.Equal("获得0.5元的红包！", Text("MapUI/AlertManager/TipsPanel(Clone)/textTips"));
+        Assert.False(StageManager.Instance.isPause);
+        Assert.True(PlayerPlaneController.Instance.isFlash);
+        Engine.Run(2.5f);
+        Assert.Equal("0.5元", Text("MapUI/FightInfoPanel/textRedEnvelope"));
+    }
+
+    [Fact]
+    public void ClearingAStageWithAGirlShowsTheRescuedGirlThenTheMainMenu()
+    {
+        GameFixture.EnterMainMenu(6);
+        Click("MainUI/MainPanel/buttonStart");
+        RunUntilShown("MapUI/FightInfoPanel", 10f);
+        Engine.Run(1f);
+        // The results as the fight's end shows them (the after-fight dialog hands over to them).
+        MapUIManager.Instance.ShowPopupPanel(MapPopUpType.StageComplete);
+        Engine.Step();
+        Click("MapUI/StageCompletePanel/buttonContinue");
+        RunUntilShown("MapUI/GirlPanel", 15f);
+        Assert.Equal(DataManager.Instance.GetRoleInfo(201).roleName, Text("MapUI/GirlPanel/textName"));
+        Assert.Contains("201", ServerFixture.Post("user/prop"));
+        Click("MapUI/GirlPanel/buttonContinue");
+        Assert.True(Engine.RunUntil(() => Shown("MainUI/MainPanel"), 5f), Engine.ScreenText());
+    }
+
+    [Fact]
+    public void HitsFlashTheShieldBlocksAndTheLastHitEndsTheFight()
+    {
+        EnterFirstStage();
+        StartFight();
+        PlayerPlaneController plane = PlayerPlaneController.Instance;
+        FightPlayerInfoManager fight = FightPlayerInfoManager.Instance;
+        int life = fight.life, hits = fight.beDemageTimes;
+        plane.OnDemage(30);
+        Assert.Equal(life - 30, fight.life);
+        Assert.Equal(hits + 1, fight.beDemageTimes);
+        Assert.Equal(fight.life + "/100", Text("MapUI/FightInfoPanel/textLife"));
+        // Flashing after a hit: nothing more for two seconds.
+        plane.OnDemage(30);
+        Engine.Run(1.9f);
+        plane.OnDemage(30);
+        Assert.Equal(life - 30, fight.life);
+
+        Engine.Run(0.2f);
+        Assert.False(plane.isFlash);
+        Click("MapUI/FightInfoPanel/buttonSheild");
+        plane.OnDemage(30);
+        Assert.Equal(life - 30, fight.life);
+        Engine.Run(0.5f);
+        Assert.Equal("29", Text("MapUI/FightInfoPanel/textSheildTime"));
+        Engine.Run(9.6f);
+        Assert.False(Shown("Player/SheildContainer/BlueShield(Clone)"));
+        // The shield button waits out its cooldown.
+        Click("MapUI/FightInfoPanel/buttonSheild");
+        Assert.False(plane.isSheildOpen);
+
+        plane.OnDemage(1000);
+        Assert.Equal(0, fight.life);
+        Assert.True(plane.isDead);
+        Assert.True(Shown("MapUI/GameOverPanel"));
+    }
+
+    [Theory]
+    [InlineData(5, 15, 1, true)]
+    [InlineData(6, 14, 0, false)]
+    public void MissionFlagsFollowHitsKillsAndEnvelopes(int hits, int kills, int envelopes, bool complete)
+    {
+        EnterFirstStage();
+        StartFight();
+        FightPlayerInfoManager fight = FightPlayerInfoManager.Instance;
+        Engine.Run(3f);
+        fight.beDemageTimes = hits;
+        fight.killEnemyCount = kills;
+        fight.getRedEnvelopeCount = envelopes;
+        MapUIManager.Instance.ShowPopupPanel(MapPopUpType.StageComplete);
+        Engine.Step();
+        Color done = new Color(1f, 0.8f, 0f);
+        foreach (string mission in new[] { "textMission1", "textMission2", "textMission3" })
+        {
+            Assert.Equal(complete ? done : Color.red, Engine.Find("MapUI/StageCompletePanel/" + mission).GetComponent<TMP_Text>().color);
+        }
+
+        Click("MapUI/StageCompletePanel/buttonContinue");
+        for (int i = 0; i < 3; i++)
+        {
+            Assert.Equal(complete, DataManager.Instance.GetStageMissionCompleteState(1, 1, i));
+        }
+        Assert.True(DataManager.Instance.GetStageMissionCompleteState(1, 1, 3));
+        Assert.Equal(PlayerInfo.Instance.boxCount, envelopes);
+    }
+
+    [Fact]
+    public void DragMovesThePlaneUpToTheEdgeOfTheField()
+    {
+        EnterFirstStage();
+        Click("MapUI/DialogPanel/buttonContinue");
+        Transform plane = Engine.Find("Player").transform;
+        // Still flying in: drags are ignored.
+        Engine.Drag(200, 0);
+        Assert.Equal(0, plane.position.x, 3);
+        Assert.True(Engine.RunUntil(() => PlayerPlaneController.Instance.playerState == PlayerState.Fight, 5f));
+        Engine.Drag(200, 0);
+        Assert.InRange(plane.position.x, 0.9f, 1.01f);
+        Engine.Drag(-2000, 2000);
+        Assert.Equal(-2.5f, plane.position.x, 2);
+        Assert.Equal(4f, plane.position.z, 2);
     }
 }

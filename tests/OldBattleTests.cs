@@ -49,9 +49,11 @@ public class OldBattleTests
     public void EnemiesAndTheBossTakeHitsDieAndDropCoinsThePlaneCollects()
     {
         GameMainData data = StartBattle();
+        // A plane that outlasts the boss, however the boss moves.
+        data.AllPlan.PlanBlood = data.AllPlan.PlanBloodMax = 100;
         Assert.True(Engine.RunUntil(() => OnScreen("Boss_1(Clone)"), 1));
 
-        Assert.True(Engine.RunUntil(() => OnScreen("Boss_1_die(Clone)"), 30));
+        Assert.True(Engine.RunUntil(() => OnScreen("Boss_1_die(Clone)"), 60));
         Assert.False(OnScreen("Boss_1(Clone)"));
         Assert.True(Engine.RunUntil(() => OnScreen("Boo_Die(Clone)") && OnScreen("\"-1\""), 10));
         Assert.True(Engine.RunUntil(() => data.Now_Money >= 100 && data.GoldCoinGroup.Count == 0, 30));

@@ -1,59 +1,342 @@
+// Jobs 5-15 played from the main menu as a returning player reaches it on the server stand-in: the
+// popups loaded from their prefabs, the online gift, gift box and helper girls of the menu itself.
+// Buttons whose handler the popup's code wires itself are clicked; those a prefab would wire in the
+// editor (the prefab format has no listener wiring) are pressed by calling that handler.
 using System;
+using LitJson;
 using TMPro;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 public class PopupTests
 {
-    private readonly ITestOutputHelper output;
-    public PopupTests(ITestOutputHelper output) { this.output = output; }
-    void P(string s) { output.WriteLine("@@" + s); }
-    T Pop<T>(string name) where T : Component { var go = Engine.Find("MainUI/PopupPanel/" + name + "(Clone)"); P(name + " found " + (go != null)); return go == null ? null : go.GetComponent<T>(); }
-    string Sub(string root) { var s = Engine.ScreenText(); int i = s.IndexOf(root); return i < 0 ? "(no " + root + ")" : s.Substring(i, Math.Min(2500, s.Length - i)); }
+    private const string Popups = "MainUI/PopupPanel/";
+    private const string Award = "MainUI/AwardPanel/";
 
-    [Fact]
-    public void Scratch()
+    /// <summary>A registered player with that many stages cleared logs in and reaches the main menu.</summary>
+    private static void Enter(int clearedStages = 8, Action beforeStart = null)
     {
         GameFixture.StartFresh();
         ServerFixture.Post("user/register");
-        ServerFixture.Post("battle/gain/7");
-        ServerFixture.Post("user/add");
-        ServerFixture.Post("battle/gain/14");
-        ServerFixture.Post("user/add");
+        ServerFixture.Post("battle/gain/" + clearedStages);
         PlayerPrefs.SetInt("lookedServiceAndPolicyFlag", 1);
-        PlayerPrefs.SetInt("boxCount", 2);
-        PlayerPrefs.SetString("giftBox_time", DateTime.Now.ToString("yyyy-MM-dd"));
-        Assert.True(Engine.RunUntil(() => MainPanelController.Instance != null && MainPanelController.Instance.gameObject.activeInHierarchy, 20f));
-        Engine.Run(3f);
-        P(Sub("GiftBox"));
-        P(Sub("Worker"));
-        P("== giftbox");
-        Engine.Click("MainUI/GiftBox");
-        Engine.Run(0.1f);
-        var box = Pop<UIGiftBox>("giftBox");
-        box.onBtn();
+        if (beforeStart != null)
+        {
+            beforeStart();
+        }
+        Assert.True(Engine.RunUntil(() => Engine.Find("MainUI/MainPanel") != null, 20f), Engine.ScreenText());
         Engine.Run(1f);
-        P(Sub("AwardPanel"));
-        P(Sub("GiftBox"));
-        P("gold " + PlayerInfo.Instance.gold + ServerFixture.Post("game/info"));
-        P("== online");
-        Engine.Click("MainUI/OnLineGift");
-        Engine.Run(0.5f);
-        P(Sub("AlertContainer"));
-        Engine.Run(60f);
-        P(Sub("OnLineGift"));
-        Engine.Click("MainUI/OnLineGift");
-        Engine.Run(1f);
-        P(Sub("OnLineGift"));
-        P(Sub("AwardPanel"));
-        P("== worker");
-        Engine.Click("MainUI/Worker/Content/work_202/ButtonWork");
-        Engine.Run(3f);
-        P(Sub("Worker"));
-        Engine.Click("MainUI/Worker/Content/work_202/getAward");
+    }
+
+    private static string Text(string path)
+    {
+        GameObject go = Engine.Find(path);
+        Assert.True(go != null, "nothing shown at " + path + "\n" + Engine.ScreenText());
+        return go.GetComponent<TMP_Text>().text;
+    }
+
+    private static void Click(string path)
+    {
+        Assert.True(Engine.Click(path), "no button at " + path + "\n" + Engine.ScreenText());
+        Engine.Step();
+    }
+
+    private static T Popup<T>(string name) where T : Component
+    {
+        GameObject go = Engine.Find(Popups + name + "(Clone)");
+        Assert.True(go != null, name + " is not open\n" + Engine.ScreenText());
+        return go.GetComponent<T>();
+    }
+
+    private static void AssertTip(string tip)
+    {
+        Assert.Contains("textTips \"" + tip + "\"", Engine.ScreenText());
+    }
+
+    private static void AssertAward(string amount, string balance)
+    {
+        Assert.True(Engine.RunUntil(() => Engine.Find(Award + "gold") != null, 5f), Engine.ScreenText());
+        Assert.Equal(amount, Text(Award + "gold"));
+        Assert.Equal(balance, Text(Award + "txt"));
+        AssertTip("恭喜获得" + amount);
         Engine.Run(2f);
-        P(Sub("Worker"));
-        P("gold " + PlayerInfo.Instance.gold + ServerFixture.Post("game/info"));
+        Assert.Equal(balance, Text("MainUI/MainPanel/Top/Diamond/TextDiamond"));
+    }
+
+    private static void AssertFight(int bigStage, int littleStage)
+    {
+        Assert.True(Engine.RunUntil(() => Engine.Find("MapUI/FightInfoPanel") != null, 5f), Engine.ScreenText());
+        Engine.Step();
+        Assert.Equal(bigStage, StageManager.Instance.currentBigStageIndex);
+        Assert.Equal(littleStage, StageManager.Instance.currentLittleStageIndex);
+    }
+
+    [Fact]
+    public void DailyWelfareClaimsTodaysSignInAndPaysItsRedEnvelopeAfterTheAd()
+    {
+        Enter();
+        Engine.Run(1f);
+        Click("MainUI/MainPanel/Middle/ButtonNewbieGift");
+        Engine.Run(0.5f);
+        string first = Popups + "UIdailyWelfare(Clone)/items/item0/";
+        Assert.NotNull(Engine.Find(first + "bg1"));
+
+        Popup<dailyWelfare>("UIdailyWelfare").onBtn();
+        AssertAward("0.5元", "0.5元");
+        Assert.Contains("\"income\":0.5,", ServerFixture.Post("game/info"));
+        Assert.NotNull(Engine.Find(first + "bg2"));
+        Assert.Null(Engine.Find(first + "bg1"));
+    }
+
+    [Fact]
+    public void LotteryWheelSpinsItsFreeTurnPaysThePrizeAndLogsIt()
+    {
+        Enter();
+        Click("MainUI/MainPanel/Middle/ButtonPrize");
+        string wheel = Popups + "UIPrize(Clone)/";
+        Assert.Equal("1", Text(wheel + "tishi/num"));
+
+        UIPrize prize = Popup<UIPrize>("UIPrize");
+        prize.onDrawBtn();
+        Engine.Run(0.2f);
+        prize.onClose();
+        AssertTip("正在抽奖！");
+        Engine.Run(2.5f);
+        string prizeId = JsonMapper.ToObject(ServerFixture.Post("prizeInfo/list"))["data"][0]["prizeId"].ToString();
+        string title = Text(wheel + "wheel/item" + prizeId.Substring(1) + "/name");
+        if (title.EndsWith("元"))
+        {
+            AssertAward(title, title);
+        }
+        else
+        {
+            AssertTip(title);
+        }
+        Assert.Equal("4", Text(wheel + "tishi1/num"));
+
+        prize.onOpenLog();
+        Engine.Step();
+        Assert.Equal(DateTime.Now.ToString("yyyy-MM-dd") + "抽中" + title, Text(wheel + "logPanel/logContent/logItem(Clone)"));
+    }
+
+    [Fact]
+    public void OnlineGiftOpensWhenItsCountdownEndsThenCountsDownTheNextWait()
+    {
+        Enter();
+        Click("MainUI/OnLineGift");
+        AssertTip("未到领取时间！");
+        Engine.Run(60f);
+        Assert.Equal("可领取", Text("MainUI/OnLineGift/timeLbl"));
+
+        Click("MainUI/OnLineGift");
+        AssertAward("0.5元", "0.5元");
+        Assert.EndsWith("秒可领取", Text("MainUI/OnLineGift/timeLbl"));
+        Assert.Contains("\"num\":4", ServerFixture.Post("user/costPropInfo/6"));
+    }
+
+    [Fact]
+    public void GiftBoxFromTheFightsOpensAfterTheAdAndCountsOneLess()
+    {
+        Enter(8, () =>
+        {
+            PlayerPrefs.SetInt("boxCount", 2);
+            PlayerPrefs.SetString("giftBox_time", DateTime.Now.ToString("yyyy-MM-dd"));
+        });
+        Assert.Equal("X 2", Text("MainUI/GiftBox/num"));
+        Assert.EndsWith("后消失", Text("MainUI/GiftBox/time"));
+
+        Click("MainUI/GiftBox");
+        Popup<UIGiftBox>("giftBox").onBtn();
+        AssertAward("0.5元", "0.5元");
+        Assert.Equal("X 1", Text("MainUI/GiftBox/num"));
+        Assert.Null(Engine.Find(Popups + "giftBox(Clone)"));
+    }
+
+    [Fact]
+    public void TaskPanelClaimPaysARedEnvelopeAndTargetTaskClaimEndsInTheTip()
+    {
+        Enter();
+        Engine.Run(1f);
+        Click("MainUI/MainPanel/Middle/ButtonDaily");
+        Engine.Run(0.5f);
+        string row = Popups + "UITask(Clone)/task1/Content1/item(Clone)/";
+        Assert.Equal("100%", Text(row + "rateNum"));
+        Click(row + "get");
+        AssertAward("0.5元", "0.5元");
+        Assert.NotNull(Engine.Find(row + "end"));
+        Popup<UITask>("UITask").onClose();
+        Engine.Step();
+
+        Click("MainUI/MainPanel/Top/TopMiddle/ButtonRankUpGrade");
+        Engine.Run(0.5f);
+        string panel = Popups + "UITargetTask(Clone)/";
+        Assert.Equal("当前2级", Text(panel + "lv"));
+        int slot = 0;
+        while (Engine.Find(panel + "item" + slot + "/btn1") == null)
+        {
+            slot++;
+            Assert.True(slot < 11, "no goal to claim\n" + Engine.ScreenText());
+        }
+        Click(panel + "item" + slot + "/btn1");
+        Engine.Run(0.5f);
+        AssertTip("领取成功！");
+        Assert.NotNull(Engine.Find(panel + "item" + slot + "/btn2"));
+        Assert.Equal("1元", Text("MainUI/MainPanel/Top/Diamond/TextDiamond"));
+    }
+
+    [Fact]
+    public void ReservationIsBookedTodayAndClaimedTheNextDayOnceWeChatIsBound()
+    {
+        Enter();
+        Click("MainUI/MainPanel/Middle/ButtonRedPacket");
+        string panel = Popups + "UISubscribe(Clone)/";
+        Assert.NotNull(Engine.Find(panel + "yyPanel"));
+        subscribe booking = Popup<subscribe>("UISubscribe");
+        booking.onAppoint();
+        AssertTip("预约成功！");
+        Assert.NotNull(Engine.Find(panel + "yycgPanel"));
+        Engine.Run(1.5f);
+        Assert.EndsWith("后提现", Text("MainUI/MainPanel/Middle/ButtonRedPacket/txt"));
+
+        booking.onUpBtn();
+        Engine.Find(panel + "UIUpLvel(Clone)").GetComponent<upLvel>().onClose();
+        Engine.Step();
+        Assert.Null(Engine.Find(panel + "UIUpLvel(Clone)"));
+
+        // The next day, with three ads watched, the claim first sends an unbound player to bind WeChat.
+        Enter(8, () =>
+        {
+            PlayerPrefs.SetString("appointTime", DateTime.Now.AddDays(-1).ToString());
+            for (int ad = 0; ad < 3; ad++)
+            {
+                ServerFixture.Post("profitTaskinfo/gain/1/-1");
+            }
+        });
+        Click("MainUI/MainPanel/Middle/ButtonRedPacket");
+        Engine.Run(0.5f);
+        Assert.Equal("2.观看视频3次", Text(panel + "txPanel/condition/txt2"));
+        Assert.Equal("( 3 / 3 )", Text(panel + "txPanel/condition/num2"));
+        Popup<subscribe>("UISubscribe").onBtn();
+        AssertTip("需要绑定微信哦！");
+        Engine.Step();
+        Assert.Null(Engine.Find(panel));
+        withdraw cash = Popup<withdraw>("UIWithdraw");
+        cash.onWinxinBtn();
+        Engine.Run(0.5f);
+        cash.onClose();
+
+        Click("MainUI/MainPanel/Middle/ButtonRedPacket");
+        Engine.Run(0.5f);
+        Popup<subscribe>("UISubscribe").onBtn();
+        Engine.Run(0.5f);
+        AssertTip("提现成功，极速审批中！");
+        Assert.NotNull(Engine.Find(panel + "txPanel/openWithdraw"));
+        Assert.Null(Engine.Find(panel + "txPanel/condition"));
+    }
+
+    [Fact]
+    public void WithdrawAsksForWeChatRefusesATierAboveTheBalanceAndPaysTheNewcomerTierOnce()
+    {
+        Enter(8, () => ServerFixture.Post("profitTaskinfo/gain/1/-1"));
+        Click("MainUI/MainPanel/Top/Diamond");
+        Engine.Run(0.5f);
+        string panel = Popups + "UIWithdraw(Clone)/";
+        Assert.Equal("0.5元", Text(panel + "myPanel/txt"));
+        Assert.NotNull(Engine.Find(panel + "itemPanel/item1/tx"));
+        Assert.NotNull(Engine.Find(panel + "itemPanel/item4/wmz"));
+        withdraw cash = Popup<withdraw>("UIWithdraw");
+        cash.onClickWithdraw(1);
+        AssertTip("需要绑定微信哦！");
+
+        Assert.Equal("您尚未绑定提现账户", Text(panel + "wxPanel/txt"));
+        cash.onWinxinBtn();
+        Assert.True(Engine.RunUntil(() => Text(panel + "wxPanel/txt") == "已绑定提现账户", 5f), Engine.ScreenText());
+        AssertTip("微信绑定成功！");
+        Assert.Null(Engine.Find(panel + "wxPanel/bind_btn"));
+        cash.onWinxinBtn();
+        AssertTip("您已绑定过微信！");
+
+        cash.onClickWithdraw(4);
+        AssertTip("余额不足！");
+        cash.onClickWithdraw(1);
+        Engine.Run(0.5f);
+        AssertTip("提现成功！");
+        Assert.Equal("0.2元", Text(panel + "myPanel/txt"));
+        Assert.Equal("0.2元", Text("MainUI/MainPanel/Top/Diamond/TextDiamond"));
+        cash.onClickWithdraw(1);
+        AssertTip("只限新人可提取哦！");
+    }
+
+    [Fact]
+    public void ProfileShowsThePlayerAndThePlaneColourPopupOpens()
+    {
+        Enter();
+        Click("MainUI/MainPanel/Top/Photo");
+        string panel = Popups + "UIUserInfo(Clone)/";
+        JsonData account = JsonMapper.ToObject(ServerFixture.Post("user/find"));
+        Assert.Equal("id: " + account["uid"], Text(panel + "infoPanel/id"));
+        Assert.Equal(account["fullName"].ToString(), Text(panel + "infoPanel/name"));
+        Assert.Equal("Lv.2上等兵", Text(panel + "infoPanel/lv/txt"));
+        Assert.Equal("0元", Text(panel + "gold/num"));
+        Assert.Equal("1.0.0", Text(panel + "vs"));
+        Popup<userInfo>("UIUserInfo").onClose();
+        Engine.Step();
+
+        Click("MainUI/MainPanel/buttonChangeColor");
+        Assert.NotNull(Engine.Find(Popups + "UIChangeColor(Clone)"));
+    }
+
+    [Fact]
+    public void HelperGirlWorksIsCollectedAndHerEnergyIsRefilledByAnAd()
+    {
+        Enter(7, () => ServerFixture.Post("user/add"));
+        string girl = "MainUI/Worker/Content/work_201/";
+        string extra = "MainUI/Worker/worker_extra/";
+        Assert.Equal("小樱", Text(girl + "TextName"));
+        for (int power = 2; power >= 0; power--)
+        {
+            Click(girl + "ButtonWork");
+            Assert.True(Engine.RunUntil(() => Engine.Find(girl + "getAward") != null, 3f), Engine.ScreenText());
+            Assert.Equal("x" + power, Text(girl + "TextCola"));
+            Click(girl + "getAward");
+            Engine.Run(0.5f);
+            AssertTip("恭喜获得0.5元");
+            Assert.Equal("0.5元", Text(extra + "gold"));
+            // The first time the extra reward is taken after its ad, then it is declined.
+            Click(extra + (power == 2 ? "ButtonGet" : "ButtonClose"));
+            Engine.Run(0.5f);
+            Assert.Null(Engine.Find(extra));
+        }
+        Engine.Run(2f);
+        Assert.Equal("2元", Text("MainUI/MainPanel/Top/Diamond/TextDiamond"));
+
+        Click(girl + "getPower");
+        Engine.Run(0.5f);
+        AssertTip("体力 + 1");
+        Assert.Equal("x1", Text(girl + "TextCola"));
+        Assert.NotNull(Engine.Find(girl + "ButtonWork"));
+    }
+
+    [Fact]
+    public void NewDayPromptResetsTheStagesToTheFirst()
+    {
+        Enter(8, () => PlayerPrefs.SetInt("lastFightTime", StaticFunction.Instance.ConvertDateTimeToInt(DateTime.Now.AddDays(-1))));
+        Click("MainUI/MainPanel/buttonStart");
+        Click(Popups + "UIResetStage(Clone)/ButtonReset");
+        Engine.Run(0.5f);
+        Assert.Null(Engine.Find(Popups + "UIResetStage(Clone)"));
+        Assert.Equal(1, DataManager.Instance.currentUnLockStageIndex);
+
+        Click("MainUI/MainPanel/buttonStart");
+        AssertFight(1, 1);
+    }
+
+    [Fact]
+    public void AllStagesClearedPromptCancelledStartsTheSelectedStage()
+    {
+        Enter(105);
+        Click("MainUI/MainPanel/buttonStart");
+        Click(Popups + "UIResetStage(Clone)/ButtonCancel");
+        AssertFight(15, 7);
     }
 }

@@ -16,7 +16,7 @@ namespace GameServer
         public int Target;
         public string Title;
         public string Content;
-        /// <summary>Reward id 1 is cash to the balance, 2 a payout to the bound account; 0 none.</summary>
+        /// <summary>Reward id 1 is cash (shown; the red envelope claimed with it pays), 2 a payout to the bound account; 0 none.</summary>
         public int RewardId;
         public double RewardValue;
         /// <summary>1 lists the task in the task panels; the withdraw-tier tasks are looked up by id only.</summary>

@@ -2,10 +2,11 @@
 // answering in the shapes HttpManager and the panels read. Login calls answer flat fields, game
 // calls {code, msg, data}. The bodies (task types, prop ids, withdraw tier) cannot be read, so
 // where a call's meaning sits only in its body the handler answers from the state:
-// task_list/task_detail answer every task; user_cost collects the working girl, else sets the
-// girl with power to work, else claims the online box; user_add adds the girl the last first
-// clear rescued, else gives an idle girl one power; withdraw_create pays the tier of the task
-// gained just before it, else tier 1 for a player who never withdrew, else tier 4.
+// task_list/task_detail follow the order of the task calls (see TaskList); user_cost collects
+// the working girl, else sets the girl with power to work, else claims the online box; user_add
+// adds the girl the last first clear rescued, else gives an idle girl one power; withdraw_create
+// pays the tier of the task gained just before it, else tier 1 for a player who never withdrew,
+// else tier 4.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -41,7 +42,7 @@ namespace GameServer
                 { "single_battleList", SingleBattleList }, { "battle_total", BattleTotal }, { "battle_list", BattleList },
                 { "battle_scoreUpdate", a => Ok(Obj()) }, { "battle_gain", BattleGain }, { "battle_gainProps", BattleGainProps },
                 { "battle_reset", BattleReset },
-                { "task_list", a => Ok(List(Catalog.Tasks.Select(TaskJson))) }, { "task_detail", a => Ok(List(Catalog.Tasks.Select(DetailJson))) },
+                { "task_list", TaskList }, { "task_detail", TaskDetail },
                 { "task_gain", TaskGain }, { "task_unGainNum", TaskUnGainNum }, { "task_checkFinishTask", a => Ok(Obj()) },
                 { "sign_list", SignList }, { "sign_gain", SignGain },
                 { "versionInfo", a => Ok(Obj("version", "1.0.0")) },
@@ -327,7 +328,8 @@ namespace GameServer
 
         private JsonData SingleBattleList(string[] args)
         {
-            return player.LastCleared > 0 ? Ok(Obj("battleId", player.LastCleared)) : Ok(null);
+            // A player who never cleared a stage has no record; after a reset it holds battleId 0.
+            return player.Clears > 0 ? Ok(Obj("battleId", player.LastCleared)) : Ok(null);
         }
 
         private JsonData BattleTotal(string[] args)
@@ -390,6 +392,63 @@ namespace GameServer
 
         // ---- tasks and sign-in ----
 
+        // task_list and task_detail carry the task types asked for only in the encrypted body, so
+        // they are answered from the order of the player's task calls:
+        // - Chain details pair up. The withdraw panel and the fight HUD ask details [17,37] (or [37])
+        //   then [31] and add both answers into one map keyed by taskId; the main menu asks [11],
+        //   [37,17], then [31]. A detail that does not close a pair opens one and answers types 17,
+        //   37 and 11 (17 first: the withdraw panel reads the video count from the first record);
+        //   the next detail closes it with every other task (31 and the panels' types), also
+        //   across a list between them (the withdraw panel's list [11] when subscribed).
+        // - A list right after chain details answers every task, the subscription tasks (11) first
+        //   (the withdraw panel numbers them from 0); after two or more details in a row it ends the
+        //   chain and closes its pair.
+        // - Any other list (after a list or a panel's detail, or the first task call) opens a panel
+        //   and closes a pair left open: task, goal, welfare and subscribe list then detail, and
+        //   which one it is can't be told, so it lists every task but the reservation task (17),
+        //   which subscribe counts videos from; the detail right after it answers every task.
+        // The main menu's lone [37,17] detail every 20 s opens a pair too: a chain right after it
+        // gets its two answers the other way round (no key repeats), and of polls in a row every
+        // second one gets no type 37.
+        private JsonData TaskList(string[] args)
+        {
+            IEnumerable<TaskDef> tasks;
+            if (player.LastTask != "detail")
+            {
+                tasks = Catalog.Tasks.Where(t => t.Type != 17);
+                player.PairOpen = false;
+                player.LastTask = "panel list";
+            }
+            else
+            {
+                tasks = Catalog.Tasks.OrderBy(t => t.Type != 11);
+                player.PairOpen = player.PairOpen && player.TaskRun < 2;
+                player.LastTask = "list";
+            }
+            player.TaskRun = 0;
+            return Ok(List(tasks.Select(TaskJson)));
+        }
+
+        private JsonData TaskDetail(string[] args)
+        {
+            IEnumerable<TaskDef> tasks;
+            if (player.LastTask == "panel list")
+            {
+                tasks = Catalog.Tasks;
+                player.LastTask = "panel detail";
+            }
+            else
+            {
+                bool second = player.PairOpen;
+                tasks = Catalog.Tasks.Where(t => (t.Type == 17 || t.Type == 37 || t.Type == 11) != second)
+                    .OrderBy(t => t.Type != 17);
+                player.PairOpen = !second;
+                player.TaskRun++;
+                player.LastTask = "detail";
+            }
+            return Ok(List(tasks.Select(DetailJson)));
+        }
+
         private JsonData TaskJson(TaskDef t)
         {
             string scriptKey = t.Kind == "video" ? "eventDayCloseProp" : t.Kind == "stage" ? "eventDayCloseBattle"
@@ -425,11 +484,8 @@ namespace GameServer
             {
                 return Fail(-1, "任务未完成");
             }
+            // Pays nothing itself: each panel claims a red envelope (profitTaskinfo_gain) right after.
             player.Gained[task.Id] = DateTime.Now;
-            if (task.RewardId == 1)
-            {
-                player.Credit(task.RewardValue);
-            }
             player.TierHint = Catalog.TierOfTask(task.Id);
             return Ok(Obj("id", 10000 + task.Id, "taskId", task.Id));
         }

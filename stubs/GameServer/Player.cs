@@ -55,6 +55,12 @@ namespace GameServer
         public readonly List<Payout> Payouts = new List<Payout>();
         /// <summary>Withdraw tier of the tier task gained just before a withdraw_create.</summary>
         public int TierHint;
+        /// <summary>The last task_list/task_detail call: "", "panel list", "list", "panel detail" or "detail".</summary>
+        public string LastTask = "";
+        /// <summary>Chain details (not a panel's) since the last task_list.</summary>
+        public int TaskRun;
+        /// <summary>A chain detail answered the first half of a pair and the next one answers the second.</summary>
+        public bool PairOpen;
 
         private int vitality = Catalog.MaxVitality;
         private DateTime vitalityTime = DateTime.Now;

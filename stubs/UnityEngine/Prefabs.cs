@@ -181,6 +181,18 @@ namespace UnityEngine
                 return type == typeof(GameObject) ? go : (object)go.Find(type) ?? throw new Exception(e.GetString() + " has no " + type.Name);
             }
             if (typeof(Object).IsAssignableFrom(type)) return Resources.Art(e.GetString(), type);
+            if (typeof(Events.UnityEventBase).IsAssignableFrom(type))
+            {
+                // Persistent calls: [path, component class, method] or [path, component class, method, int argument].
+                var ev = (Events.UnityEventBase)Activator.CreateInstance(type);
+                foreach (var call in e.EnumerateArray())
+                {
+                    var target = Child(root, call[0].GetString())?.Find(FindType(call[1].GetString()));
+                    if (target == null) throw new Exception("no " + call[1].GetString() + " at path '" + call[0].GetString() + "'");
+                    ev.persistent.Add((target, call[2].GetString(), call.GetArrayLength() > 3 ? (object)call[3].GetInt32() : null));
+                }
+                return ev;
+            }
             var obj = Activator.CreateInstance(type, true);
             foreach (var p in e.EnumerateObject())
             {
@@ -292,6 +304,11 @@ namespace UnityEngine
         static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map)
         {
             foreach (var f in Serialized(src.GetType())) f.SetValue(dst, Copy(f.GetValue(src), f.FieldType, map, 0));
+            for (var t = src.GetType(); !StopAt(t); t = t.BaseType)
+                foreach (var f in t.GetFields(Inst))
+                    if (typeof(Events.UnityEventBase).IsAssignableFrom(f.FieldType) && f.GetValue(src) is Events.UnityEventBase from && f.GetValue(dst) is Events.UnityEventBase to)
+                        foreach (var (target, method, arg) in from.persistent)
+                            to.persistent.Add((target != null && map.TryGetValue(target, out var mapped) ? mapped : target, method, arg));
         }
 
         static object Copy(object v, Type type, Dictionary<Object, Object> map, int depth)

@@ -17,7 +17,17 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         internal readonly List<UnityAction> calls = new List<UnityAction>();
+        // Listeners set in the editor (a prefab's persistent calls): target component, method name, optional argument.
+        internal readonly List<(Object target, string method, object arg)> persistent = new List<(Object, string, object)>();
         public void RemoveAllListeners() => calls.Clear();
+
+        internal void InvokePersistent()
+        {
+            foreach (var (target, method, arg) in persistent.ToArray())
+                if (target)
+                    target.GetType().GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
+                        .Invoke(target, arg == null ? null : new[] { arg });
+        }
     }
 
     public class UnityEvent : UnityEventBase
@@ -26,6 +36,7 @@ namespace UnityEngine.Events
         public void RemoveListener(UnityAction call) => calls.Remove(call);
         public void Invoke()
         {
+            InvokePersistent();
             foreach (var call in calls.ToArray()) call();
         }
     }
