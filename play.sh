@@ -17,7 +17,7 @@ $DOTNET build host/Host.csproj -v q -nologo >&2
 echo "{\"url\": \"http://127.0.0.1:$PORT\"}" >$OUT/Resources/Settings/Server.json
 stubs/GameServer/bin/Debug/net10.0/GameServer $PORT >"${TMPDIR:-/tmp}/gameserver-$PORT.log" 2>&1 &
 SERVER=$!
-trap 'kill -INT $SERVER 2>/dev/null; wait $SERVER 2>/dev/null || true' EXIT
+trap 'kill $SERVER 2>/dev/null; wait $SERVER 2>/dev/null || true' EXIT
 for _ in $(seq 50); do
     (exec 3<>/dev/tcp/127.0.0.1/$PORT) 2>/dev/null && break
     sleep 0.1

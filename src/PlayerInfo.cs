@@ -2,13 +2,14 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using LitJson;
+using QFramework;
 
 /// <summary>
 /// Lazily created singleton holding the signed-in player's state for the session: the account and
 /// token from the login chain, balance and energy from game_info, the game config, the prop lists,
 /// and the flags the main menu's guides pass between panels.
 /// </summary>
-public class PlayerInfo
+public class PlayerInfo : IMsgSender
 {
     /// <summary>
     /// Task types whose progress the update* methods report to the server: goal tasks on the
@@ -220,6 +221,7 @@ public class PlayerInfo
             vitality += count;
             lastAddVitlityTime += count * interval;
         }
+        this.SendLogicMsg(QMsgType.RefreshVitality);
     }
 
     public void LoadBoxCount()

@@ -101,7 +101,6 @@ public class FightTests
         // The boss drops diamonds and a red envelope (whose offer is given up), then the stage is won.
         Assert.True(Fight(() => Shown("MapUI/SuccessPanel"), 40f), Engine.ScreenText());
         Assert.False(Shown("MapUI/FightInfoPanel/bossLifeContainer"));
-        Assert.True(FightPlayerInfoManager.Instance.diamondCount > diamonds);
 
         // The plane flies off, the after-fight dialog plays, then the results.
         RunUntilShown("MapUI/DialogPanel", 10f);
@@ -109,6 +108,7 @@ public class FightTests
         Click("MapUI/DialogPanel/buttonContinue");
         RunUntilShown("MapUI/StageCompletePanel", 0f);
         FightPlayerInfoManager fight = FightPlayerInfoManager.Instance;
+        Assert.True(fight.diamondCount > diamonds + 20, "the boss's diamonds were not picked up");
         Assert.Equal(fight.beDemageTimes + "次", Text("MapUI/StageCompletePanel/textMission1"));
         Assert.Equal(fight.killEnemyCount + "/15", Text("MapUI/StageCompletePanel/textMission2"));
         Assert.Equal(fight.getRedEnvelopeCount + "个", Text("MapUI/StageCompletePanel/textMission3"));
@@ -207,6 +207,8 @@ public class FightTests
         GameObject envelope = PoolManager.Instance.GetObject("Prefabs/DropItem/RedEnvelopeItem3");
         envelope.transform.SetParent(Container("ItemContainer"));
         envelope.transform.position = PlayerPlaneController.Instance.transform.position + new Vector3(0, 0, 1);
+        string videos = "MapUI/FightInfoPanel/CashProgress/TextTaskDes";
+        Assert.Equal("再观看5次视频又可提现啦", Text(videos));
         RunUntilShown("MapUI/RedEnvelopePanel", 1f);
         Assert.True(StageManager.Instance.isPause);
         Assert.Equal("0.5元", Text("MapUI/RedEnvelopePanel/textGold"));
@@ -217,6 +219,7 @@ public class FightTests
         Assert.Equal("获得0.5元的红包！", Text("MapUI/AlertManager/TipsPanel(Clone)/textTips"));
         Assert.False(StageManager.Instance.isPause);
         Assert.True(PlayerPlaneController.Instance.isFlash);
+        Assert.Equal("再观看4次视频就可提现啦", Text(videos));
         Engine.Run(2.5f);
         Assert.Equal("0.5元", Text("MapUI/FightInfoPanel/textRedEnvelope"));
     }
@@ -246,30 +249,30 @@ public class FightTests
         StartFight();
         PlayerPlaneController plane = PlayerPlaneController.Instance;
         FightPlayerInfoManager fight = FightPlayerInfoManager.Instance;
+        Assert.True(Fight(() => !plane.isFlash, 3f));
         int life = fight.life, hits = fight.beDemageTimes;
         plane.OnDemage(30);
         Assert.Equal(life - 30, fight.life);
         Assert.Equal(hits + 1, fight.beDemageTimes);
         Assert.Equal(fight.life + "/100", Text("MapUI/FightInfoPanel/textLife"));
-        // Flashing after a hit: nothing more for two seconds.
-        plane.OnDemage(30);
+        // Flashing after a hit: nothing hurts for two seconds.
         Engine.Run(1.9f);
         plane.OnDemage(30);
         Assert.Equal(life - 30, fight.life);
+        Assert.True(Fight(() => !plane.isFlash, 0.3f));
 
-        Engine.Run(0.2f);
-        Assert.False(plane.isFlash);
         Click("MapUI/FightInfoPanel/buttonSheild");
+        life = fight.life;
         plane.OnDemage(30);
-        Assert.Equal(life - 30, fight.life);
+        Assert.Equal(life, fight.life);
         Engine.Run(0.5f);
         Assert.Equal("29", Text("MapUI/FightInfoPanel/textSheildTime"));
-        Engine.Run(9.6f);
-        Assert.False(Shown("Player/SheildContainer/BlueShield(Clone)"));
+        Assert.True(Fight(() => !Shown("Player/SheildContainer/BlueShield(Clone)"), 12f));
         // The shield button waits out its cooldown.
         Click("MapUI/FightInfoPanel/buttonSheild");
         Assert.False(plane.isSheildOpen);
 
+        Assert.True(Fight(() => !plane.isFlash, 3f));
         plane.OnDemage(1000);
         Assert.Equal(0, fight.life);
         Assert.True(plane.isDead);

@@ -21,6 +21,8 @@ public class OldBattleTests
         OldBattleScene.Register();
         Engine.LoadScene(OldBattleScene.Name);
         Engine.Run(0.1f);
+        // A plane that no stray shot brings down before a test is done.
+        GameMainData.Instance.AllPlan.PlanBlood = GameMainData.Instance.AllPlan.PlanBloodMax = 100;
         return GameMainData.Instance;
     }
 
@@ -45,15 +47,29 @@ public class OldBattleTests
         Assert.True(Engine.RunUntil(() => OnScreen("Missile(Clone)"), 2));
     }
 
+    // Steers the plane under the boss's first unbroken part, as a player would; true once it is shot down.
+    static bool ChaseBoss(GameMainData data)
+    {
+        GameObject boss = Engine.Find("Boss_1(Clone)");
+        foreach (Enemy_BossSysetm_Element part in boss ? boss.GetComponentsInChildren<Enemy_BossSysetm_Element>() : new Enemy_BossSysetm_Element[0])
+        {
+            if (!part.Over_Key)
+            {
+                data.PlanGoPos = new Vector3(part.transform.position.x, 0, -4);
+                data.PlayerPlanMove_Key = true;
+                break;
+            }
+        }
+        return OnScreen("Boss_1_die(Clone)");
+    }
+
     [Fact]
     public void EnemiesAndTheBossTakeHitsDieAndDropCoinsThePlaneCollects()
     {
         GameMainData data = StartBattle();
-        // A plane that outlasts the boss, however the boss moves.
-        data.AllPlan.PlanBlood = data.AllPlan.PlanBloodMax = 100;
         Assert.True(Engine.RunUntil(() => OnScreen("Boss_1(Clone)"), 1));
 
-        Assert.True(Engine.RunUntil(() => OnScreen("Boss_1_die(Clone)"), 60));
+        Assert.True(Engine.RunUntil(() => ChaseBoss(data), 30));
         Assert.False(OnScreen("Boss_1(Clone)"));
         Assert.True(Engine.RunUntil(() => OnScreen("Boo_Die(Clone)") && OnScreen("\"-1\""), 10));
         Assert.True(Engine.RunUntil(() => data.Now_Money >= 100 && data.GoldCoinGroup.Count == 0, 30));

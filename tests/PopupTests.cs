@@ -1,7 +1,6 @@
 // Jobs 5-15 played from the main menu as a returning player reaches it on the server stand-in: the
 // popups loaded from their prefabs, the online gift, gift box and helper girls of the menu itself.
-// Buttons whose handler the popup's code wires itself are clicked; those a prefab would wire in the
-// editor (the prefab format has no listener wiring) are pressed by calling that handler.
+// Every button is pressed by its path, as a player taps it.
 using System;
 using LitJson;
 using TMPro;
@@ -81,7 +80,7 @@ public class PopupTests
         string first = Popups + "UIdailyWelfare(Clone)/items/item0/";
         Assert.NotNull(Engine.Find(first + "bg1"));
 
-        Popup<dailyWelfare>("UIdailyWelfare").onBtn();
+        Click(Popups + "UIdailyWelfare(Clone)/btn");
         AssertAward("0.5元", "0.5元");
         Assert.Contains("\"income\":0.5,", ServerFixture.Post("game/info"));
         Assert.NotNull(Engine.Find(first + "bg2"));
@@ -96,10 +95,9 @@ public class PopupTests
         string wheel = Popups + "UIPrize(Clone)/";
         Assert.Equal("1", Text(wheel + "tishi/num"));
 
-        UIPrize prize = Popup<UIPrize>("UIPrize");
-        prize.onDrawBtn();
+        Click(wheel + "btn0");
         Engine.Run(0.2f);
-        prize.onClose();
+        Click(wheel + "ButtonClose");
         AssertTip("正在抽奖！");
         Engine.Run(2.5f);
         string prizeId = JsonMapper.ToObject(ServerFixture.Post("prizeInfo/list"))["data"][0]["prizeId"].ToString();
@@ -114,9 +112,10 @@ public class PopupTests
         }
         Assert.Equal("4", Text(wheel + "tishi1/num"));
 
-        prize.onOpenLog();
-        Engine.Step();
+        Click(wheel + "ButtonLog");
         Assert.Equal(DateTime.Now.ToString("yyyy-MM-dd") + "抽中" + title, Text(wheel + "logPanel/logContent/logItem(Clone)"));
+        Click(wheel + "logPanel/ButtonCloseLog");
+        Assert.Null(Engine.Find(wheel + "logPanel"));
     }
 
     [Fact]
@@ -146,7 +145,7 @@ public class PopupTests
         Assert.EndsWith("后消失", Text("MainUI/GiftBox/time"));
 
         Click("MainUI/GiftBox");
-        Popup<UIGiftBox>("giftBox").onBtn();
+        Click(Popups + "giftBox(Clone)/ButtonOpen");
         AssertAward("0.5元", "0.5元");
         Assert.Equal("X 1", Text("MainUI/GiftBox/num"));
         Assert.Null(Engine.Find(Popups + "giftBox(Clone)"));
@@ -164,8 +163,14 @@ public class PopupTests
         Click(row + "get");
         AssertAward("0.5元", "0.5元");
         Assert.NotNull(Engine.Find(row + "end"));
-        Popup<UITask>("UITask").onClose();
-        Engine.Step();
+        string tabs = Popups + "UITask(Clone)/top/";
+        Click(tabs + "cj_1");
+        Engine.Run(0.5f);
+        Assert.NotNull(Engine.Find(Popups + "UITask(Clone)/task2/Content2/item(Clone)/nofinish"));
+        Assert.Null(Engine.Find(row));
+        Click(tabs + "rw_1");
+        Assert.NotNull(Engine.Find(row + "end"));
+        Click(Popups + "UITask(Clone)/ButtonClose");
 
         Click("MainUI/MainPanel/Top/TopMiddle/ButtonRankUpGrade");
         Engine.Run(0.5f);
@@ -191,17 +196,11 @@ public class PopupTests
         Click("MainUI/MainPanel/Middle/ButtonRedPacket");
         string panel = Popups + "UISubscribe(Clone)/";
         Assert.NotNull(Engine.Find(panel + "yyPanel"));
-        subscribe booking = Popup<subscribe>("UISubscribe");
-        booking.onAppoint();
+        Click(panel + "yyPanel/ButtonAppoint");
         AssertTip("预约成功！");
         Assert.NotNull(Engine.Find(panel + "yycgPanel"));
         Engine.Run(1.5f);
         Assert.EndsWith("后提现", Text("MainUI/MainPanel/Middle/ButtonRedPacket/txt"));
-
-        booking.onUpBtn();
-        Engine.Find(panel + "UIUpLvel(Clone)").GetComponent<upLvel>().onClose();
-        Engine.Step();
-        Assert.Null(Engine.Find(panel + "UIUpLvel(Clone)"));
 
         // The next day, with three ads watched, the claim first sends an unbound player to bind WeChat.
         Enter(8, () =>
@@ -216,55 +215,68 @@ public class PopupTests
         Engine.Run(0.5f);
         Assert.Equal("2.观看视频3次", Text(panel + "txPanel/condition/txt2"));
         Assert.Equal("( 3 / 3 )", Text(panel + "txPanel/condition/num2"));
-        Popup<subscribe>("UISubscribe").onBtn();
+        Click(panel + "txPanel/up_btn");
+        Click(panel + "UIUpLvel(Clone)/ButtonClose");
+        Assert.Null(Engine.Find(panel + "UIUpLvel(Clone)"));
+        Click(panel + "txPanel/btn");
         AssertTip("需要绑定微信哦！");
-        Engine.Step();
         Assert.Null(Engine.Find(panel));
-        withdraw cash = Popup<withdraw>("UIWithdraw");
-        cash.onWinxinBtn();
+        Click(Popups + "UIWithdraw(Clone)/wxPanel/bind_btn");
         Engine.Run(0.5f);
-        cash.onClose();
+        Click(Popups + "UIWithdraw(Clone)/ButtonClose");
 
         Click("MainUI/MainPanel/Middle/ButtonRedPacket");
         Engine.Run(0.5f);
-        Popup<subscribe>("UISubscribe").onBtn();
+        Click(panel + "txPanel/btn");
         Engine.Run(0.5f);
         AssertTip("提现成功，极速审批中！");
-        Assert.NotNull(Engine.Find(panel + "txPanel/openWithdraw"));
         Assert.Null(Engine.Find(panel + "txPanel/condition"));
+        Click(panel + "txPanel/openWithdraw");
+        Assert.Null(Engine.Find(panel));
+        Popup<withdraw>("UIWithdraw");
     }
 
     [Fact]
-    public void WithdrawAsksForWeChatRefusesATierAboveTheBalanceAndPaysTheNewcomerTierOnce()
+    public void WithdrawAsksForWeChatPaysTheNewcomerTierOnceAndRefusesATierAboveTheBalance()
     {
-        Enter(8, () => ServerFixture.Post("profitTaskinfo/gain/1/-1"));
+        Enter(8, () =>
+        {
+            for (int ad = 0; ad < 5; ad++)
+            {
+                ServerFixture.Post("profitTaskinfo/gain/2/-1");
+            }
+        });
         Click("MainUI/MainPanel/Top/Diamond");
         Engine.Run(0.5f);
         string panel = Popups + "UIWithdraw(Clone)/";
-        Assert.Equal("0.5元", Text(panel + "myPanel/txt"));
-        Assert.NotNull(Engine.Find(panel + "itemPanel/item1/tx"));
-        Assert.NotNull(Engine.Find(panel + "itemPanel/item4/wmz"));
-        withdraw cash = Popup<withdraw>("UIWithdraw");
-        cash.onClickWithdraw(1);
+        string tier = panel + "itemPanel/item";
+        Assert.Equal("1元", Text(panel + "myPanel/txt"));
+        Assert.NotNull(Engine.Find(tier + "4/wmz"));
+        Click(tier + "1/tx");
         AssertTip("需要绑定微信哦！");
 
         Assert.Equal("您尚未绑定提现账户", Text(panel + "wxPanel/txt"));
-        cash.onWinxinBtn();
+        Click(panel + "wxPanel/bind_btn");
         Assert.True(Engine.RunUntil(() => Text(panel + "wxPanel/txt") == "已绑定提现账户", 5f), Engine.ScreenText());
         AssertTip("微信绑定成功！");
         Assert.Null(Engine.Find(panel + "wxPanel/bind_btn"));
-        cash.onWinxinBtn();
-        AssertTip("您已绑定过微信！");
 
-        cash.onClickWithdraw(4);
-        AssertTip("余额不足！");
-        cash.onClickWithdraw(1);
+        Click(tier + "1/tx");
         Engine.Run(0.5f);
         AssertTip("提现成功！");
-        Assert.Equal("0.2元", Text(panel + "myPanel/txt"));
-        Assert.Equal("0.2元", Text("MainUI/MainPanel/Top/Diamond/TextDiamond"));
-        cash.onClickWithdraw(1);
+        Assert.Equal("0.7元", Text(panel + "myPanel/txt"));
+        Assert.Equal("0.7元", Text("MainUI/MainPanel/Top/Diamond/TextDiamond"));
+        // The tiers keep the buttons drawn on opening: the 1元 tier is now above the balance.
+        Click(tier + "2/tx");
+        AssertTip("余额不足！");
+        Click(tier + "1/tx");
         AssertTip("只限新人可提取哦！");
+
+        Click(panel + "ButtonClose");
+        Click("MainUI/MainPanel/Top/Diamond");
+        Engine.Run(0.5f);
+        Click(panel + "myPanel/ButtonLog");
+        Assert.Equal("0.3元", Text(panel + "logPanel/logContent/logItem(Clone)/num"));
     }
 
     [Fact]
@@ -279,8 +291,9 @@ public class PopupTests
         Assert.Equal("Lv.2上等兵", Text(panel + "infoPanel/lv/txt"));
         Assert.Equal("0元", Text(panel + "gold/num"));
         Assert.Equal("1.0.0", Text(panel + "vs"));
-        Popup<userInfo>("UIUserInfo").onClose();
-        Engine.Step();
+        Click(panel + "ButtonWithdraw");
+        Assert.Null(Engine.Find(panel));
+        Popup<withdraw>("UIWithdraw");
 
         Click("MainUI/MainPanel/buttonChangeColor");
         Assert.NotNull(Engine.Find(Popups + "UIChangeColor(Clone)"));

@@ -67,7 +67,7 @@ public class StartTests
         // One interval later the countdown's point is regained and the countdown hides at the cap.
         PlayerInfo.Instance.lastAddVitlityTime -= PlayerInfo.Instance.addVitalityInterval * 60 + 1;
         Engine.Step();
-        Assert.Equal(30, PlayerInfo.Instance.vitality);
+        Assert.Equal("30/30", Text("MainUI/MainPanel/textVitality"));
         Assert.Null(Engine.Find("MainUI/MainPanel/textVitalityTime"));
     }
 
