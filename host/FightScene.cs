@@ -186,8 +186,8 @@ public static class FightScene
         return child;
     }
 
-    // An enemy spawner at the top of the fight area, facing down the screen; a boss spawner faces up it,
-    // as the bosses fly in backwards.
+    // An enemy spawner at the top of the fight area, facing down the screen. A boss spawner faces up it:
+    // most bosses fly in with Translate(back) in their own frame (the boss prefabs turn their guns down).
     static T Spawner<T>(GameObject parent, string name, float x) where T : EnemyGeneratorController
     {
         Transform spawner = Child(parent, name);

@@ -1,6 +1,7 @@
 // The older battle template's scene ("GameMain"): the scene objects its classes expect (GameMainData
 // with its attack-box corners, the camera, the sound player, the player plane, the wave, boss, raider
-// and gold-plane spawners, a language label) and the touch panel that its missing touch script was.
+// and gold-plane spawners, a language label), and a touch panel in place of the template's touch
+// script, which the code doesn't hold.
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -20,9 +21,11 @@ public static class OldBattleScene
         GameMainData data = main.AddComponent<GameMainData>();
         main.AddComponent<SystemGameData>();
         data.WorldSize = new Vector3(8, 5, 10);
+        // The goal the plane starts at (it flies PlaneOffset ahead of the goal).
         data.PlanGoPos = new Vector3(0, 0, -4);
         data.myAttackOBJ = new[] { Corner(main, "AttackMin", -3.5f, -5), Corner(main, "AttackMax", 3.5f, 6) };
         data.EnemyAttackOBJ = new[] { Corner(main, "EnemyAttackMin", -3, -4.5f), Corner(main, "EnemyAttackMax", 3, 3) };
+        // In play and firing from the start.
         data.MyPlanFire_Key = true;
         data.Touch_Key = true;
 
