@@ -142,15 +142,13 @@ public class OldBattleTests
     public void SoundMusicAndTextsFollowTheSavedSwitches()
     {
         StartBattle(sound: true, language: 0);
-        Engine.Run(1);
+        Assert.True(Engine.RunUntil(() => Muise_Sound.FX_Sound.list_Sound.Count > 0, 1));
         Assert.True(Engine.Find("Sound").GetComponent<AudioSource>().isPlaying);
-        Assert.NotEmpty(Muise_Sound.FX_Sound.list_Sound);
         Assert.True(OnScreen("LevelLabel \"<Level> \""));
 
         StartBattle(sound: false, language: 1);
-        Engine.Run(1);
+        Assert.False(Engine.RunUntil(() => Muise_Sound.FX_Sound.list_Sound.Count > 0, 1));
         Assert.False(Engine.Find("Sound").GetComponent<AudioSource>().isPlaying);
-        Assert.Empty(Muise_Sound.FX_Sound.list_Sound);
         Assert.True(OnScreen("LevelLabel \"<等级> \""));
     }
 }

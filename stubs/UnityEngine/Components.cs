@@ -145,7 +145,7 @@ namespace UnityEngine
         }
     }
     public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh { get; set; } = new Mesh(); }
+    public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh { get; set; } = new Mesh { vertices = new Vector3[1] }; }  // blank mesh: one vertex at the origin
     public class TrailRenderer : Renderer
     {
         public float time { get; set; } = 5f;
@@ -223,9 +223,11 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
         public float volume { get; set; } = 1f;
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
+        // Clips are blank and have no length: a clip that doesn't loop has ended by the next frame.
+        bool playing; int playedAt;
+        public bool isPlaying => playing && (loop || Engine.Frame == playedAt);
+        public void Play() { playing = true; playedAt = Engine.Frame; }
+        public void Stop() => playing = false;
     }
 
     public class Animator : Behaviour

@@ -31,6 +31,7 @@ namespace UnityEngine
         static string pendingScene;
         static double fixedTime;
         static int frame, deferDepth;
+        internal static int Frame => frame;
         internal static bool buildingTemplate;
 
         class Timer { public MonoBehaviour mb; public string name; public double at; public float repeat; }
