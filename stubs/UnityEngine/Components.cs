@@ -101,9 +101,9 @@ namespace UnityEngine
         }
 
         // Whether two world shapes meet (touching counts).
-        internal static bool Meet(Collider x, Collider y)
+        // Two world shapes (a box: min a, max b, r < 0; a sphere: centre a, radius r) meet.
+        internal static bool Meet(Vector3 a1, Vector3 b1, float r1, Vector3 a2, Vector3 b2, float r2)
         {
-            if (!x.Shape(out var a1, out var b1, out var r1) || !y.Shape(out var a2, out var b2, out var r2)) return false;
             if (r1 >= 0 && r2 >= 0) return (a1 - a2).sqrMagnitude <= (r1 + r2) * (r1 + r2);
             if (r1 < 0 && r2 < 0)
                 return a1.x <= b2.x && a2.x <= b1.x && a1.y <= b2.y && a2.y <= b1.y && a1.z <= b2.z && a2.z <= b1.z;

@@ -280,31 +280,48 @@ namespace UnityEngine
         {
             var list = new List<Collider>();
             foreach (var c in colliders)
-                if (c.enabled && !c.destroyed && c.go.activeInHierarchy) list.Add(c);
+                if (Live(c)) list.Add(c);
             return list;
         }
 
         static void Contacts()
         {
             var live = LiveColliders();
+            // Each collider's world shape once a step, with its bounds for a quick reject.
+            var shapes = new (bool ok, Vector3 a, Vector3 b, float r, Vector3 lo, Vector3 hi)[live.Count];
+            for (int i = 0; i < live.Count; i++)
+            {
+                bool ok = live[i].Shape(out var a, out var b, out var r);
+                var ext = Vector3.one * Math.Max(r, 0);
+                shapes[i] = (ok, a, b, r, r < 0 ? a : a - ext, r < 0 ? b : a + ext);
+            }
             var now = new HashSet<(Collider, Collider)>();
             var enters = new List<(Collider, Collider)>();
             for (int i = 0; i < live.Count; i++)
+            {
+                var x = shapes[i];
+                if (!x.ok) continue;
                 for (int j = i + 1; j < live.Count; j++)
                 {
-                    if (live[i].go == live[j].go || !Physics.Meet(live[i], live[j])) continue;
+                    var y = shapes[j];
+                    if (!y.ok || x.lo.x > y.hi.x || y.lo.x > x.hi.x || x.lo.y > y.hi.y || y.lo.y > x.hi.y || x.lo.z > y.hi.z || y.lo.z > x.hi.z) continue;
+                    if (live[i].go == live[j].go || !Physics.Meet(x.a, x.b, x.r, y.a, y.b, y.r)) continue;
                     var key = (live[i], live[j]);
                     now.Add(key);
                     if (!touching.Contains(key)) enters.Add(key);
                 }
+            }
             touching = now;
             foreach (var (a, b) in enters)
             {
-                if (a.destroyed || b.destroyed) continue;
+                // A collider that an earlier contact of this step took out of the scene gets no more callbacks.
+                if (!Live(a) || !Live(b)) { touching.Remove((a, b)); continue; }
                 SendTrigger(a.go, b);
                 SendTrigger(b.go, a);
             }
         }
+
+        static bool Live(Collider c) => c.enabled && !c.destroyed && c.go.activeInHierarchy;
 
         static void SendTrigger(GameObject go, Collider other)
         {
