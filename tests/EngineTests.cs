@@ -50,12 +50,7 @@ public class EngineTests
     [Fact]
     public void EnemyBulletReachingThePlayersPlaneDamagesItAndGoesBackToThePool()
     {
-        GameFixture.StartFresh();
-        DataManager.Instance.Init();
-        FightPlayerInfoManager.Instance.bigStageIndex = 1;
-        FightPlayerInfoManager.Instance.littleStageIndex = 1;
-        Engine.LoadScene("FightScene");
-        Engine.Run(0.1f);
+        GameFixture.EnterFight();
         int life = FightPlayerInfoManager.Instance.life;
 
         GameObject player = GameObject.FindGameObjectWithTag("Player");

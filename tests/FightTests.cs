@@ -6,17 +6,11 @@ using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using Xunit;
+using static GameFixture;
 
 public class FightTests
 {
     private static bool Shown(string path) => Engine.Find(path) != null;
-
-    /// <summary>A tap, and the frame it is handled in.</summary>
-    private static void Click(string path)
-    {
-        Assert.True(Engine.Click(path), "no button at " + path + "\n" + Engine.ScreenText());
-        Engine.Step();
-    }
 
     /// <summary>
     /// Plays on until the condition holds; red envelope offers that a drop brings up meanwhile are
@@ -32,13 +26,6 @@ public class FightTests
             }
             return until();
         }, seconds);
-    }
-
-    private static string Text(string path)
-    {
-        GameObject go = Engine.Find(path);
-        Assert.True(go != null, "nothing shown at " + path + "\n" + Engine.ScreenText());
-        return go.GetComponent<TMP_Text>().text;
     }
 
     /// <summary>Runs until the object shows, and a frame more (its buttons take taps from then on).</summary>

@@ -40,6 +40,38 @@ public static class GameFixture
         Engine.LoadScene("StartScene");
     }
 
+    /// <summary>Stage 1-1's FightScene loaded straight after a fresh start, and its first frames run.</summary>
+    public static void EnterFight()
+    {
+        StartFresh();
+        DataManager.Instance.Init();
+        FightPlayerInfoManager.Instance.bigStageIndex = 1;
+        FightPlayerInfoManager.Instance.littleStageIndex = 1;
+        Engine.LoadScene("FightScene");
+        Engine.Run(0.1f);
+    }
+
+    /// <summary>The text shown at a path (the test fails if nothing is shown there).</summary>
+    public static string Text(string path)
+    {
+        GameObject go = Engine.Find(path);
+        if (go == null)
+        {
+            throw new Exception("nothing shown at " + path + "\n" + Engine.ScreenText());
+        }
+        return go.GetComponent<TMPro.TMP_Text>().text;
+    }
+
+    /// <summary>A tap on the button at a path, and the frame it is handled in.</summary>
+    public static void Click(string path)
+    {
+        if (!Engine.Click(path))
+        {
+            throw new Exception("no button at " + path + "\n" + Engine.ScreenText());
+        }
+        Engine.Step();
+    }
+
     /// <summary>
     /// A player who has cleared the given number of stages (already registered on the server, the
     /// consent already given on this device) starts the game and plays until the main menu shows.

@@ -6,6 +6,7 @@ using LitJson;
 using TMPro;
 using UnityEngine;
 using Xunit;
+using static GameFixture;
 
 public class PopupTests
 {
@@ -25,19 +26,6 @@ public class PopupTests
         }
         Assert.True(Engine.RunUntil(() => Engine.Find("MainUI/MainPanel") != null, 20f), Engine.ScreenText());
         Engine.Run(1f);
-    }
-
-    private static string Text(string path)
-    {
-        GameObject go = Engine.Find(path);
-        Assert.True(go != null, "nothing shown at " + path + "\n" + Engine.ScreenText());
-        return go.GetComponent<TMP_Text>().text;
-    }
-
-    private static void Click(string path)
-    {
-        Assert.True(Engine.Click(path), "no button at " + path + "\n" + Engine.ScreenText());
-        Engine.Step();
     }
 
     private static T Popup<T>(string name) where T : Component

@@ -7,21 +7,10 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameFixture;
 
 public class StartTests
 {
-    private static string Text(string path)
-    {
-        GameObject go = Engine.Find(path);
-        Assert.True(go != null, "nothing shown at " + path + "\n" + Engine.ScreenText());
-        return go.GetComponent<TMP_Text>().text;
-    }
-
-    private static void Click(string path)
-    {
-        Assert.True(Engine.Click(path), "no button at " + path + "\n" + Engine.ScreenText());
-    }
-
     private static bool RunUntilShown(string path, float seconds = 10f)
     {
         return Engine.RunUntil(() => Engine.Find(path) != null, seconds);

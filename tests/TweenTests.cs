@@ -2,19 +2,10 @@
 // and success popups, an enemy flying its DOTweenPath, pausing it through GamePause.
 using UnityEngine;
 using Xunit;
+using static GameFixture;
 
 public class TweenTests
 {
-    static void EnterFight()
-    {
-        GameFixture.StartFresh();
-        DataManager.Instance.Init();
-        FightPlayerInfoManager.Instance.bigStageIndex = 1;
-        FightPlayerInfoManager.Instance.littleStageIndex = 1;
-        Engine.LoadScene("FightScene");
-        Engine.Run(0.1f);
-    }
-
     // As Enemy1GeneratorController's Generate2_0 places one, on the right, away from the player's shots.
     static GameObject SpawnEnemy1_1()
     {
