@@ -455,8 +455,6 @@ public class UITask : MonoBehaviour, IMsgReceiver
         JsonData reward = JsonMapper.ToObject(jd["data"]["rewards"].ToString());
         JsonData item = reward[0];
         
-        // Not added again here: HttpManager.RequestProfitTaskGainSuccess has already added this reward.
-        // PlayerInfo.Instance.setGold(float.Parse(item["value"].ToString()));
         MainPanelController.Instance.updateGold();
         // The amount is kept so videoOver can show it once the rewarded video closes.
         gold = item["value"].ToString();

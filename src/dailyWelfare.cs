@@ -218,8 +218,6 @@ public class dailyWelfare : MonoBehaviour, IMsgReceiver
         // first reward is used.
         JsonData jsonDatas = JsonMapper.ToObject(json["data"]["rewards"].ToString());
         var currentProfitTask = jsonDatas[0];
-        // Not added again here: HttpManager.RequestProfitTaskGainSuccess has already added this reward.
-        // PlayerInfo.Instance.setGold(float.Parse(currentProfitTask["value"].ToString()));
         MainPanelController.Instance.updateGold();
         // goldNum is stored because the award panel opens only when the RewardedVideoClosed
         // message comes back in videoOver.

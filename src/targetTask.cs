@@ -192,8 +192,6 @@ public class targetTask : MonoBehaviour, IMsgReceiver
         JsonData reward = JsonMapper.ToObject(jd["data"]["rewards"].ToString());
         JsonData item = reward[0];
 
-        // Not added again here: HttpManager.RequestProfitTaskGainSuccess has already added this reward.
-        // PlayerInfo.Instance.setGold(float.Parse(item["value"].ToString()));
         MainPanelController.Instance.updateGold();
         // The success tip appears only when the video closes, through videoOver.
         NBMediationManager.Instance.ShowRewardedVideo(ShowRewardedVideoType.None, null);
