@@ -10,10 +10,22 @@ namespace DG.Tweening.Core
     public abstract class ABSAnimationComponent : MonoBehaviour
     {
         public UnityEvent onComplete = new UnityEvent();
+        public bool autoPlay = true;
 
-        public abstract void DOPlay();
-        public abstract void DOPause();
-        public abstract void DORestart(bool fromHere = false);
+        protected Tweener tween;
+        // The component's tween, made once.
+        protected abstract Tweener Tween();
+
+        void Awake()
+        {
+            if (tween != null) return;
+            Tween();
+            if (!autoPlay) tween.Pause();
+        }
+
+        public virtual void DOPlay() => Tween().Play();
+        public virtual void DOPause() => Tween().Pause();
+        public virtual void DORestart(bool fromHere = false) => Tween().Restart(fromHere);
     }
 
     public enum DOTweenAnimationType { LocalMove, LocalRotate, Scale }
@@ -28,25 +40,13 @@ namespace DG.Tweening
     {
         public float duration = 1;
         public Ease easeType = Ease.OutQuad;
-        public bool autoPlay = true;
         public bool isLocal;
         public PathType pathType = PathType.CatmullRom;
         public List<Vector3> wps = new List<Vector3>();
 
-        Tweener tween;
-
-        Tweener Tween() => tween ??= ShortcutExtensions.PathTween(transform, wps, duration, pathType, isLocal, true)
+        protected override Tweener Tween() => tween ??= ShortcutExtensions.PathTween(transform, wps, duration, pathType, isLocal, true)
             .SetEase(easeType).OnComplete(() => onComplete.Invoke());
 
-        void Awake()
-        {
-            if (tween != null) return;
-            Tween();
-            if (!autoPlay) tween.Pause();
-        }
-
-        public override void DOPlay() => Tween().Play();
-        public override void DOPause() => Tween().Pause();
         public override void DORestart(bool fromHere = false) => Tween().Restart(true);
     }
 
@@ -58,11 +58,8 @@ namespace DG.Tweening
         public Ease easeType = Ease.OutQuad;
         public int loops = 1;
         public LoopType loopType;
-        public bool autoPlay = true;
 
-        Tweener tween;
-
-        Tweener Tween()
+        protected override Tweener Tween()
         {
             if (tween != null) return tween;
             Transform t = transform;
@@ -77,16 +74,5 @@ namespace DG.Tweening
             tween.loops = loops; tween.loopType = loopType;
             return tween;
         }
-
-        void Awake()
-        {
-            if (tween != null) return;
-            Tween();
-            if (!autoPlay) tween.Pause();
-        }
-
-        public override void DOPlay() => Tween().Play();
-        public override void DOPause() => Tween().Pause();
-        public override void DORestart(bool fromHere = false) => Tween().Restart(fromHere);
     }
 }
