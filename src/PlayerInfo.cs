@@ -162,11 +162,7 @@ public class PlayerInfo : IMsgSender
     /// </summary>
     public void setGameProp(JsonData data)
     {
-        gamePropDic.Clear();
-        for (int i = 0; i < data.Count; i++)
-        {
-            gamePropDic[int.Parse(data[i]["id"].ToString())] = data[i];
-        }
+        IndexProps(gamePropDic, data, "id");
     }
 
     public JsonData getGameProp(int propId)
@@ -182,10 +178,15 @@ public class PlayerInfo : IMsgSender
     /// </summary>
     public void SetUserProp(JsonData data)
     {
-        userPropDic.Clear();
+        IndexProps(userPropDic, data, "propId");
+    }
+
+    private static void IndexProps(Dictionary<int, JsonData> dic, JsonData data, string idKey)
+    {
+        dic.Clear();
         for (int i = 0; i < data.Count; i++)
         {
-            userPropDic[int.Parse(data[i]["propId"].ToString())] = data[i];
+            dic[int.Parse(data[i][idKey].ToString())] = data[i];
         }
     }
 
