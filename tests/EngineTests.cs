@@ -5,7 +5,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class EngineTests
+public class EngineTests : GameTest
 {
     [Fact]
     public void DeleteObjRemovesItsObjectAfterDelTime()

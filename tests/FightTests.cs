@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 using static GameFixture;
 
-public class FightTests
+public class FightTests : GameTest
 {
     private static bool Shown(string path) => Engine.Find(path) != null;
 
@@ -28,22 +28,6 @@ public class FightTests
         }, seconds);
     }
 
-    /// <summary>Runs until the object shows, and a frame more (its buttons take taps from then on).</summary>
-    private static void RunUntilShown(string path, float seconds)
-    {
-        Assert.True(Engine.RunUntil(() => Shown(path), seconds), path + " did not show\n" + Engine.ScreenText());
-        Engine.Step();
-    }
-
-    /// <summary>A new player agrees to the terms, logs in and is flown to stage 1's briefing.</summary>
-    private static void EnterFirstStage()
-    {
-        GameFixture.StartFresh();
-        Engine.Step();
-        Click("LoadingPanel/ServiceAndPolicyPanel/ButtonAgree");
-        RunUntilShown("MapUI/DialogPanel", 30f);
-    }
-
     /// <summary>Ends the briefing and waits until the plane has flown in and fights.</summary>
     private static void StartFight()
     {
@@ -56,7 +40,7 @@ public class FightTests
     [Fact]
     public void NewPlayerFightsTheFirstStageFromTheBriefingToTheResults()
     {
-        EnterFirstStage();
+        EnterFight();
         TMP_Text line = Engine.Find("MapUI/DialogPanel/textDialogContent").GetComponent<TMP_Text>();
         Assert.StartsWith("第1战区", line.text);
         Engine.Run(0.5f);
@@ -114,7 +98,7 @@ public class FightTests
     [Fact]
     public void PauseStopsEveryMoverUntilContinueAndTheFirstStageCannotBeGivenUp()
     {
-        EnterFirstStage();
+        EnterFight();
         StartFight();
         Assert.True(Engine.RunUntil(() => Container("EnemyContainer").childCount > 0 && Container("EnemyBulletContainer").childCount > 0, 20f));
         Engine.Run(0.3f);
@@ -162,7 +146,7 @@ public class FightTests
     [Fact]
     public void PlaneShotDownShowsGameOverAndTheAdRevivesItForARestart()
     {
-        EnterFirstStage();
+        EnterFight();
         StartFight();
         PlayerPlaneController plane = PlayerPlaneController.Instance;
         // A hit that takes the last life, with enemies about and the plane not flashing from an earlier hit.
@@ -188,7 +172,7 @@ public class FightTests
     [Fact]
     public void RedEnvelopeCaughtInTheFightPausesItAndTheAdPaysItOut()
     {
-        EnterFirstStage();
+        EnterFight();
         StartFight();
         // A red envelope as a boss drops it, falling onto the plane.
         GameObject envelope = PoolManager.Instance.GetObject("Prefabs/DropItem/RedEnvelopeItem3");
@@ -232,7 +216,7 @@ public class FightTests
     [Fact]
     public void HitsFlashTheShieldBlocksAndTheLastHitEndsTheFight()
     {
-        EnterFirstStage();
+        EnterFight();
         StartFight();
         PlayerPlaneController plane = PlayerPlaneController.Instance;
         FightPlayerInfoManager fight = FightPlayerInfoManager.Instance;
@@ -271,7 +255,7 @@ public class FightTests
     [InlineData(6, 14, 0, false)]
     public void MissionFlagsFollowHitsKillsAndEnvelopes(int hits, int kills, int envelopes, bool complete)
     {
-        EnterFirstStage();
+        EnterFight();
         StartFight();
         FightPlayerInfoManager fight = FightPlayerInfoManager.Instance;
         Engine.Run(3f);
@@ -298,7 +282,7 @@ public class FightTests
     [Fact]
     public void DragMovesThePlaneUpToTheEdgeOfTheField()
     {
-        EnterFirstStage();
+        EnterFight();
         Click("MapUI/DialogPanel/buttonContinue");
         Transform plane = Engine.Find("Player").transform;
         // Still flying in: drags are ignored.

@@ -6,7 +6,7 @@ using LitJson;
 using UnityEngine;
 using Xunit;
 
-public class GameClassTests
+public class GameClassTests : GameTest
 {
     [Fact]
     public void ConfigEntriesReadAsTheirCallersIndexThem()

@@ -7,6 +7,18 @@ using System.Reflection;
 using QFramework;
 using UnityEngine;
 
+/// <summary>
+/// Every test class's base: after each test, an exception that the game's code threw on the test's way (the
+/// engine logs it and carries on, as Unity does) fails the test.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    public void Dispose()
+    {
+        GameFixture.AssertNothingThrown();
+    }
+}
+
 public static class GameFixture
 {
     private static bool registered;
@@ -40,15 +52,38 @@ public static class GameFixture
         Engine.LoadScene("StartScene");
     }
 
-    /// <summary>Stage 1-1's FightScene loaded straight after a fresh start, and its first frames run.</summary>
+    /// <summary>Fails with every exception that the game threw since the last fresh start.</summary>
+    public static void AssertNothingThrown()
+    {
+        string thrown = "";
+        foreach (Exception e in Engine.Errors)
+        {
+            thrown += e + "\n";
+        }
+        Engine.Errors.Clear();
+        if (thrown != "")
+        {
+            throw new Exception("the game threw:\n" + thrown);
+        }
+    }
+
+    /// <summary>A new player agrees to the terms, logs in and is flown to stage 1's briefing, as the program does.</summary>
     public static void EnterFight()
     {
         StartFresh();
-        DataManager.Instance.Init();
-        FightPlayerInfoManager.Instance.bigStageIndex = 1;
-        FightPlayerInfoManager.Instance.littleStageIndex = 1;
-        Engine.LoadScene("FightScene");
-        Engine.Run(0.1f);
+        Engine.Step();
+        Click("LoadingPanel/ServiceAndPolicyPanel/ButtonAgree");
+        RunUntilShown("MapUI/DialogPanel", 30f);
+    }
+
+    /// <summary>Runs until the object shows, and a frame more (its buttons take taps from then on).</summary>
+    public static void RunUntilShown(string path, float seconds = 10f)
+    {
+        if (!Engine.RunUntil(() => Engine.Find(path) != null, seconds))
+        {
+            throw new Exception(path + " did not show\n" + Engine.ScreenText());
+        }
+        Engine.Step();
     }
 
     /// <summary>The text shown at a path (the test fails if nothing is shown there).</summary>
@@ -75,13 +110,18 @@ public static class GameFixture
     /// <summary>
     /// A player who has cleared the given number of stages (already registered on the server, the
     /// consent already given on this device) starts the game and plays until the main menu shows.
+    /// What else the player did before this start is done by beforeStart.
     /// </summary>
-    public static void EnterMainMenu(int clearedStages)
+    public static void EnterMainMenu(int clearedStages, Action beforeStart = null)
     {
         StartFresh();
         ServerFixture.Post("user/register");
         ServerFixture.Post("battle/gain/" + clearedStages);
         PlayerPrefs.SetInt("lookedServiceAndPolicyFlag", 1);
+        if (beforeStart != null)
+        {
+            beforeStart();
+        }
         if (!Engine.RunUntil(() => MainPanelController.Instance != null && MainPanelController.Instance.gameObject.activeInHierarchy, 20f))
         {
             throw new Exception("the main menu did not show:\n" + Engine.ScreenText());

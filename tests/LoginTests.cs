@@ -1,11 +1,12 @@
-// Job 1 (log in / register) through the game's own HttpManager chain against the server stand-in.
+// Job 1's error path (log in with no network) through the game's own HttpManager chain; the first run's
+// login itself is StartTests.FirstRunShowsTheTermsThenRegistersAndFliesTheFirstStage.
 using System;
 using System.Collections.Generic;
 using QFramework;
 using UnityEngine;
 using Xunit;
 
-public class LoginTests
+public class LoginTests : GameTest
 {
     /// <summary>Records which logic messages were sent while it lives.</summary>
     private class Messages : IMsgReceiver, IDisposable
@@ -29,34 +30,6 @@ public class LoginTests
                 this.UnRegisterLogicMsg(h.Key, h.Value);
             }
         }
-    }
-
-    private static bool LogIn(Messages messages)
-    {
-        // A first run: the consent panel's button starts the login.
-        Assert.True(Engine.Click("LoadingPanel/ServiceAndPolicyPanel/ButtonAgree"));
-        return Engine.RunUntil(() => messages.Sent.Contains(QMsgType.RequestSingleBattleListSuccess), 20f);
-    }
-
-    [Fact]
-    public void NewPlayerRegistersAndGetsTheFirstStage()
-    {
-        GameFixture.StartFresh();
-        Engine.Step();
-        using (Messages messages = new Messages(QMsgType.RefreshVitality, QMsgType.RefreshMoney, QMsgType.RequestSingleBattleListSuccess))
-        {
-            Assert.True(LogIn(messages));
-            Assert.Contains(QMsgType.RefreshVitality, messages.Sent);
-            Assert.Contains(QMsgType.RefreshMoney, messages.Sent);
-        }
-        Assert.True(PlayerInfo.Instance.isRegister);
-        Assert.StartsWith("游客", PlayerInfo.Instance.fullName);
-        Assert.NotEqual("", PlayerInfo.Instance.tokenId);
-        Assert.Equal(30, PlayerInfo.Instance.vitality);
-        Assert.Equal(5, PlayerInfo.Instance.addVitalityInterval);
-        Assert.Equal(1, DataManager.Instance.currentUnLockStageIndex);
-        Assert.False(DataManager.Instance.allStageClear);
-        Assert.NotNull(DataManager.Instance.GetStageServerInfo(1));
     }
 
     [Fact]

@@ -5,7 +5,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class OldBattleTests
+public class OldBattleTests : GameTest
 {
     // The battle scene from its start, with the sound, music and language switches given.
     static GameMainData StartBattle(bool sound = true, int language = 0)

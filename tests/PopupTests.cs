@@ -8,23 +8,15 @@ using UnityEngine;
 using Xunit;
 using static GameFixture;
 
-public class PopupTests
+public class PopupTests : GameTest
 {
     private const string Popups = "MainUI/PopupPanel/";
     private const string Award = "MainUI/AwardPanel/";
 
-    /// <summary>A registered player with that many stages cleared logs in and reaches the main menu.</summary>
+    /// <summary>A registered player with that many stages cleared reaches the main menu, and a second passes.</summary>
     private static void Enter(int clearedStages = 8, Action beforeStart = null)
     {
-        GameFixture.StartFresh();
-        ServerFixture.Post("user/register");
-        ServerFixture.Post("battle/gain/" + clearedStages);
-        PlayerPrefs.SetInt("lookedServiceAndPolicyFlag", 1);
-        if (beforeStart != null)
-        {
-            beforeStart();
-        }
-        Assert.True(Engine.RunUntil(() => Engine.Find("MainUI/MainPanel") != null, 20f), Engine.ScreenText());
+        EnterMainMenu(clearedStages, beforeStart);
         Engine.Run(1f);
     }
 

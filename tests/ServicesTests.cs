@@ -8,7 +8,7 @@ using ThinkingAnalytics;
 using UnityEngine;
 using Xunit;
 
-public class ServicesTests
+public class ServicesTests : GameTest
 {
     private class Receiver : IMsgReceiver { }
 

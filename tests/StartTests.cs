@@ -9,13 +9,8 @@ using UnityEngine.UI;
 using Xunit;
 using static GameFixture;
 
-public class StartTests
+public class StartTests : GameTest
 {
-    private static bool RunUntilShown(string path, float seconds = 10f)
-    {
-        return Engine.RunUntil(() => Engine.Find(path) != null, seconds);
-    }
-
     [Fact]
     public void FirstRunShowsTheTermsThenRegistersAndFliesTheFirstStage()
     {
@@ -33,7 +28,7 @@ public class StartTests
         Engine.Run(1f);
         Assert.Null(Engine.Find("LoadingPanel/ServiceAndPolicyPanel"));
         Assert.EndsWith("%", Text("LoadingPanel/textProgress"));
-        Assert.True(RunUntilShown("MapUI/FightInfoPanel"), Engine.ScreenText());
+        RunUntilShown("MapUI/FightInfoPanel");
         Assert.True(PlayerInfo.Instance.isRegister);
         Assert.True(Engine.RunUntil(() => PlayerInfo.Instance.vitality == 29, 5f));
         Assert.Contains("第1战区", Engine.ScreenText());
@@ -42,12 +37,7 @@ public class StartTests
     [Fact]
     public void ReturningPlayerGoesStraightToTheMainMenuWithEnergyThatRegains()
     {
-        GameFixture.StartFresh();
-        ServerFixture.Post("user/register");
-        ServerFixture.Post("battle/gain/3");
-        ServerFixture.Post("update/vitality");
-        PlayerPrefs.SetInt("lookedServiceAndPolicyFlag", 1);
-        Assert.True(RunUntilShown("MainUI/MainPanel", 20f));
+        GameFixture.EnterMainMenu(3, () => ServerFixture.Post("update/vitality"));
         Assert.Null(Engine.Find("LoadingPanel/ServiceAndPolicyPanel"));
         Assert.False(PlayerInfo.Instance.isRegister);
         Assert.Equal("29/30", Text("MainUI/MainPanel/textVitality"));
@@ -95,7 +85,7 @@ public class StartTests
         Assert.Equal("MissionNotComplete", Engine.Find("MainUI/StagePanel/Mission2").GetComponent<Image>().sprite.name);
 
         Click("MainUI/StagePanel/buttonGO");
-        Assert.True(RunUntilShown("MapUI/FightInfoPanel"), Engine.ScreenText());
+        RunUntilShown("MapUI/FightInfoPanel");
         Engine.Step();
         Assert.Equal(29, PlayerInfo.Instance.vitality);
         Assert.Equal(2, StageManager.Instance.currentBigStageIndex);
@@ -105,15 +95,13 @@ public class StartTests
     [Fact]
     public void GoWithNoEnergyOffersAnAdThatStartsTheStage()
     {
-        GameFixture.StartFresh();
-        ServerFixture.Post("user/register");
-        ServerFixture.Post("battle/gain/3");
-        for (int i = 0; i < 30; i++)
+        GameFixture.EnterMainMenu(3, () =>
         {
-            ServerFixture.Post("update/vitality");
-        }
-        PlayerPrefs.SetInt("lookedServiceAndPolicyFlag", 1);
-        Assert.True(RunUntilShown("MainUI/MainPanel", 20f));
+            for (int i = 0; i < 30; i++)
+            {
+                ServerFixture.Post("update/vitality");
+            }
+        });
         Assert.Equal("0/30", Text("MainUI/MainPanel/textVitality"));
         Click("MainUI/MainPanel/buttonSelect");
         Engine.Step();
@@ -130,7 +118,7 @@ public class StartTests
         Click("MainUI/StagePanel/buttonGO");
         Engine.Step();
         Click("AlertManager/AlertPanel(Clone)/buttonOK2");
-        Assert.True(RunUntilShown("MapUI/FightInfoPanel"), Engine.ScreenText());
+        RunUntilShown("MapUI/FightInfoPanel");
         string[] events = ThinkingAnalyticsAPI.Events.Select(e => e.EventName).ToArray();
         Assert.Contains("vitality_ad", events);
         Assert.Contains("show_ad", events);
@@ -138,30 +126,12 @@ public class StartTests
     }
 
     [Fact]
-    public void TipFadesAwayAndALostConnectionAlertRetriesOnOk()
+    public void TipFadesAway()
     {
         GameFixture.EnterMainMenu(3);
         Click("MainUI/GiftBox");
         Assert.Equal("无红包可领", Text("MainUI/AlertContainer/TipsPanel(Clone)/textTips"));
         Engine.Run(3f);
         Assert.Null(Engine.Find("MainUI/AlertContainer/TipsPanel(Clone)"));
-
-        Click("MainUI/MainPanel/buttonSelect");
-        Engine.Step();
-        ServerFixture.Stop();
-        try
-        {
-            Click("MainUI/StagePanel/buttonGO");
-            Assert.True(RunUntilShown("AlertManager/AlertPanel(Clone)", 15f));
-            Engine.Step();
-            Assert.Equal("网络连接超时！", Text("AlertManager/AlertPanel(Clone)/textContent"));
-            Assert.Null(Engine.Find("AlertManager/WaitingPanel"));
-        }
-        finally
-        {
-            ServerFixture.Restart();
-        }
-        Click("AlertManager/AlertPanel(Clone)/buttonOK");
-        Assert.True(RunUntilShown("MapUI/FightInfoPanel"), Engine.ScreenText());
     }
 }

@@ -34,6 +34,11 @@ namespace UnityEngine
         internal static int Frame => frame;
         internal static bool buildingTemplate;
 
+        // What the game's code threw in messages, clicks, coroutines and frame calls: logged and carried on
+        // past, as Unity does, and kept here until the next Reset.
+        public static readonly List<Exception> Errors = new List<Exception>();
+        static void Caught(Exception e) { Errors.Add(e); Debug.LogError(e); }
+
         class Timer { public MonoBehaviour mb; public string name; public double at; public float repeat; }
 
         static string dataDir, resourcesDir;
@@ -107,7 +112,7 @@ namespace UnityEngine
                 foreach (Action a in FrameUpdate.GetInvocationList())
                 {
                     try { a(); }
-                    catch (Exception e) { Debug.LogError(e); }
+                    catch (Exception e) { Caught(e); }
                 }
             Broadcast("LateUpdate");
             foreach (var d in destroys.ToArray())
@@ -143,7 +148,7 @@ namespace UnityEngine
                 foreach (var c in go.components) c.destroyed = true;
             }
             objects.Clear(); behaviours.Clear(); colliders.Clear(); toStart.Clear(); coroutines.Clear();
-            timers.Clear(); destroys.Clear(); touching.Clear(); deferred.Clear();
+            timers.Clear(); destroys.Clear(); touching.Clear(); deferred.Clear(); Errors.Clear();
             deferDepth = 0; frame = 0; fixedTime = 0; pendingScene = null; FrameUpdate = null;
             Time.now = 0; Time.deltaTime = 0; Time.timeScale = 1f;
             Resources.Forget();
@@ -265,7 +270,7 @@ namespace UnityEngine
             var m = Method(mb.GetType(), name, args.Length);
             if (m == null) return false;
             try { m.Invoke(mb, args); }
-            catch (TargetInvocationException e) { Debug.LogError(e.InnerException); }
+            catch (TargetInvocationException e) { Caught(e.InnerException); }
             return true;
         }
 
@@ -351,7 +356,7 @@ namespace UnityEngine
                 var top = co.stack.Peek();
                 bool more;
                 try { more = top.MoveNext(); }
-                catch (Exception e) { Debug.LogError(e); co.done = true; return; }
+                catch (Exception e) { Caught(e); co.done = true; return; }
                 if (!more)
                 {
                     co.stack.Pop();
@@ -485,7 +490,7 @@ namespace UnityEngine
             var button = Find(path)?.Find(typeof(Button)) as Button;
             if (button == null || !button.enabled) return false;
             try { button.onClick.Invoke(); }
-            catch (Exception e) { Debug.LogError(e); }
+            catch (Exception e) { Caught(e); }
             return true;
         }
 
@@ -512,7 +517,7 @@ namespace UnityEngine
         static void Guard(Action a)
         {
             try { a(); }
-            catch (Exception e) { Debug.LogError(e); }
+            catch (Exception e) { Caught(e); }
         }
 
         public static string ScreenText()
