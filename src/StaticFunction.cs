@@ -281,8 +281,9 @@ public class StaticFunction
 	/// </summary>
 	public float FormatFloatDot2(float f)
 	{
-		// This truncates toward zero instead of rounding, so 1.239 becomes 1.23 and -1.239 becomes
-		// -1.23.
-		return ((int)(f * 100)) / 100f;
+		// The float is read as a decimal of its own 7 significant digits, so 2.1 keeps its cents
+		// (in float, 2.1 * 100 falls just under 210). Below the cent it truncates toward zero
+		// instead of rounding, so 1.239 becomes 1.23 and -1.239 becomes -1.23.
+		return ((int)((decimal)f * 100)) / 100f;
 	}
 }

@@ -288,6 +288,20 @@ public class PopupTests
     }
 
     [Fact]
+    public void CashIsShownToTheCent()
+    {
+        // The server's red envelopes 1-6 pay 0.5 + 0.2 + 0.4 + 0.3 + 0.5 + 0.2.
+        Enter(8, () =>
+        {
+            for (int id = 1; id <= 6; id++)
+            {
+                ServerFixture.Post("profitTaskinfo/gain/" + id + "/-1");
+            }
+        });
+        Assert.Equal("2.1元", Text("MainUI/MainPanel/Top/Diamond/TextDiamond"));
+    }
+
+    [Fact]
     public void HelperGirlWorksIsCollectedAndHerEnergyIsRefilledByAnAd()
     {
         Enter(7, () => ServerFixture.Post("user/add"));
