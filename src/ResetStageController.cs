@@ -5,7 +5,9 @@ using UnityEngine.UI;
 /// The daily stage-reset popup (Prefabs/MainUI/resetStage/UIResetStage), taken from the pool by
 /// MainPanelController. Reset asks the server to start the stages over from stage 1; its reply
 /// re-reads the progress through RequestSingleBattleList, and the player then starts stage 1 from
-/// the main panel. Cancel runs cancelCallBack, which starts the selected stage as it is.
+/// the main panel. Reset also clears the saved mission flags and reads them again, so every
+/// stage's missions can be earned again. Cancel runs cancelCallBack, which starts the selected
+/// stage as it is.
 /// </summary>
 public class ResetStageController : MonoBehaviour
 {
@@ -25,6 +27,8 @@ public class ResetStageController : MonoBehaviour
     void OnButtonResetClick()
     {
         HttpManager.Instance.RequestBattleReset(1);
+        DataManager.Instance.ClearStageMissionCompleteData();
+        DataManager.Instance.LoadStageMissionCompleteData();
         Close();
     }
 

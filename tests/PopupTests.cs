@@ -5,6 +5,7 @@ using System;
 using LitJson;
 using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using static GameFixture;
 
@@ -333,14 +334,26 @@ public class PopupTests
     }
 
     [Fact]
-    public void NewDayPromptResetsTheStagesToTheFirst()
+    public void NewDayPromptResetsTheStagesAndTheirMissionsToTheFirst()
     {
-        Enter(8, () => PlayerPrefs.SetInt("lastFightTime", StaticFunction.Instance.ConvertDateTimeToInt(DateTime.Now.AddDays(-1))));
+        Enter(8, () =>
+        {
+            PlayerPrefs.SetInt("lastFightTime", StaticFunction.Instance.ConvertDateTimeToInt(DateTime.Now.AddDays(-1)));
+            PlayerPrefs.SetString("stageMissionCompleteData", "[{\"missionCompleteFlagList\":[true,false,false,true]}]");
+        });
         Click("MainUI/MainPanel/buttonStart");
         Click(Popups + "UIResetStage(Clone)/ButtonReset");
         Engine.Run(0.5f);
         Assert.Null(Engine.Find(Popups + "UIResetStage(Clone)"));
         Assert.Equal(1, DataManager.Instance.currentUnLockStageIndex);
+
+        Click("MainUI/MainPanel/buttonSelect");
+        Assert.Equal("关卡 : 01", Text("MainUI/StagePanel/textMissionName"));
+        for (int mission = 1; mission <= 4; mission++)
+        {
+            Assert.Equal("MissionNotComplete", Engine.Find("MainUI/StagePanel/Mission" + mission).GetComponent<Image>().sprite.name);
+        }
+        Click("MainUI/StagePanel/buttonBack");
 
         Click("MainUI/MainPanel/buttonStart");
         AssertFight(1, 1);
