@@ -7,12 +7,14 @@ using UnityEngine;
 /// </summary>
 public class PlaneModelController : MonoBehaviour
 {
+    public static PlaneModelController Instance;
    
     private RotateDirection rotateDirection;
     private GameObject PlaneOBJ;
     private List<Material> OBJRender;
     void Awake()
     {
+        Instance = this;
         PlaneOBJ = transform.GetChildByName("Plane_6").gameObject;
         OBJRender=new List<Material>();
     }

@@ -2,6 +2,7 @@
 // popups loaded from their prefabs, the online gift, gift box and helper girls of the menu itself.
 // Every button is pressed by its path, as a player taps it.
 using System;
+using System.IO;
 using LitJson;
 using TMPro;
 using UnityEngine;
@@ -269,7 +270,7 @@ public class PopupTests
     }
 
     [Fact]
-    public void ProfileShowsThePlayerAndThePlaneColourPopupOpens()
+    public void ProfileShowsThePlayer()
     {
         Enter();
         Click("MainUI/MainPanel/Top/Photo");
@@ -283,9 +284,33 @@ public class PopupTests
         Click(panel + "ButtonWithdraw");
         Assert.Null(Engine.Find(panel));
         Popup<withdraw>("UIWithdraw");
+    }
 
+    [Fact]
+    public void PlaneColourChoiceDressesTheMenuModelAndTheNextFightsPlane()
+    {
+        Enter();
         Click("MainUI/MainPanel/buttonChangeColor");
-        Assert.NotNull(Engine.Find(Popups + "UIChangeColor(Clone)"));
+        string panel = Popups + "UIChangeColor(Clone)/";
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            Click(panel + "ButtonDress1");
+            Assert.Contains("dressID:1005", log.ToString());
+            Click(panel + "ButtonClose");
+            Assert.Null(Engine.Find(panel));
+
+            log.GetStringBuilder().Clear();
+            Click("MainUI/MainPanel/buttonStart");
+            AssertFight(2, 2);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.Contains("dressID:1005", log.ToString());
     }
 
     [Fact]
