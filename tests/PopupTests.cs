@@ -2,9 +2,11 @@
 // popups loaded from their prefabs, the online gift, gift box and helper girls of the menu itself.
 // Every button is pressed by its path, as a player taps it.
 using System;
+using System.IO;
 using LitJson;
 using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using static GameFixture;
 
@@ -260,7 +262,7 @@ public class PopupTests : GameTest
     }
 
     [Fact]
-    public void ProfileShowsThePlayerAndThePlaneColourPopupOpens()
+    public void ProfileShowsThePlayer()
     {
         Enter();
         Click("MainUI/MainPanel/Top/Photo");
@@ -274,9 +276,47 @@ public class PopupTests : GameTest
         Click(panel + "ButtonWithdraw");
         Assert.Null(Engine.Find(panel));
         Popup<withdraw>("UIWithdraw");
+    }
 
+    [Fact]
+    public void PlaneColourChoiceDressesTheMenuModelAndTheNextFightsPlane()
+    {
+        Enter();
         Click("MainUI/MainPanel/buttonChangeColor");
-        Assert.NotNull(Engine.Find(Popups + "UIChangeColor(Clone)"));
+        string panel = Popups + "UIChangeColor(Clone)/";
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            Click(panel + "ButtonDress1");
+            Assert.Contains("dressID:1005", log.ToString());
+            Click(panel + "ButtonClose");
+            Assert.Null(Engine.Find(panel));
+
+            log.GetStringBuilder().Clear();
+            Click("MainUI/MainPanel/buttonStart");
+            AssertFight(2, 2);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.Contains("dressID:1005", log.ToString());
+    }
+
+    [Fact]
+    public void CashIsShownToTheCent()
+    {
+        // The server's red envelopes 1-6 pay 0.5 + 0.2 + 0.4 + 0.3 + 0.5 + 0.2.
+        Enter(8, () =>
+        {
+            for (int id = 1; id <= 6; id++)
+            {
+                ServerFixture.Post("profitTaskinfo/gain/" + id + "/-1");
+            }
+        });
+        Assert.Equal("2.1元", Text("MainUI/MainPanel/Top/Diamond/TextDiamond"));
     }
 
     [Fact]
@@ -311,14 +351,26 @@ public class PopupTests : GameTest
     }
 
     [Fact]
-    public void NewDayPromptResetsTheStagesToTheFirst()
+    public void NewDayPromptResetsTheStagesAndTheirMissionsToTheFirst()
     {
-        Enter(8, () => PlayerPrefs.SetInt("lastFightTime", StaticFunction.Instance.ConvertDateTimeToInt(DateTime.Now.AddDays(-1))));
+        Enter(8, () =>
+        {
+            PlayerPrefs.SetInt("lastFightTime", StaticFunction.Instance.ConvertDateTimeToInt(DateTime.Now.AddDays(-1)));
+            PlayerPrefs.SetString("stageMissionCompleteData", "[{\"missionCompleteFlagList\":[true,false,false,true]}]");
+        });
         Click("MainUI/MainPanel/buttonStart");
         Click(Popups + "UIResetStage(Clone)/ButtonReset");
         Engine.Run(0.5f);
         Assert.Null(Engine.Find(Popups + "UIResetStage(Clone)"));
         Assert.Equal(1, DataManager.Instance.currentUnLockStageIndex);
+
+        Click("MainUI/MainPanel/buttonSelect");
+        Assert.Equal("关卡 : 01", Text("MainUI/StagePanel/textMissionName"));
+        for (int mission = 1; mission <= 4; mission++)
+        {
+            Assert.Equal("MissionNotComplete", Engine.Find("MainUI/StagePanel/Mission" + mission).GetComponent<Image>().sprite.name);
+        }
+        Click("MainUI/StagePanel/buttonBack");
 
         Click("MainUI/MainPanel/buttonStart");
         AssertFight(1, 1);
