@@ -1,8 +1,8 @@
 #!/usr/bin/env bash
 # Starts the game: builds it, runs the game server stand-in on 127.0.0.1:$PORT (default 5080) in the
 # background, then the game on the start scene (or the scene named as the first argument), reading
-# typed commands from standard input: wait S, click PATH, drag DX DY, screen, quit. The server stops
-# with the game.
+# typed commands from standard input: wait S, click PATH, drag DX DY, screen, pause, resume, quit.
+# The server stops with the game.
 set -euo pipefail
 cd "$(dirname "$0")"
 DOTNET=${DOTNET:-dotnet}

@@ -1,7 +1,8 @@
 // The phone's services (ads, analytics, the Android activity) reached through the game's own managers
-// in the start scene.
+// in the start scene, and the splash ad the main menu shows when the app comes back from the background.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using NBMediation;
 using QFramework;
 using ThinkingAnalytics;
@@ -63,5 +64,25 @@ public class ServicesTests
             Assert.NotEmpty(androidId);
             Assert.Equal(androidId, PlayerInfo.Instance.divceID);
         }
+    }
+
+    [Fact]
+    public void BackFromTheBackgroundTheMainMenuShowsTheSplashAd()
+    {
+        GameFixture.EnterMainMenu(1);
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            Engine.RunCommands(new StringReader("pause\nwait 1\n"), TextWriter.Null);
+            Assert.DoesNotContain("splash ad", log.ToString());
+            Engine.RunCommands(new StringReader("resume\n"), TextWriter.Null);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.Contains("[Android] the splash ad activity would show now", log.ToString());
     }
 }

@@ -269,10 +269,10 @@ namespace UnityEngine
             return true;
         }
 
-        static void Broadcast(string name)
+        static void Broadcast(string name, params object[] args)
         {
             foreach (var mb in behaviours.ToArray())
-                if (mb.started && mb.onEnabled && !mb.destroyed) Send(mb, name);
+                if (mb.started && mb.onEnabled && !mb.destroyed) Send(mb, name, args);
         }
 
         // ---------- contacts ----------
@@ -531,6 +531,9 @@ namespace UnityEngine
                 var label = c.Label;
                 if (!string.IsNullOrEmpty(label)) sb.Append(" \"").Append(label.Replace("\n", "\\n")).Append('"');
                 if (c is Button) sb.Append(" [button]");
+                if (c is Image image && image.sprite != null) sb.Append(" [sprite ").Append(image.sprite.name).Append(']');
+                if (c is RawImage raw && raw.texture != null) sb.Append(" [texture ").Append(raw.texture.name).Append(']');
+                if (c is AudioSource audio && audio.isPlaying) sb.Append(" [playing]");
             }
             sb.Append('\n');
             foreach (var child in go.transform.children)
@@ -572,6 +575,11 @@ namespace UnityEngine
                     break;
                 case "screen":
                     output.Write(ScreenText());
+                    break;
+                // The app going to the background and back, as the phone tells it.
+                case "pause":
+                case "resume":
+                    Broadcast("OnApplicationPause", cmd == "pause");
                     break;
                 case "quit":
                     break;
