@@ -6,6 +6,7 @@
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class FightScene
 {
@@ -51,6 +52,9 @@ public static class FightScene
         mapManager.mapBackGroundContainer = Child(map, "MapBackGroundContainer");
         mapManager.audioFight = Child(managerObject, "AudioFight").gameObject.AddComponent<AudioSource>();
         mapManager.audioBoss = Child(managerObject, "AudioBoss").gameObject.AddComponent<AudioSource>();
+        // Scene music loops.
+        mapManager.audioFight.loop = true;
+        mapManager.audioBoss.loop = true;
 
         GameObject stageObject = new GameObject("StageManager");
         StageManager stageManager = stageObject.AddComponent<StageManager>();
@@ -119,7 +123,9 @@ public static class FightScene
         ui.AddComponent<RectTransform>();
 
         GameObject hud = UI(ui, "FightInfoPanel");
-        hud.AddComponent<FightInfoPanelController>().CashProgress = BuildCashProgress(hud);
+        FightInfoPanelController info = hud.AddComponent<FightInfoPanelController>();
+        info.CashProgress = BuildCashProgress(hud);
+        BuildBossLife(info, hud);
         UI(ui, "TouchPanel").AddComponent<TouchPanelPanelController>();
 
         MapUIManager uiManager = ui.AddComponent<MapUIManager>();
@@ -159,6 +165,15 @@ public static class FightScene
         UI(UI(cash, "ImageRightRedEnvelope"), "TextRightCash").AddComponent<TextMeshProUGUI>();
         UI(cash, "ImageCashProgressMask");
         return cash.transform;
+    }
+
+    // The boss's life bar: its image and name sit inside the container the HUD shows and hides.
+    static void BuildBossLife(FightInfoPanelController info, GameObject hud)
+    {
+        GameObject container = UI(hud, "bossLifeContainer");
+        info.bossLifeContainer = container.transform;
+        info.imageBossLife = UI(container, "imageBossLife").AddComponent<Image>();
+        info.textBossName = UI(container, "textBossName").AddComponent<TextMeshProUGUI>();
     }
 
     // A popup under the UI root, inactive until MapUIManager shows it, with the "Content" its controller scales in.

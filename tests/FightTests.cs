@@ -78,16 +78,17 @@ public class FightTests
         Assert.Equal(diamonds * 100 + "", Text("MapUI/FightInfoPanel/textDiamond"));
 
         Assert.True(Fight(() => Shown("MapUI/FightInfoPanel/bossLifeContainer"), 10f));
-        Assert.Equal("波音747", Text("MapUI/FightInfoPanel/textBossName"));
-        float fullBar = Engine.Find("MapUI/FightInfoPanel/imageBossLife").GetComponent<RectTransform>().sizeDelta.x;
+        Assert.Equal("波音747", Text("MapUI/FightInfoPanel/bossLifeContainer/textBossName"));
+        float fullBar = Engine.Find("MapUI/FightInfoPanel/bossLifeContainer/imageBossLife").GetComponent<RectTransform>().sizeDelta.x;
         Click("MapUI/FightInfoPanel/buttonSheild");
         Assert.NotNull(Engine.Find("Player/SheildContainer/BlueShield(Clone)"));
         Engine.Run(2f);
-        Assert.True(Engine.Find("MapUI/FightInfoPanel/imageBossLife").GetComponent<RectTransform>().sizeDelta.x < fullBar);
+        Assert.True(Engine.Find("MapUI/FightInfoPanel/bossLifeContainer/imageBossLife").GetComponent<RectTransform>().sizeDelta.x < fullBar);
 
         // The boss drops diamonds and a red envelope (whose offer is given up), then the stage is won.
         Assert.True(Fight(() => Shown("MapUI/SuccessPanel"), 40f), Engine.ScreenText());
         Assert.False(Shown("MapUI/FightInfoPanel/bossLifeContainer"));
+        Assert.DoesNotContain("波音747", Engine.ScreenText());
 
         // The plane flies off, the after-fight dialog plays, then the results.
         RunUntilShown("MapUI/DialogPanel", 10f);
@@ -109,6 +110,21 @@ public class FightTests
         Assert.Equal(2, DataManager.Instance.currentUnLockStageIndex);
         Assert.True(DataManager.Instance.GetStageMissionCompleteState(1, 1, 3));
         Assert.Equal(0.5f, PlayerInfo.Instance.gold, 3);
+    }
+
+    [Fact]
+    public void FightMusicPlaysUntilTheBossComesThenTheBossMusic()
+    {
+        EnterFirstStage();
+        StartFight();
+        AudioSource fightMusic = Container("AudioFight").GetComponent<AudioSource>();
+        AudioSource bossMusic = Container("AudioBoss").GetComponent<AudioSource>();
+        Assert.True(Fight(() => Shown("MapUI/WarningPanel"), 30f), Engine.ScreenText());
+        Assert.True(fightMusic.isPlaying);
+        Assert.False(bossMusic.isPlaying);
+        Assert.True(Fight(() => Shown("MapUI/FightInfoPanel/bossLifeContainer"), 10f));
+        Assert.True(bossMusic.isPlaying);
+        Assert.False(fightMusic.isPlaying);
     }
 
     [Fact]
