@@ -128,6 +128,33 @@ public class FightTests
     }
 
     [Fact]
+    public void AStageClearedWithMostEnemiesShotMeetsTheKillsMission()
+    {
+        EnterFirstStage();
+        StartFight();
+        // Three of every four enemies that fly in are shot down at once; the guns see to the rest and the boss.
+        int arrived = 0;
+        HashSet<EnemyController> before = new HashSet<EnemyController>();
+        Assert.True(Fight(() =>
+        {
+            HashSet<EnemyController> now = new HashSet<EnemyController>(Container("EnemyContainer").GetComponentsInChildren<EnemyController>());
+            foreach (EnemyController enemy in now)
+            {
+                if (!before.Contains(enemy) && !StageManager.Instance.isBossFighting && ++arrived % 4 != 0)
+                {
+                    enemy.OnDemage(enemy.life);
+                }
+            }
+            before = now;
+            return Shown("MapUI/SuccessPanel");
+        }, 90f), Engine.ScreenText());
+        RunUntilShown("MapUI/DialogPanel", 10f);
+        Click("MapUI/DialogPanel/buttonContinue");
+        RunUntilShown("MapUI/StageCompletePanel", 0f);
+        Assert.Equal(new Color(1f, 0.8f, 0f), Engine.Find("MapUI/StageCompletePanel/textMission2").GetComponent<TMP_Text>().color);
+    }
+
+    [Fact]
     public void PauseStopsEveryMoverUntilContinueAndTheFirstStageCannotBeGivenUp()
     {
         EnterFirstStage();
