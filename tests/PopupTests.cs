@@ -293,7 +293,7 @@ public class PopupTests
         Enter(7, () => ServerFixture.Post("user/add"));
         string girl = "MainUI/Worker/Content/work_201/";
         string extra = "MainUI/Worker/worker_extra/";
-        Assert.Equal("小樱", Text(girl + "TextName"));
+        Assert.Equal(DataManager.Instance.GetRoleInfo(201).roleName, Text(girl + "TextName"));
         for (int power = 2; power >= 0; power--)
         {
             Click(girl + "ButtonWork");

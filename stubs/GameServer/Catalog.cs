@@ -51,7 +51,7 @@ namespace GameServer
         public static readonly bool[] TierOnce = { false, true, false, false, false };
 
         public static readonly string[] LevelNames = { "列兵", "上等兵", "下士", "中士", "上士", "少尉", "中尉", "上尉", "少校", "中校" };
-        public static readonly string[] GirlNames = { "小樱", "小雪", "小月", "小雨", "小云", "小星", "小晴", "小琳", "小慧", "小琪", "小玉", "小兰", "小梅", "小竹", "小菊" };
+        public static readonly string[] GirlNames = { "小雪", "小雨", "晓月", "婉儿", "思琪", "雨萱", "梦瑶", "诗涵", "可欣", "梓涵", "欣怡", "佳怡", "紫萱", "若曦", "语嫣" };
         public static readonly double[] ProfitValues = { 0.3, 0.5, 0.2, 0.4 };
 
         public static readonly List<TaskDef> Tasks = new List<TaskDef>
