@@ -1,9 +1,7 @@
 // The older battle template's scene ("GameMain"): the scene objects its classes expect (GameMainData
 // with its attack-box corners, the camera, the sound player, the player plane, the wave, boss, raider
-// and gold-plane spawners, a language label), and a touch panel in place of the template's touch
-// script, which the code doesn't hold.
+// and gold-plane spawners, a language label), and the touch panel with the template's touch script.
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static class OldBattleScene
@@ -66,31 +64,5 @@ public static class OldBattleScene
         corner.parent = parent.transform;
         corner.position = new Vector3(x, 0, z);
         return corner;
-    }
-}
-
-// A drag on the touch panel moves the plane's goal by the finger's way (100 screen points = 1 unit),
-// kept inside the enemies' attack box; GameMainData and PlayerPlanMove do the flying.
-public class OldBattleTouch : MonoBehaviour, IBeginDragHandler, IDragHandler
-{
-    Vector3 startGoal;
-    Vector2 startTouch;
-
-    public void OnBeginDrag(PointerEventData eventData)
-    {
-        startGoal = GameMainData.Instance.PlanGoPos;
-        startTouch = eventData.position;
-    }
-
-    public void OnDrag(PointerEventData eventData)
-    {
-        GameMainData data = GameMainData.Instance;
-        Vector2 way = (eventData.position - startTouch) * 0.01f;
-        Vector3 goal = startGoal + new Vector3(way.x, 0, way.y);
-        goal.x = Mathf.Min(Mathf.Max(goal.x, data.EnemyAttackMinPos.x), data.EnemyAttackMaxPos.x);
-        goal.z = Mathf.Min(Mathf.Max(goal.z, data.EnemyAttackMinPos.z - 1), data.EnemyAttackMaxPos.z - 1);
-        data.PlanGoPos = goal;
-        data.TouchPos = eventData.position;
-        data.PlayerPlanMove_Key = true;
     }
 }
