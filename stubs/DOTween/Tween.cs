@@ -15,26 +15,20 @@ namespace DG.Tweening
         internal bool playing = true, complete, killed, nested, listed;
         internal Ease ease = Ease.OutQuad;
         internal TweenCallback onComplete;
-        internal int loops = 1, loopsDone;
-        internal LoopType loopType;
 
         internal Tween() { TweenManager.Add(this); }
 
-        // Puts the tween at this time of one loop; false when its target is gone.
+        // Puts the tween at this time; false when its target is gone.
         internal abstract bool Goto(float time);
 
         // One frame of play; false when its target is gone.
         internal bool Advance(float dt)
         {
             position += dt;
-            bool end = false;
             // The small margin keeps float sums of frame times from costing an extra frame.
-            while (position >= duration - 1e-4f && !end)
-            {
-                if (duration > 0 && (loops < 0 || loopsDone + 1 < loops)) { position = Math.Max(0, position - duration); loopsDone++; }
-                else { position = duration; end = true; }
-            }
-            if (!Goto(loopType == LoopType.Yoyo && loopsDone % 2 == 1 ? duration - position : position)) return false;
+            bool end = position >= duration - 1e-4f;
+            if (end) position = duration;
+            if (!Goto(position)) return false;
             if (end) { complete = true; playing = false; onComplete?.Invoke(); }
             return true;
         }
@@ -62,7 +56,7 @@ namespace DG.Tweening
         // Plays again from the start; fromHere takes the start values anew on the next frame.
         internal void Restart(bool fromHere)
         {
-            position = 0; loopsDone = 0; complete = false; playing = true;
+            position = 0; complete = false; playing = true;
             if (fromHere) apply = null;
             TweenManager.Add(this);
         }

@@ -14,8 +14,6 @@ namespace DG.Tweening
     public enum PathMode { Full3D }
 
     public enum RotateMode { Fast, FastBeyond360 }
-
-    public enum LoopType { Restart, Yoyo }
 }
 
 namespace DG.Tweening.Plugins.Options

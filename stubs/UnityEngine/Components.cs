@@ -52,7 +52,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
         public Collider collider { get; internal set; }
         public Transform transform => collider?.transform;
     }
@@ -73,7 +72,7 @@ namespace UnityEngine
                 best = t;
                 var at = origin + dir * t;
                 var p = r < 0 ? new Vector3(Math.Clamp(at.x, a.x, b.x), Math.Clamp(at.y, a.y, b.y), Math.Clamp(at.z, a.z, b.z)) : a + (at - a).normalized * r;
-                hitInfo = new RaycastHit { point = p, distance = t, collider = c };
+                hitInfo = new RaycastHit { point = p, collider = c };
             }
             return best != float.MaxValue;
         }
@@ -100,8 +99,7 @@ namespace UnityEngine
             return -b - (float)Math.Sqrt(disc);
         }
 
-        // Whether two world shapes meet (touching counts).
-        // Two world shapes (a box: min a, max b, r < 0; a sphere: centre a, radius r) meet.
+        // Two world shapes (a box: min a, max b, r < 0; a sphere: centre a, radius r) meet (touching counts).
         internal static bool Meet(Vector3 a1, Vector3 b1, float r1, Vector3 a2, Vector3 b2, float r2)
         {
             if (r1 >= 0 && r2 >= 0) return (a1 - a2).sqrMagnitude <= (r1 + r2) * (r1 + r2);
@@ -240,8 +238,7 @@ namespace UnityEngine
 
     public sealed class Animation : Behaviour
     {
-        public string playing { get; private set; }
-        public bool Play(string animation) { playing = animation; return true; }
+        public bool Play(string animation) => true;
     }
 
     public sealed class ParticleSystem : Component
