@@ -99,7 +99,7 @@ public class FightTests : GameTest
     [Fact]
     public void FightMusicPlaysUntilTheBossComesThenTheBossMusic()
     {
-        EnterFirstStage();
+        EnterFight();
         StartFight();
         AudioSource fightMusic = Container("AudioFight").GetComponent<AudioSource>();
         AudioSource bossMusic = Container("AudioBoss").GetComponent<AudioSource>();
@@ -114,7 +114,7 @@ public class FightTests : GameTest
     [Fact]
     public void AStageClearedWithMostEnemiesShotMeetsTheKillsMission()
     {
-        EnterFirstStage();
+        EnterFight();
         StartFight();
         // Three of every four enemies that fly in are shot down at once; the guns see to the rest and the boss.
         int arrived = 0;
