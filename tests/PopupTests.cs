@@ -290,7 +290,7 @@ public class PopupTests
     [Fact]
     public void HelperGirlWorksIsCollectedAndHerEnergyIsRefilledByAnAd()
     {
-        Enter(7, () => ServerFixture.Post("user/add"));
+        Enter(7, () => ServerFixture.Post("user/add", "\"propId\":201,\"num\":1"));
         string girl = "MainUI/Worker/Content/work_201/";
         string extra = "MainUI/Worker/worker_extra/";
         Assert.Equal("小樱", Text(girl + "TextName"));

@@ -1,15 +1,19 @@
-// Test plumbing: the game server stand-in, run in-process on a free loopback port, and the game's
-// settings file (the test output's Resources/Settings/Server.json) pointed at it.
+// Test plumbing: the game server stand-in, run in-process on a free loopback port with its players
+// file in the temp folder, and the game's settings file (the test output's
+// Resources/Settings/Server.json) pointed at it.
 using System;
 using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Text;
 using GameServer;
+using UnityEngine;
 
 public static class ServerFixture
 {
     private static Server server;
+    private static string store;
 
     public static int Port { get; private set; }
 
@@ -24,14 +28,15 @@ public static class ServerFixture
         probe.Start();
         Port = ((IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
-        server = Server.Start(Port);
+        store = Path.Combine(Path.GetTempPath(), "gameserver-test-" + Guid.NewGuid().ToString("N") + ".json");
+        server = Server.Start(Port, store);
 
         string settings = Path.Combine(AppContext.BaseDirectory, "Resources/Settings/Server.json");
         Directory.CreateDirectory(Path.GetDirectoryName(settings));
         File.WriteAllText(settings, "{\"url\":\"http://127.0.0.1:" + Port + "\"}");
     }
 
-    /// <summary>A fresh player on the server: not registered, nothing played.</summary>
+    /// <summary>No players on the server: nobody registered, nothing played.</summary>
     public static void ResetPlayer()
     {
         EnsureStarted();
@@ -45,17 +50,23 @@ public static class ServerFixture
         server.Stop();
     }
 
-    /// <summary>Starts it again on the same port, with a fresh player.</summary>
+    /// <summary>Starts it again on the same port, with the players kept in its file.</summary>
     public static void Restart()
     {
-        server = Server.Start(Port);
+        server = Server.Start(Port, store);
     }
 
-    /// <summary>A call made straight to the server, as another session of the same player would.</summary>
-    public static string Post(string path)
+    /// <summary>
+    /// A call made straight to the server as this device's player (its user name, the device id),
+    /// as another session of the same player would; fields are the call's other JSON fields.
+    /// </summary>
+    public static string Post(string path, string fields = null)
     {
+        string device = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity").Call<string>("GetAndroidID");
+        string data = "{\"userName\":\"" + device + "\"" + (fields == null ? "" : "," + fields) + "}";
         using (HttpClient client = new HttpClient())
         {
+            client.DefaultRequestHeaders.Add("X-Request-Data", Convert.ToBase64String(Encoding.UTF8.GetBytes(data)));
             HttpResponseMessage answer = client.PostAsync("http://127.0.0.1:" + Port + "/" + path, new StringContent("")).Result;
             return answer.Content.ReadAsStringAsync().Result;
         }

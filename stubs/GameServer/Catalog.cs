@@ -74,13 +74,6 @@ namespace GameServer
             new TaskDef(3702, 37, "video", 10, "观看10次视频可提现", "1", 0, 0) { Status = 0 },
         };
 
-        // Withdraw tiers paid through a task: the config's withdrawTask groups "2" and "3".
-        public static int TierOfTask(int taskId)
-        {
-            int type = taskId / 100;
-            return type == 37 ? 2 : type == 31 ? 3 : 0;
-        }
-
         // Prize wheel: prizeId -> title and the cash it pays (0 = nothing).
         public static readonly string[] PrizeTitles = { "0.1元", "0.2元", "谢谢参与", "0.5元", "1元", "再接再厉", "0.3元", "2元" };
         public static readonly double[] PrizeValues = { 0.1, 0.2, 0, 0.5, 1, 0, 0.3, 2 };
@@ -121,9 +114,9 @@ namespace GameServer
             cfg["user_withdraw_limit"] = "{\"1\":\"1\",\"2\":\"-1\",\"3\":\"-1\",\"4\":\"-1\"}";
             cfg["TaskId_withdraw"] = "{}";
             cfg["price_scale"] = 1;
-            // Videos needed per reservation position; the panels number every listed task.
+            // Videos needed per reservation position; the panels number the listed reservation tasks (11).
             JsonData oneyuan = new JsonData();
-            for (int i = 0; i < Tasks.FindAll(t => t.Status == 1).Count; i++)
+            for (int i = 0; i < Tasks.FindAll(t => t.Type == 11 && t.Status == 1).Count; i++)
             {
                 oneyuan[i.ToString()] = (3 + 2 * i).ToString();
             }

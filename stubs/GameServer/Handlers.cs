@@ -1,16 +1,15 @@
 // Stand-in for the game's server: one handler per URL key (HttpURLManager's key with '_' as '/'),
 // answering in the shapes HttpManager and the panels read. Login calls answer flat fields, game
-// calls {code, msg, data}. The bodies (task types, prop ids, withdraw tier) cannot be read, so
-// where a call's meaning sits only in its body the handler answers from the state:
-// task_list/task_detail follow the order of the task calls (see TaskList); user_cost collects
-// the working girl, else sets the girl with power to work, else claims the online box; user_add
-// adds the girl the last first clear rescued, else gives an idle girl one power; withdraw_create
-// pays the tier of the task gained just before it, else tier 1 for a player who never withdrew,
-// else tier 4.
+// calls {code, msg, data}. A request's fields (task types, prop ids, withdraw tier, user name) are
+// the plain data the game printed for it, which the engine stand-in sends in a header (nothing is
+// decrypted); the handlers answer from them, the URL and the player's state. Players are found by
+// the user name the login calls send, then by their token, and kept in the players file.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
 using LitJson;
 
 namespace GameServer
@@ -20,59 +19,88 @@ namespace GameServer
         private readonly object sync = new object();
         private readonly Random random = new Random();
         private readonly Dictionary<string, Func<string[], JsonData>> routes;
+        private static readonly string[] LoginKeys = { "user_find", "user_register", "user_token", "user_auth" };
+        private static readonly JsonSerializerOptions FileFormat = new JsonSerializerOptions { IncludeFields = true };
+        private readonly string store;
+        private Dictionary<string, Player> players = new Dictionary<string, Player>();
+        /// <summary>The request being answered: its player (null if none) and its fields.</summary>
         private Player player;
+        private JsonData fields;
 
-        public Handlers()
+        /// <summary>Where the placeholder avatar is served: http://127.0.0.1:port.</summary>
+        public string BaseUrl = "";
+
+        public Handlers(string store)
         {
-            Reset();
+            this.store = store;
+            if (store != null && File.Exists(store))
+            {
+                players = JsonSerializer.Deserialize<Dictionary<string, Player>>(File.ReadAllText(store), FileFormat);
+            }
             routes = new Dictionary<string, Func<string[], JsonData>>
             {
                 { "user_find", UserFind }, { "user_register", UserRegister }, { "user_token", UserToken },
                 { "user_auth", UserAuth }, { "user_info", UserInfo }, { "user_ping", a => Ok(null) },
                 { "game_info", GameInfo }, { "update_vitality", UpdateVitality }, { "game_config", a => Ok(Catalog.ConfigText()) },
-                { "ad_list", a => Ok(List()) }, { "ad_finish", a => Ok(Obj()) }, { "ad_h5", a => Ok(Obj()) },
-                { "withdraw_list", a => Ok(Payouts(false)) }, { "withdraw_withdrawDayList", a => Ok(Payouts(true)) },
+                { "withdraw_list", a => Ok(Payouts()) },
                 { "withdraw_create", WithdrawCreate }, { "findWithdraw", FindWithdraw },
                 { "prizeInfo_info", PrizeInfo }, { "prizeInfo_prizewinning", PrizeWinning },
                 { "prizeInfo_list", PrizeList }, { "prizeInfo_gain", PrizeGain },
-                { "profitTaskinfo_list", a => Ok(List(Profit(player.NextProfit))) },
                 { "profitTaskinfo_detail", a => Ok(Profit(player.NextProfit)) }, { "profitTaskinfo_gain", ProfitGain },
                 { "game_prop", GameProp }, { "user_prop", a => Ok(List(player.Props.Values.Select(PropJson))) },
                 { "user_cost", UserCost }, { "user_add", UserAdd }, { "user_costPropInfo", CostPropInfo },
-                { "single_battleList", SingleBattleList }, { "battle_total", BattleTotal }, { "battle_list", BattleList },
-                { "battle_scoreUpdate", a => Ok(Obj()) }, { "battle_gain", BattleGain }, { "battle_gainProps", BattleGainProps },
+                { "single_battleList", SingleBattleList }, { "battle_list", BattleList },
+                { "battle_scoreUpdate", a => Ok(Obj()) }, { "battle_gain", BattleGain },
                 { "battle_reset", BattleReset },
                 { "task_list", TaskList }, { "task_detail", TaskDetail },
                 { "task_gain", TaskGain }, { "task_unGainNum", TaskUnGainNum }, { "task_checkFinishTask", a => Ok(Obj()) },
                 { "sign_list", SignList }, { "sign_gain", SignGain },
-                { "versionInfo", a => Ok(Obj("version", "1.0.0")) },
             };
         }
 
+        /// <summary>No players: nobody registered, nothing played.</summary>
         public void Reset()
         {
             lock (sync)
             {
-                player = new Player();
+                players = new Dictionary<string, Player>();
+                Save();
             }
         }
 
-        /// <summary>The answer for a path split into parts, or null for an unknown key.</summary>
-        public JsonData Answer(string[] parts)
+        /// <summary>
+        /// The answer for a path split into parts, the request's printed data ("" if none) and its
+        /// Authorization header; null for an unknown key.
+        /// </summary>
+        public JsonData Answer(string[] parts, string data, string authorization)
         {
             parts = parts.Select(Uri.UnescapeDataString).ToArray();
-            Func<string[], JsonData> handler;
             lock (sync)
             {
-                if (parts.Length > 1 && routes.TryGetValue(parts[0] + "_" + parts[1], out handler))
+                fields = Fields(data);
+                string name = Field("userName") ?? Field("username");
+                string token = Field("access_token") ?? (authorization ?? "").Replace("Bearer ", "");
+                player = name != null ? players.GetValueOrDefault(name) : players.Values.FirstOrDefault(p => "tk" + p.Uuid == token);
+                string key = parts.Length > 1 && routes.ContainsKey(parts[0] + "_" + parts[1]) ? parts[0] + "_" + parts[1] : parts[0];
+                if (!routes.ContainsKey(key))
                 {
-                    return handler(parts.Skip(2).ToArray());
+                    return null;
                 }
-                if (routes.TryGetValue(parts[0], out handler))
+                if (player == null && !LoginKeys.Contains(key))
                 {
-                    return handler(parts.Skip(1).ToArray());
+                    return Fail(401, "未登录");
                 }
-                return null;
+                JsonData answer = routes[key](parts.Skip(key == parts[0] ? 1 : 2).ToArray());
+                Save();
+                return answer;
+            }
+        }
+
+        private void Save()
+        {
+            if (store != null)
+            {
+                File.WriteAllText(store, JsonSerializer.Serialize(players, FileFormat));
             }
         }
 
@@ -80,31 +108,31 @@ namespace GameServer
 
         private JsonData UserFind(string[] args)
         {
-            if (!player.Registered)
+            if (player == null)
             {
                 return Obj("error_code", -1, "error_msg", "用户不存在");
             }
             return Obj("uid", player.Uid, "uuid", player.Uuid, "fullName", player.FullName, "phone", "",
-                "openId", player.OpenId, "imgUrl", "");
+                "openId", player.OpenId, "imgUrl", ImgUrl());
         }
 
         private JsonData UserRegister(string[] args)
         {
-            if (!player.Registered)
+            if (player == null)
             {
-                player.Registered = true;
-                player.Created = DateTime.Now;
+                player = new Player();
                 player.Uid = random.Next(100000, 1000000).ToString();
                 player.Uuid = Guid.NewGuid().ToString("N");
-                player.FullName = "游客" + random.Next(10000000, 100000000);
+                player.FullName = Field("fullName") ?? "游客" + random.Next(10000000, 100000000);
                 player.Box(DateTime.Now);
+                players[Field("userName")] = player;
             }
             return Obj("uid", player.Uid, "uuid", player.Uuid, "fullName", player.FullName);
         }
 
         private JsonData UserToken(string[] args)
         {
-            if (!player.Registered)
+            if (player == null)
             {
                 return Obj("error", "invalid_grant", "error_description", "用户不存在");
             }
@@ -113,17 +141,25 @@ namespace GameServer
 
         private JsonData UserAuth(string[] args)
         {
-            return Obj("active", player.Registered, "uid", player.Uid);
+            return Obj("active", player != null, "uid", player == null ? "" : player.Uid);
         }
 
+        /// <summary>Binds the WeChat account whose openId the game sends, unless another player holds it.</summary>
         private JsonData UserInfo(string[] args)
         {
-            if (player.OpenId != "")
+            string openId = Field("openId");
+            if (players.Values.Any(p => p != player && p.OpenId == openId))
             {
                 return Obj("error_code", 208, "error_msg", "该微信已绑定其他账号");
             }
-            player.OpenId = "wx" + player.Uuid.Substring(0, 16);
-            return Obj("fullName", player.FullName, "openId", player.OpenId, "imgUrl", "");
+            player.OpenId = openId;
+            return Obj("fullName", player.FullName, "openId", player.OpenId, "imgUrl", ImgUrl());
+        }
+
+        /// <summary>A bound player's avatar: the blank image the server serves itself.</summary>
+        private string ImgUrl()
+        {
+            return player.OpenId == "" ? "" : BaseUrl + "/avatar.png";
         }
 
         // ---- player ----
@@ -141,16 +177,13 @@ namespace GameServer
 
         // ---- withdraw ----
 
-        private JsonData Payouts(bool todayOnly)
+        private JsonData Payouts()
         {
             JsonData list = List();
             for (int i = player.Payouts.Count - 1; i >= 0; i--)
             {
                 Payout p = player.Payouts[i];
-                if (!todayOnly || p.Time.Date == DateTime.Today)
-                {
-                    list.Add(Obj("id", i + 1, "choose", p.Tier, "totalAmount", p.Amount, "createTime", Time(p.Time), "payState", 0));
-                }
+                list.Add(Obj("id", i + 1, "choose", p.Tier, "totalAmount", p.Amount, "createTime", Time(p.Time), "payState", 0));
             }
             return list;
         }
@@ -162,8 +195,11 @@ namespace GameServer
 
         private JsonData WithdrawCreate(string[] args)
         {
-            int tier = player.TierHint > 0 ? player.TierHint : player.IsWithdraw ? 4 : 1;
-            player.TierHint = 0;
+            int tier = Int("choose");
+            if (tier < 1 || tier >= Catalog.TierValue.Length)
+            {
+                return Fail(-1, "提现档位不存在");
+            }
             double amount = Catalog.TierValue[tier];
             if (player.Level < Catalog.TierLevel[tier])
             {
@@ -272,51 +308,50 @@ namespace GameServer
             return Ok(list);
         }
 
+        /// <summary>user_cost {propId, num, propPower?, propStatus?}: spends num and propPower of the prop, sets its status.</summary>
         private JsonData UserCost(string[] args)
         {
-            Prop prop = player.Girls().FirstOrDefault(p => p.Status == 1);
-            if (prop != null)
+            Prop prop = Owned(Int("propId"));
+            if (prop == null)
             {
-                prop.Status = 0;
-                return Ok(PropJson(prop));
+                return Fail(-1, "道具不存在");
             }
-            prop = player.Girls().FirstOrDefault(p => p.Power > 0);
-            if (prop != null)
-            {
-                prop.Power--;
-                prop.Status = 1;
-                return Ok(PropJson(prop));
-            }
-            prop = player.Box(DateTime.Now);
-            prop.Num = Math.Max(0, prop.Num - 1);
+            prop.Num = Math.Max(0, prop.Num - Int("num"));
+            prop.Power = Math.Max(0, prop.Power - Int("propPower"));
+            prop.Status = Field("propStatus") != null ? Int("propStatus") : prop.Status;
             return Ok(PropJson(prop));
         }
 
+        /// <summary>
+        /// user_add {propId, num, propPower?, propStatus?}: adds num and propPower to the prop, sets
+        /// its status; a girl new to the player comes with her full energy.
+        /// </summary>
         private JsonData UserAdd(string[] args)
         {
-            Prop prop;
-            if (player.PendingGirl > 0)
-            {
-                prop = new Prop { Id = player.PendingGirl, Num = 1, Power = Catalog.WorkerPower };
-                player.Props[prop.Id] = prop;
-                player.PendingGirl = 0;
-                return Ok(PropJson(prop));
-            }
-            prop = player.Girls().FirstOrDefault(p => p.Status == 0 && p.Power == 0);
+            int id = Int("propId");
+            Prop prop = Owned(id);
             if (prop == null)
             {
-                return Ok(Obj());
+                prop = new Prop { Id = id, Power = Catalog.WorkerPower };
+                player.Props[id] = prop;
             }
-            prop.Power++;
+            prop.Num += Int("num");
+            prop.Power += Int("propPower");
+            prop.Status = Field("propStatus") != null ? Int("propStatus") : prop.Status;
             return Ok(PropJson(prop));
+        }
+
+        private Prop Owned(int id)
+        {
+            Prop prop;
+            return id == Catalog.BoxPropId ? player.Box(DateTime.Now) : player.Props.TryGetValue(id, out prop) ? prop : null;
         }
 
         private JsonData CostPropInfo(string[] args)
         {
             int id = Arg(args, 0);
-            Prop prop;
-            int num = id == Catalog.BoxPropId ? player.Box(DateTime.Now).Num : player.Props.TryGetValue(id, out prop) ? prop.Num : 0;
-            return Ok(Obj("propId", id, "num", num));
+            Prop prop = Owned(id);
+            return Ok(Obj("propId", id, "num", prop == null ? 0 : prop.Num));
         }
 
         private static JsonData PropJson(Prop p)
@@ -332,15 +367,12 @@ namespace GameServer
             return player.Clears > 0 ? Ok(Obj("battleId", player.LastCleared)) : Ok(null);
         }
 
-        private JsonData BattleTotal(string[] args)
-        {
-            return Ok(Obj("battleId", player.LastCleared, "total", player.Clears));
-        }
-
+        /// <summary>battle_list {pageNo, pageSize}: the stages of that page, pages counted from 1.</summary>
         private JsonData BattleList(string[] args)
         {
             JsonData list = List();
-            for (int id = 1; id <= Catalog.StageCount; id++)
+            int size = Int("pageSize");
+            for (int id = (Int("pageNo") - 1) * size + 1; id <= Int("pageNo") * size && id <= Catalog.StageCount; id++)
             {
                 JsonData stage = Obj("id", id, "level", Catalog.LevelOfStage(id), "mission", 1, "remark", "",
                     "rewards", Rewards(1, 0.3));
@@ -362,7 +394,6 @@ namespace GameServer
             }
             bool first = id > player.LastCleared;
             player.Clears++;
-            player.PendingGirl = 0;
             string award = "[]";
             if (first)
             {
@@ -370,18 +401,10 @@ namespace GameServer
                 int girl = Catalog.GirlOfStage(id);
                 if (girl > 0 && !player.Props.ContainsKey(girl))
                 {
-                    player.PendingGirl = girl;
                     award = Rewards(girl, 1);
                 }
             }
             return Ok(Obj("battleId", id, "propsAward", award));
-        }
-
-        private JsonData BattleGainProps(string[] args)
-        {
-            int id = Arg(args, 0);
-            int girl = Catalog.GirlOfStage(id);
-            return Ok(Obj("battleId", id, "propsAward", girl > 0 ? Rewards(girl, 1) : "[]"));
         }
 
         private JsonData BattleReset(string[] args)
@@ -392,61 +415,22 @@ namespace GameServer
 
         // ---- tasks and sign-in ----
 
-        // task_list and task_detail carry the task types asked for only in the encrypted body, so
-        // they are answered from the order of the player's task calls:
-        // - Chain details pair up. The withdraw panel and the fight HUD ask details [17,37] (or [37])
-        //   then [31] and add both answers into one map keyed by taskId; the main menu asks [11],
-        //   [37,17], then [31]. A detail that does not close a pair opens one and answers types 17,
-        //   37 and 11 (17 first: the withdraw panel reads the video count from the first record);
-        //   the next detail closes it with every other task (31 and the panels' types), also
-        //   across a list between them (the withdraw panel's list [11] when subscribed).
-        // - A list right after chain details answers every task, the subscription tasks (11) first
-        //   (the withdraw panel numbers them from 0); after two or more details in a row it ends the
-        //   chain and closes its pair.
-        // - Any other list (after a list or a panel's detail, or the first task call) opens a panel
-        //   and closes a pair left open: task, goal, welfare and subscribe list then detail, and
-        //   which one it is can't be told, so it lists every task but the reservation task (17),
-        //   which subscribe counts videos from; the detail right after it answers every task.
-        // The main menu's lone [37,17] detail every 20 s opens a pair too: a chain right after it
-        // gets its two answers the other way round (no key repeats), and of polls in a row every
-        // second one gets no type 37.
+        /// <summary>task_list {typeids}: the tasks of the asked types.</summary>
         private JsonData TaskList(string[] args)
         {
-            IEnumerable<TaskDef> tasks;
-            if (player.LastTask != "detail")
-            {
-                tasks = Catalog.Tasks.Where(t => t.Type != 17);
-                player.PairOpen = false;
-                player.LastTask = "panel list";
-            }
-            else
-            {
-                tasks = Catalog.Tasks.OrderBy(t => t.Type != 11);
-                player.PairOpen = player.PairOpen && player.TaskRun < 2;
-                player.LastTask = "list";
-            }
-            player.TaskRun = 0;
-            return Ok(List(tasks.Select(TaskJson)));
+            return Ok(List(AskedTasks().Select(TaskJson)));
         }
 
+        /// <summary>task_detail {typeids}: the player's records of the tasks of the asked types.</summary>
         private JsonData TaskDetail(string[] args)
         {
-            IEnumerable<TaskDef> tasks;
-            if (player.LastTask == "panel list")
-            {
-                tasks = Catalog.Tasks;
-                player.LastTask = "panel detail";
-            }
-            else
-            {
-                bool second = player.PairOpen;
-                tasks = Catalog.Tasks.Where(t => (t.Type == 17 || t.Type == 37 || t.Type == 11) != second)
-                    .OrderBy(t => t.Type != 17);
-                player.PairOpen = !second;
-                player.TaskRun++;
-                player.LastTask = "detail";
-            }
-            return Ok(List(tasks.Select(DetailJson)));
+            return Ok(List(AskedTasks().Select(DetailJson)));
+        }
+
+        private IEnumerable<TaskDef> AskedTasks()
+        {
+            JsonData types = fields["typeids"];
+            return Catalog.Tasks.Where(t => Enumerable.Range(0, types.Count).Any(i => (int)types[i] == t.Type));
         }
 
         private JsonData TaskJson(TaskDef t)
@@ -486,7 +470,6 @@ namespace GameServer
             }
             // Pays nothing itself: each panel claims a red envelope (profitTaskinfo_gain) right after.
             player.Gained[task.Id] = DateTime.Now;
-            player.TierHint = Catalog.TierOfTask(task.Id);
             return Ok(Obj("id", 10000 + task.Id, "taskId", task.Id));
         }
 
@@ -500,14 +483,10 @@ namespace GameServer
             return Ok(Obj(key, count));
         }
 
+        /// <summary>sign_list: the records of the current 7-day round, newest first.</summary>
         private JsonData SignList(string[] args)
         {
-            JsonData list = List();
-            for (int i = player.Signs.Count - 1; i >= 0 && list.Count < 7; i--)
-            {
-                list.Add(Obj("id", i + 1, "time", Time(player.Signs[i])));
-            }
-            return Ok(list);
+            return Ok(List(player.Round(DateTime.Now).Select(t => Obj("id", player.Signs.IndexOf(t) + 1, "time", Time(t)))));
         }
 
         private JsonData SignGain(string[] args)
@@ -520,6 +499,33 @@ namespace GameServer
         }
 
         // ---- JSON helpers ----
+
+        /// <summary>A request's printed data as an object: JSON as it is, form fields (a=b&amp;c=d) as strings.</summary>
+        private static JsonData Fields(string data)
+        {
+            if (data.StartsWith("{"))
+            {
+                return JsonMapper.ToObject(data);
+            }
+            JsonData form = Obj();
+            foreach (string[] pair in data.Split('&', StringSplitOptions.RemoveEmptyEntries).Select(p => p.Split('=')))
+            {
+                form[Uri.UnescapeDataString(pair[0])] = Uri.UnescapeDataString(pair.Length > 1 ? pair[1] : "");
+            }
+            return form;
+        }
+
+        /// <summary>A field of the request as text, or null when it was not sent.</summary>
+        private string Field(string name)
+        {
+            return fields.ContainsKey(name) ? fields[name].ToString() : null;
+        }
+
+        /// <summary>A number field of the request, 0 when it was not sent.</summary>
+        private int Int(string name)
+        {
+            return Field(name) != null ? int.Parse(Field(name)) : 0;
+        }
 
         private static JsonData Ok(JsonData data)
         {

@@ -1,8 +1,10 @@
-// Stand-in for the game's server: the one player's state, kept in memory, and the rules that
-// derive from it (energy regained over time, player level, task progress, daily box claims).
+// Stand-in for the game's server: a player's state (saved with the others in the server's players
+// file) and the rules that derive from it (energy regained over time, player level, task progress,
+// daily box claims, the current sign-in round).
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.Json.Serialization;
 
 namespace GameServer
 {
@@ -32,7 +34,6 @@ namespace GameServer
 
     public class Player
     {
-        public bool Registered;
         public string Uid = "";
         public string Uuid = "";
         public string FullName = "";
@@ -45,26 +46,16 @@ namespace GameServer
         public int Clears;
         /// <summary>Rewarded ads watched, counted by the red envelopes claimed after them.</summary>
         public int Videos;
-        public readonly List<DateTime> Signs = new List<DateTime>();
-        public readonly Dictionary<int, DateTime> Gained = new Dictionary<int, DateTime>();
-        public readonly SortedDictionary<int, Prop> Props = new SortedDictionary<int, Prop>();
-        /// <summary>Girl rescued by the last first clear, added by the next user_add.</summary>
-        public int PendingGirl;
+        public List<DateTime> Signs = new List<DateTime>();
+        public Dictionary<int, DateTime> Gained = new Dictionary<int, DateTime>();
+        public SortedDictionary<int, Prop> Props = new SortedDictionary<int, Prop>();
         public int NextProfit = 1;
-        public readonly List<Draw> Draws = new List<Draw>();
-        public readonly List<Payout> Payouts = new List<Payout>();
-        /// <summary>Withdraw tier of the tier task gained just before a withdraw_create.</summary>
-        public int TierHint;
-        /// <summary>The last task_list/task_detail call: "", "panel list", "list", "panel detail" or "detail".</summary>
-        public string LastTask = "";
-        /// <summary>Chain details (not a panel's) since the last task_list.</summary>
-        public int TaskRun;
-        /// <summary>A chain detail answered the first half of a pair and the next one answers the second.</summary>
-        public bool PairOpen;
+        public List<Draw> Draws = new List<Draw>();
+        public List<Payout> Payouts = new List<Payout>();
 
-        private int vitality = Catalog.MaxVitality;
-        private DateTime vitalityTime = DateTime.Now;
-        private string boxDate = "";
+        [JsonInclude] private int vitality = Catalog.MaxVitality;
+        [JsonInclude] private DateTime vitalityTime = DateTime.Now;
+        [JsonInclude] private string boxDate = "";
 
         public int Level
         {
@@ -132,10 +123,14 @@ namespace GameServer
             return box;
         }
 
-        /// <summary>Helper girls (props 200-299), highest id first as the worker panel lists them.</summary>
-        public IEnumerable<Prop> Girls()
+        /// <summary>
+        /// Sign-ins of the current 7-day round, newest first: after the 7th a new round starts the
+        /// next day (the day of the 7th still shows the full round).
+        /// </summary>
+        public IEnumerable<DateTime> Round(DateTime now)
         {
-            return Props.Values.Where(p => p.Id >= 200 && p.Id < 300).Reverse();
+            int today = Signs.Count > 0 && Signs[Signs.Count - 1].Date == now.Date ? 1 : 0;
+            return Signs.Skip((Signs.Count - today) / 7 * 7).Reverse();
         }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's components and assets that only keep state (renderers, audio, animation, camera,
 // textures, meshes), the colliders with Physics.SphereCast and LayerMask, and the small static services
-// (Debug, Application, PlayerPrefs, Time, Screen, Handheld).
+// (Debug, Application, PlayerPrefs, Time, Screen, Handheld). Debug.Log keeps the data of the game's last
+// request print ("客户端请求：URL地址：<url>" then "数据:<data>"), which UnityWebRequest sends with that URL's request.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -281,7 +282,17 @@ namespace UnityEngine
 
     public class Debug
     {
-        public static void Log(object message) => Console.WriteLine(message);
+        const string RequestPrint = "客户端请求：URL地址：", DataPrint = "\n数据:";
+
+        public static void Log(object message)
+        {
+            string text = message as string;
+            int data = text != null && text.StartsWith(RequestPrint) ? text.IndexOf(DataPrint) : -1;
+            if (data > 0)
+                Networking.UnityWebRequest.printed = (text.Substring(RequestPrint.Length, data - RequestPrint.Length),
+                    text.Substring(data + DataPrint.Length).Split('\n')[0]);
+            Console.WriteLine(message);
+        }
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
     }
 

@@ -1,6 +1,9 @@
 // Stand-in for UnityEngine.Networking (UnityWebRequest and its upload/download/certificate handlers) and
 // WWWForm: a real HTTP call through HttpClient, done within SendWebRequest. Only this machine is called
-// (loopback); any other host fails as an unreachable one does on the phone.
+// (loopback); any other host fails as an unreachable one does on the phone. The game prints each request's
+// plain data just before building it; Debug.Log keeps the last such print, and the request to the URL it names
+// carries that data in the X-Request-Data header (base64 of its UTF-8 text) for the server stand-in to read.
+// Nothing is decrypted: the body goes as the game encrypted it.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -16,6 +19,7 @@ namespace UnityEngine.Networking
         public const string kHttpVerbPOST = "POST";
         static readonly HttpClient client = new HttpClient(new SocketsHttpHandler { UseProxy = false }) { Timeout = Timeout.InfiniteTimeSpan };
 
+        internal static (string url, string data) printed;
         readonly string url, method;
         readonly Dictionary<string, string> headers = new Dictionary<string, string>();
 
@@ -56,6 +60,7 @@ namespace UnityEngine.Networking
                     }
                     else msg.Headers.TryAddWithoutValidation(h.Key, h.Value);
                 }
+                if (printed.url == url) msg.Headers.TryAddWithoutValidation("X-Request-Data", Convert.ToBase64String(Encoding.UTF8.GetBytes(printed.data)));
                 msg.Headers.ExpectContinue = useHttpContinue && msg.Content != null ? true : (bool?)null;
                 using var cts = new CancellationTokenSource();
                 if (timeout > 0) cts.CancelAfter(TimeSpan.FromSeconds(timeout));
