@@ -40,6 +40,15 @@ public static class GameFixture
         Engine.LoadScene("StartScene");
     }
 
+    /// <summary>The program started again on the same device (its data folder kept), the server as it is.</summary>
+    public static void StartAgain()
+    {
+        Engine.Reset();
+        Engine.DataDir = dataDir;
+        ClearStatics();
+        Engine.LoadScene("StartScene");
+    }
+
     /// <summary>Stage 1-1's FightScene loaded straight after a fresh start, and its first frames run.</summary>
     public static void EnterFight()
     {

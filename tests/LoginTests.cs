@@ -57,6 +57,28 @@ public class LoginTests
         Assert.Equal(1, DataManager.Instance.currentUnLockStageIndex);
         Assert.False(DataManager.Instance.allStageClear);
         Assert.NotNull(DataManager.Instance.GetStageServerInfo(1));
+        Assert.Null(DataManager.Instance.GetStageServerInfo(2));
+    }
+
+    [Fact]
+    public void ReturningPlayerOnANewServerStartIsFoundByItsDeviceAndGoesToTheMainMenu()
+    {
+        GameFixture.StartFresh();
+        Engine.Step();
+        using (Messages messages = new Messages(QMsgType.RequestSingleBattleListSuccess))
+        {
+            Assert.True(LogIn(messages));
+        }
+        string uid = PlayerInfo.Instance.user_uid;
+        ServerFixture.Post("battle/gain/1");
+        ServerFixture.Stop();
+        ServerFixture.Restart();
+
+        GameFixture.StartAgain();
+        Assert.True(Engine.RunUntil(() => Engine.Find("MainUI/MainPanel") != null, 20f), Engine.ScreenText());
+        Assert.False(PlayerInfo.Instance.isRegister);
+        Assert.Equal(uid, PlayerInfo.Instance.user_uid);
+        Assert.Equal(2, DataManager.Instance.currentUnLockStageIndex);
     }
 
     [Fact]

@@ -268,6 +268,75 @@ public class PopupTests
     }
 
     [Fact]
+    public void WithdrawPaysTheTierPickedAndTheBoundAccountsAvatarShows()
+    {
+        Enter(28, () =>
+        {
+            for (int ad = 0; ad < 40; ad++)
+            {
+                ServerFixture.Post("profitTaskinfo/gain/1/-1");
+            }
+        });
+        Click("MainUI/MainPanel/Top/Diamond");
+        Engine.Run(0.5f);
+        string panel = Popups + "UIWithdraw(Clone)/";
+        Assert.Equal("20元", Text(panel + "myPanel/txt"));
+        UnityEngine.UI.Image photo = Engine.Find("MainUI/MainPanel/Top/Photo/mask/ImagePhoto").GetComponent<UnityEngine.UI.Image>();
+        Sprite blank = photo.sprite;
+        Click(panel + "wxPanel/bind_btn");
+        Engine.Run(0.5f);
+        Assert.NotSame(blank, photo.sprite);
+
+        Click(panel + "itemPanel/item4/tx");
+        Engine.Run(0.5f);
+        AssertTip("提现成功，极速审批中！");
+        Assert.Equal("0元", Text(panel + "myPanel/txt"));
+        Assert.Contains("\"choose\":4,\"totalAmount\":20.0", ServerFixture.Post("withdraw/list"));
+    }
+
+    [Fact]
+    public void TaskPanelTabsListOnlyTheirOwnTaskTypes()
+    {
+        Enter();
+        Engine.Run(1f);
+        Click("MainUI/MainPanel/Middle/ButtonDaily");
+        Engine.Run(0.5f);
+        Assert.Equal(new[] { "通关1关", "观看3次视频" }, Titles(Popups + "UITask(Clone)/task1/Content1"));
+        Click(Popups + "UITask(Clone)/top/cj_1");
+        Engine.Run(0.5f);
+        Assert.Equal(new[] { "累计通关10关", "职称升到Lv.3" }, Titles(Popups + "UITask(Clone)/task2/Content2"));
+    }
+
+    private static string[] Titles(string content)
+    {
+        Transform rows = Engine.Find(content).transform;
+        string[] titles = new string[rows.childCount];
+        for (int i = 0; i < rows.childCount; i++)
+        {
+            titles[i] = rows.GetChild(i).GetChildByName("txt").GetComponent<TMP_Text>().text;
+        }
+        return titles;
+    }
+
+    [Fact]
+    public void HelperGirlsWorkEachAsTapped()
+    {
+        Enter(14, () =>
+        {
+            ServerFixture.Post("user/add", "\"propId\":201,\"num\":1");
+            ServerFixture.Post("user/add", "\"propId\":202,\"num\":1");
+        });
+        string girls = "MainUI/Worker/Content/";
+        Click(girls + "work_202/ButtonWork");
+        Assert.True(Engine.RunUntil(() => Engine.Find(girls + "work_202/getAward") != null, 3f), Engine.ScreenText());
+        Click(girls + "work_201/ButtonWork");
+        Assert.True(Engine.RunUntil(() => Engine.Find(girls + "work_201/getAward") != null, 3f), Engine.ScreenText());
+        Assert.Equal("x2", Text(girls + "work_201/TextCola"));
+        Assert.Equal("x2", Text(girls + "work_202/TextCola"));
+        Assert.NotNull(Engine.Find(girls + "work_202/getAward"));
+    }
+
+    [Fact]
     public void ProfileShowsThePlayerAndThePlaneColourPopupOpens()
     {
         Enter();

@@ -17,6 +17,9 @@ public static class ServerFixture
 
     public static int Port { get; private set; }
 
+    /// <summary>The file the server keeps its players in.</summary>
+    public static string Store { get { return store; } }
+
     /// <summary>Starts the server once and writes the settings file before the game's first request.</summary>
     public static void EnsureStarted()
     {

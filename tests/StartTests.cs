@@ -1,7 +1,10 @@
 // Jobs 1-4, 16, 23-25 played from the host's start scene on the server stand-in: consent, login, the
 // main menu's energy and sign-in, stage select, alerts, tips and the energy ad.
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using ThinkingAnalytics;
 using TMPro;
 using UnityEngine;
@@ -70,6 +73,28 @@ public class StartTests
         Assert.Single(LitJson.JsonMapper.ToObject(ServerFixture.Post("sign/list"))["data"]);
         Assert.Contains(today, ServerFixture.Post("sign/list"));
         Assert.NotNull(Engine.Find("MainUI/MainPanel/Middle/ButtonNewbieGift/red"));
+    }
+
+    [Fact]
+    public void MainMenuSignsInAgainTheDayAfterARoundOfSevenSignIns()
+    {
+        GameFixture.StartFresh();
+        ServerFixture.Post("user/register");
+        ServerFixture.Post("battle/gain/3");
+        ServerFixture.Stop();
+        JsonNode players = JsonNode.Parse(File.ReadAllText(ServerFixture.Store));
+        foreach (KeyValuePair<string, JsonNode> player in players.AsObject())
+        {
+            player.Value["Signs"] = new JsonArray(Enumerable.Range(1, 7).Select(d => (JsonNode)DateTime.Now.AddDays(d - 8)).ToArray());
+        }
+        File.WriteAllText(ServerFixture.Store, players.ToJsonString());
+        ServerFixture.Restart();
+        PlayerPrefs.SetInt("lookedServiceAndPolicyFlag", 1);
+        Assert.True(RunUntilShown("MainUI/MainPanel", 20f));
+        Engine.Run(3f);
+        string round = ServerFixture.Post("sign/list");
+        Assert.Single(LitJson.JsonMapper.ToObject(round)["data"]);
+        Assert.Contains(DateTime.Now.ToString("yyyy-MM-dd"), round);
     }
 
     [Fact]

@@ -196,10 +196,6 @@ namespace GameServer
         private JsonData WithdrawCreate(string[] args)
         {
             int tier = Int("choose");
-            if (tier < 1 || tier >= Catalog.TierValue.Length)
-            {
-                return Fail(-1, "提现档位不存在");
-            }
             double amount = Catalog.TierValue[tier];
             if (player.Level < Catalog.TierLevel[tier])
             {
@@ -312,10 +308,6 @@ namespace GameServer
         private JsonData UserCost(string[] args)
         {
             Prop prop = Owned(Int("propId"));
-            if (prop == null)
-            {
-                return Fail(-1, "道具不存在");
-            }
             prop.Num = Math.Max(0, prop.Num - Int("num"));
             prop.Power = Math.Max(0, prop.Power - Int("propPower"));
             prop.Status = Field("propStatus") != null ? Int("propStatus") : prop.Status;
