@@ -67,6 +67,15 @@ public static class GameFixture
         }
     }
 
+    /// <summary>The program started again on the same device (its data folder kept), the server as it is.</summary>
+    public static void StartAgain()
+    {
+        Engine.Reset();
+        Engine.DataDir = dataDir;
+        ClearStatics();
+        Engine.LoadScene("StartScene");
+    }
+
     /// <summary>A new player agrees to the terms, logs in and is flown to stage 1's briefing, as the program does.</summary>
     public static void EnterFight()
     {

@@ -1,5 +1,5 @@
-// Job 1's error path (log in with no network) through the game's own HttpManager chain; the first run's
-// login itself is StartTests.FirstRunShowsTheTermsThenRegistersAndFliesTheFirstStage.
+// Job 1 through the game's own HttpManager chain: a returning player found again, and logging in with no
+// network; the first run's login itself is StartTests.FirstRunShowsTheTermsThenRegistersAndFliesTheFirstStage.
 using System;
 using System.Collections.Generic;
 using QFramework;
@@ -30,6 +30,29 @@ public class LoginTests : GameTest
                 this.UnRegisterLogicMsg(h.Key, h.Value);
             }
         }
+    }
+
+    [Fact]
+    public void ReturningPlayerOnANewServerStartIsFoundByItsDeviceAndGoesToTheMainMenu()
+    {
+        GameFixture.StartFresh();
+        Engine.Step();
+        using (Messages messages = new Messages(QMsgType.RequestSingleBattleListSuccess))
+        {
+            // A first run: the consent panel's button starts the login.
+            Assert.True(Engine.Click("LoadingPanel/ServiceAndPolicyPanel/ButtonAgree"));
+            Assert.True(Engine.RunUntil(() => messages.Sent.Contains(QMsgType.RequestSingleBattleListSuccess), 20f));
+        }
+        string uid = PlayerInfo.Instance.user_uid;
+        ServerFixture.Post("battle/gain/1");
+        ServerFixture.Stop();
+        ServerFixture.Restart();
+
+        GameFixture.StartAgain();
+        Assert.True(Engine.RunUntil(() => Engine.Find("MainUI/MainPanel") != null, 20f), Engine.ScreenText());
+        Assert.False(PlayerInfo.Instance.isRegister);
+        Assert.Equal(uid, PlayerInfo.Instance.user_uid);
+        Assert.Equal(2, DataManager.Instance.currentUnLockStageIndex);
     }
 
     [Fact]

@@ -30,6 +30,8 @@ public class StartTests : GameTest
         Assert.EndsWith("%", Text("LoadingPanel/textProgress"));
         RunUntilShown("MapUI/FightInfoPanel");
         Assert.True(PlayerInfo.Instance.isRegister);
+        // Only the first page of the stage list arrives.
+        Assert.Null(DataManager.Instance.GetStageServerInfo(2));
         Assert.True(Engine.RunUntil(() => PlayerInfo.Instance.vitality == 29, 5f));
         Assert.Contains("第1战区", Engine.ScreenText());
     }
