@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using LitJson;
 
 namespace GameServer
@@ -51,7 +52,9 @@ namespace GameServer
         public static readonly bool[] TierOnce = { false, true, false, false, false };
 
         public static readonly string[] LevelNames = { "列兵", "上等兵", "下士", "中士", "上士", "少尉", "中尉", "上尉", "少校", "中校" };
-        public static readonly string[] GirlNames = { "小雪", "小雨", "晓月", "婉儿", "思琪", "雨萱", "梦瑶", "诗涵", "可欣", "梓涵", "欣怡", "佳怡", "紫萱", "若曦", "语嫣" };
+        // The helper girls (roles 201-299) and their names, read from the game's own role table (Role.json,
+        // copied beside the program), so a girl has one name everywhere.
+        public static readonly List<(int id, string name)> Girls = LoadGirls();
         public static readonly double[] ProfitValues = { 0.3, 0.5, 0.2, 0.4 };
 
         public static readonly List<TaskDef> Tasks = new List<TaskDef>
@@ -81,6 +84,21 @@ namespace GameServer
         public static TaskDef FindTask(int id)
         {
             return Tasks.Find(t => t.Id == id);
+        }
+
+        private static List<(int id, string name)> LoadGirls()
+        {
+            List<(int id, string name)> girls = new List<(int id, string name)>();
+            JsonData roles = JsonMapper.ToObject(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Role.json")));
+            for (int i = 0; i < roles.Count; i++)
+            {
+                int id = (int)roles[i]["roleID"];
+                if (id >= 200 && id < 300)
+                {
+                    girls.Add((id, (string)roles[i]["roleName"]));
+                }
+            }
+            return girls;
         }
 
         /// <summary>The helper girl rescued at a stage: the last stage of world k rescues girl 200 + k.</summary>

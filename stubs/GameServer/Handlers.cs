@@ -297,9 +297,9 @@ namespace GameServer
         private JsonData GameProp(string[] args)
         {
             JsonData list = List(Obj("id", Catalog.BoxPropId, "name", "在线红包"));
-            for (int k = 1; k <= Catalog.GirlNames.Length; k++)
+            foreach ((int id, string name) in Catalog.Girls)
             {
-                list.Add(Obj("id", 200 + k, "name", Catalog.GirlNames[k - 1]));
+                list.Add(Obj("id", id, "name", name));
             }
             return Ok(list);
         }
@@ -363,8 +363,8 @@ namespace GameServer
         private JsonData BattleList(string[] args)
         {
             JsonData list = List();
-            int size = Int("pageSize");
-            for (int id = (Int("pageNo") - 1) * size + 1; id <= Int("pageNo") * size && id <= Catalog.StageCount; id++)
+            int page = Int("pageNo"), size = Int("pageSize");
+            for (int id = (page - 1) * size + 1; id <= page * size && id <= Catalog.StageCount; id++)
             {
                 JsonData stage = Obj("id", id, "level", Catalog.LevelOfStage(id), "mission", 1, "remark", "",
                     "rewards", Rewards(1, 0.3));
