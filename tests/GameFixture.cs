@@ -25,21 +25,17 @@ public static class GameFixture
     private static string dataDir;
 
     /// <summary>
-    /// Engine.Reset, a new empty data folder, the game's singletons and the message bus's receivers
-    /// cleared, a fresh player on the server, then the start scene loaded (it starts on the next
-    /// Engine.Step).
+    /// A new empty data folder, a fresh player on the server, then the program started on it as
+    /// StartAgain starts it.
     /// </summary>
     public static void StartFresh()
     {
-        Engine.Reset();
         if (dataDir != null && Directory.Exists(dataDir))
         {
             Directory.Delete(dataDir, true);
         }
         dataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dataDir);
-        Engine.DataDir = dataDir;
-        ClearStatics();
         ServerFixture.ResetPlayer();
         if (!registered)
         {
@@ -49,7 +45,7 @@ public static class GameFixture
             OldBattleScene.Register();
             registered = true;
         }
-        Engine.LoadScene("StartScene");
+        StartAgain();
     }
 
     /// <summary>Fails with every exception that the game threw since the last fresh start.</summary>
@@ -67,7 +63,11 @@ public static class GameFixture
         }
     }
 
-    /// <summary>The program started again on the same device (its data folder kept), the server as it is.</summary>
+    /// <summary>
+    /// The program started again on the same device (its data folder kept), the server as it is:
+    /// Engine.Reset, the game's singletons and the message bus's receivers cleared, then the start
+    /// scene loaded (it starts on the next Engine.Step).
+    /// </summary>
     public static void StartAgain()
     {
         Engine.Reset();
