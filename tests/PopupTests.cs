@@ -275,7 +275,7 @@ public class PopupTests : GameTest
         Engine.Run(0.5f);
         string panel = Popups + "UIWithdraw(Clone)/";
         Assert.Equal("20元", Text(panel + "myPanel/txt"));
-        UnityEngine.UI.Image photo = Engine.Find("MainUI/MainPanel/Top/Photo/mask/ImagePhoto").GetComponent<UnityEngine.UI.Image>();
+        Image photo = Engine.Find("MainUI/MainPanel/Top/Photo/mask/ImagePhoto").GetComponent<Image>();
         Sprite blank = photo.sprite;
         Click(panel + "wxPanel/bind_btn");
         Engine.Run(0.5f);
