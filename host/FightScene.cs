@@ -52,7 +52,9 @@ public static class FightScene
         mapManager.mapBackGroundContainer = Child(map, "MapBackGroundContainer");
         mapManager.audioFight = Child(managerObject, "AudioFight").gameObject.AddComponent<AudioSource>();
         mapManager.audioBoss = Child(managerObject, "AudioBoss").gameObject.AddComponent<AudioSource>();
-        // Scene music loops.
+        // Scene music loops, on blank clips.
+        mapManager.audioFight.clip = Resources.Load<AudioClip>("Sound/AudioFight");
+        mapManager.audioBoss.clip = Resources.Load<AudioClip>("Sound/AudioBoss");
         mapManager.audioFight.loop = true;
         mapManager.audioBoss.loop = true;
 

@@ -188,10 +188,7 @@ public class PopupTests : GameTest
         Enter(8, () =>
         {
             PlayerPrefs.SetString("appointTime", DateTime.Now.AddDays(-1).ToString());
-            for (int ad = 0; ad < 3; ad++)
-            {
-                ServerFixture.Post("profitTaskinfo/gain/1/-1");
-            }
+            ServerFixture.Post("task/checkFinishTask", "\"typeid\":37,\"num\":3");
         });
         Click("MainUI/MainPanel/Middle/ButtonRedPacket");
         Engine.Run(0.5f);
@@ -227,6 +224,7 @@ public class PopupTests : GameTest
             {
                 ServerFixture.Post("profitTaskinfo/gain/2/-1");
             }
+            ServerFixture.Post("task/checkFinishTask", "\"typeid\":37,\"num\":5");
         });
         Click("MainUI/MainPanel/Top/Diamond");
         Engine.Run(0.5f);

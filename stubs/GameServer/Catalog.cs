@@ -50,6 +50,8 @@ namespace GameServer
         public static readonly double[] TierValue = { 0, 0.3, 1, 2, 20 };
         public static readonly int[] TierLevel = { 0, 1, 1, 2, 5 };
         public static readonly bool[] TierOnce = { false, true, false, false, false };
+        // The type of the tasks a tier's payout waits on (config withdrawTask), 0 for none.
+        public static readonly int[] TierTaskType = { 0, 0, 37, 31, 0 };
 
         public static readonly string[] LevelNames = { "列兵", "上等兵", "下士", "中士", "上士", "少尉", "中尉", "上尉", "少校", "中校" };
         // The helper girls (roles 201-299) and their names, read from the game's own role table (Role.json,

@@ -53,7 +53,7 @@ namespace GameServer
                 { "battle_scoreUpdate", a => Ok(Obj()) }, { "battle_gain", BattleGain },
                 { "battle_reset", BattleReset },
                 { "task_list", TaskList }, { "task_detail", TaskDetail },
-                { "task_gain", TaskGain }, { "task_unGainNum", TaskUnGainNum }, { "task_checkFinishTask", a => Ok(Obj()) },
+                { "task_gain", TaskGain }, { "task_unGainNum", TaskUnGainNum }, { "task_checkFinishTask", CheckFinishTask },
                 { "sign_list", SignList }, { "sign_gain", SignGain },
             };
         }
@@ -209,6 +209,12 @@ namespace GameServer
             {
                 return Fail(-1, "余额不足，无法提现！");
             }
+            // A tier that has tasks pays once for each claim (task_gain) of one of them.
+            int type = Catalog.TierTaskType[tier];
+            if (type != 0 && player.Gained.Keys.Count(id => Catalog.FindTask(id).Type == type) <= player.Payouts.Count(p => p.Tier == tier))
+            {
+                return Fail(-1, "请先完成提现任务");
+            }
             player.Income = Math.Round(player.Income - amount, 2);
             player.Payouts.Add(new Payout { Tier = tier, Amount = amount, Time = DateTime.Now });
             if (tier == 1)
@@ -287,7 +293,6 @@ namespace GameServer
                 return Fail(-1, "红包不存在");
             }
             player.Credit(Catalog.ProfitValues[id % Catalog.ProfitValues.Length]);
-            player.Videos++;
             player.NextProfit = Math.Max(player.NextProfit, id + 1);
             return Ok(Profit(id));
         }
@@ -473,6 +478,16 @@ namespace GameServer
             int count = Catalog.Tasks.Count(t => (types.Count == 0 || types.Contains(t.Type))
                 && !player.Gained.ContainsKey(t.Id) && player.Progress(t) >= t.Target);
             return Ok(Obj(key, count));
+        }
+
+        /// <summary>task_checkFinishTask {typeid, num}: the game's report of progress; typeid 37 counts num videos watched.</summary>
+        private JsonData CheckFinishTask(string[] args)
+        {
+            if (Int("typeid") == 37)
+            {
+                player.Videos += Int("num");
+            }
+            return Ok(Obj());
         }
 
         /// <summary>sign_list: the records of the current 7-day round, newest first.</summary>

@@ -44,7 +44,7 @@ namespace GameServer
         public bool IsWithdraw;
         public int LastCleared;
         public int Clears;
-        /// <summary>Rewarded ads watched, counted by the red envelopes claimed after them.</summary>
+        /// <summary>Rewarded ads watched, as the game reports them (task_checkFinishTask, type 37).</summary>
         public int Videos;
         public List<DateTime> Signs = new List<DateTime>();
         public Dictionary<int, DateTime> Gained = new Dictionary<int, DateTime>();

@@ -222,9 +222,9 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
         public float volume { get; set; } = 1f;
-        // Clips are blank and have no length: a clip that doesn't loop has ended by the next frame.
+        // Clips are blank and have no length: a clip that doesn't loop has ended by the next frame; with no clip nothing plays.
         bool playing; int playedAt;
-        public bool isPlaying => playing && (loop || Engine.Frame == playedAt);
+        public bool isPlaying => playing && clip != null && (loop || Engine.Frame == playedAt);
         public void Play() { playing = true; playedAt = Engine.Frame; }
         public void Stop() => playing = false;
     }

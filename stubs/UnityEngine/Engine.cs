@@ -29,6 +29,8 @@ namespace UnityEngine
         static readonly List<GameObject> deferred = new List<GameObject>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         static string pendingScene;
+        // Between the typed pause and resume the app is in the background, where no frames run.
+        static bool background;
         static double fixedTime;
         static int frame, deferDepth;
         internal static int Frame => frame;
@@ -91,12 +93,7 @@ namespace UnityEngine
             float dt = FixedStep * Time.timeScale;
             Time.now += dt;
             Time.deltaTime = dt;
-            for (int i = 0; i < toStart.Count; i++)
-            {
-                var mb = toStart[i];
-                if (!mb.started && mb.onEnabled && !mb.destroyed) { mb.started = true; Send(mb, "Start"); }
-            }
-            toStart.Clear();
+            StartNew();
             while (fixedTime + FixedStep <= Time.now + 1e-6)
             {
                 fixedTime += FixedStep;
@@ -125,6 +122,17 @@ namespace UnityEngine
             }
         }
 
+        // Start of the objects enabled since the last frame: before that frame, or before an input that reaches them.
+        static void StartNew()
+        {
+            for (int i = 0; i < toStart.Count; i++)
+            {
+                var mb = toStart[i];
+                if (!mb.started && mb.onEnabled && !mb.destroyed) { mb.started = true; Send(mb, "Start"); }
+            }
+            toStart.Clear();
+        }
+
         public static void Run(float seconds)
         {
             for (int i = (int)Math.Round(seconds / FixedStep); i > 0; i--) Step();
@@ -149,7 +157,7 @@ namespace UnityEngine
             }
             objects.Clear(); behaviours.Clear(); colliders.Clear(); toStart.Clear(); coroutines.Clear();
             timers.Clear(); destroys.Clear(); touching.Clear(); deferred.Clear(); Errors.Clear();
-            deferDepth = 0; frame = 0; fixedTime = 0; pendingScene = null; FrameUpdate = null;
+            deferDepth = 0; frame = 0; fixedTime = 0; pendingScene = null; background = false; FrameUpdate = null;
             Time.now = 0; Time.deltaTime = 0; Time.timeScale = 1f;
             Resources.Forget();
             PlayerPrefs.Forget();
@@ -487,6 +495,7 @@ namespace UnityEngine
 
         public static bool Click(string path)
         {
+            StartNew();
             var button = Find(path)?.Find(typeof(Button)) as Button;
             if (button == null || !button.enabled) return false;
             try { button.onClick.Invoke(); }
@@ -497,6 +506,7 @@ namespace UnityEngine
         // A finger drag by (dx, dy) screen pixels on the active object that takes drags: one drag event a frame.
         public static bool Drag(float dx, float dy)
         {
+            StartNew();
             var target = behaviours.Find(mb => mb.onEnabled && mb is IDragHandler);
             if (target == null) return false;
             var start = new Vector2(Screen.width / 2f, Screen.height / 2f);
@@ -569,7 +579,7 @@ namespace UnityEngine
                 case "#":
                     break;
                 case "wait":
-                    Run(float.Parse(arg, CultureInfo.InvariantCulture));
+                    if (!background) Run(float.Parse(arg, CultureInfo.InvariantCulture));
                     break;
                 case "click":
                     if (!Click(arg)) output.WriteLine("no active button at " + arg);
@@ -584,7 +594,8 @@ namespace UnityEngine
                 // The app going to the background and back, as the phone tells it.
                 case "pause":
                 case "resume":
-                    Broadcast("OnApplicationPause", cmd == "pause");
+                    background = cmd == "pause";
+                    Broadcast("OnApplicationPause", background);
                     break;
                 case "quit":
                     break;
