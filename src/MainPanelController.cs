@@ -810,7 +810,8 @@ public class MainPanelController : BasePanelController, IMsgReceiver
     }
 
     /// <summary>
-    /// Rebuilds the task detail map from scratch each poll, keeping the first record per taskId.
+    /// Refreshes the task detail map each poll with the records it got, keeping the first record per
+    /// taskId; the others (the stage records setStageInfo added) stay.
     /// The task list is fetched only once; later polls only refresh the text.
     /// </summary>
     void setVideoNum(string jsonStr)
@@ -818,7 +819,10 @@ public class MainPanelController : BasePanelController, IMsgReceiver
 
         JsonData json = JsonMapper.ToObject(jsonStr);
 
-        withdrawTaskInfo.Clear();
+        for (int i = 0; i < json["data"].Count; i++)
+        {
+            withdrawTaskInfo.Remove(json["data"][i]["taskId"].ToString());
+        }
         for(int i = 0; i < json["data"].Count; i++)
         {
             var idx = json["data"][i]["taskId"].ToString();

@@ -348,12 +348,12 @@ public class StageManager : MonoBehaviour, IMsgSender
     public void Clear()
     {
         QMsgDispatcher.SendLogicMsg(this, QMsgType.ClearAllTank);
-        // Iterating by index while returning children assumes ReturnObject does not detach them;
-        // detaching would shift indices and skip objects.
-        for (int i = 0; i < MapManager.Instance.enemyContainer.childCount; i++)
+        // Each enemy goes back through its own ReturnGameObject, which moves it out of enemyContainer,
+        // so the loop runs from the last child down and skips none.
+        for (int i = MapManager.Instance.enemyContainer.childCount - 1; i >= 0; i--)
         {
             Transform childTransform = MapManager.Instance.enemyContainer.GetChild(i);
-            PoolManager.Instance.ReturnObject(childTransform.gameObject);
+            childTransform.GetComponent<EnemyController>().ReturnGameObject();
         }
 
         for (int i = 0; i < MapManager.Instance.enemyBulletContainer.childCount; i++)

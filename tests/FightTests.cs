@@ -192,15 +192,16 @@ public class FightTests : GameTest
         EnterFight();
         StartFight();
         PlayerPlaneController plane = PlayerPlaneController.Instance;
-        // A hit that takes the last life, with enemies about and the plane not flashing from an earlier hit.
-        Assert.True(Fight(() => Container("EnemyContainer").GetComponentInChildren<EnemyController>() != null && !plane.isFlash, 20f));
+        // A hit that takes the last life, with enemy planes about and the plane not flashing from an earlier hit.
+        Assert.True(Fight(() => System.Array.Exists(Container("EnemyContainer").GetComponentsInChildren<EnemyController>(),
+            enemy => !(enemy is TankColliderController)) && !plane.isFlash, 20f));
         plane.OnDemage(FightPlayerInfoManager.Instance.life);
         Assert.True(Shown("MapUI/GameOverPanel"));
         Assert.False(Shown("Player"));
         Assert.Equal("0/100", Text("MapUI/FightInfoPanel/textLife"));
         Assert.False(StageManager.Instance.isRun);
         Engine.Run(1f);
-        Assert.Null(Engine.Find("MapManager/EnemyContainer").GetComponentInChildren<EnemyController>());
+        Assert.Equal(0, Container("EnemyContainer").childCount);
 
         Click("MapUI/GameOverPanel/buttonContinue");
         Assert.True(Engine.RunUntil(() => !Shown("MapUI/GameOverPanel"), 2f));
@@ -210,6 +211,8 @@ public class FightTests : GameTest
         // The stage starts over: the plane flies in and the Ready popup shows again.
         RunUntilShown("MapUI/ReadyPanel", 2f);
         Assert.True(Engine.RunUntil(() => plane.playerState == PlayerState.Fight, 2f));
+        // Once its waves and boss are shot down, the revived stage is won.
+        Assert.True(Fight(() => Shown("MapUI/SuccessPanel"), 120f), Engine.ScreenText());
     }
 
     [Fact]

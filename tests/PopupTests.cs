@@ -61,6 +61,8 @@ public class PopupTests : GameTest
         Engine.Run(0.5f);
         string first = Popups + "UIdailyWelfare(Clone)/items/item0/";
         Assert.NotNull(Engine.Find(first + "bg1"));
+        // A row the server doesn't list stays unfinished.
+        Assert.Null(Engine.Find(Popups + "UIdailyWelfare(Clone)/items/item10/bg1"));
 
         Click(Popups + "UIdailyWelfare(Clone)/btn");
         AssertAward("0.5元", "0.5元");
@@ -158,6 +160,7 @@ public class PopupTests : GameTest
         Engine.Run(0.5f);
         string panel = Popups + "UITargetTask(Clone)/";
         Assert.Equal("当前2级", Text(panel + "lv"));
+        Assert.Null(Engine.Find(panel + "item10/btn1"));
         int slot = 0;
         while (Engine.Find(panel + "item" + slot + "/btn1") == null)
         {
@@ -297,6 +300,21 @@ public class PopupTests : GameTest
         Click(Popups + "UITask(Clone)/top/cj_1");
         Engine.Run(0.5f);
         Assert.Equal(new[] { "累计通关10关", "职称升到Lv.3" }, Titles(Popups + "UITask(Clone)/task2/Content2"));
+    }
+
+    [Fact]
+    public void CashBarMovesOnToTheStageGoalOnceTheVideoTierIsClaimed()
+    {
+        Enter(8, () =>
+        {
+            ServerFixture.Post("task/checkFinishTask", "\"typeid\":37,\"num\":5");
+            ServerFixture.Post("task/gain/13701");
+        });
+        string bar = "MainUI/MainPanel/CashProgress/TextTaskDes";
+        Assert.Equal("再闯关2次又可提现啦", Text(bar));
+        // The menu polls the video tasks every 20 seconds and keeps the stage tasks it read once.
+        Engine.Run(45f);
+        Assert.Equal("再闯关2次又可提现啦", Text(bar));
     }
 
     private static string[] Titles(string content)
