@@ -50,8 +50,11 @@ namespace GameServer
         public static readonly double[] TierValue = { 0, 0.3, 1, 2, 20 };
         public static readonly int[] TierLevel = { 0, 1, 1, 2, 5 };
         public static readonly bool[] TierOnce = { false, true, false, false, false };
-        // The type of the tasks a tier's payout waits on (config withdrawTask), 0 for none.
-        public static readonly int[] TierTaskType = { 0, 0, 37, 31, 0 };
+        // The tasks whose claims a tier's payouts wait on (config withdrawTask, the ids joined by '-').
+        public static readonly Dictionary<int, int[]> TierTasks = new Dictionary<int, int[]>
+        {
+            { 2, new[] { 3701, 3702 } }, { 3, new[] { 3101, 3102 } }, { 5, new[] { 1701 } },
+        };
 
         public static readonly string[] LevelNames = { "列兵", "上等兵", "下士", "中士", "上士", "少尉", "中尉", "上尉", "少校", "中校" };
         // The helper girls (roles 201-299) and their names, read from the game's own role table (Role.json,
@@ -127,7 +130,12 @@ namespace GameServer
             cfg["interval"] = IntervalMinutes;
             cfg["day_task"] = "[2,3]";
             cfg["target_task"] = "[5,6]";
-            cfg["withdrawTask"] = "{\"2\":\"[3701-3702]\",\"3\":\"[3101-3102]\",\"5\":\"[1701]\"}";
+            JsonData withdrawTask = new JsonData();
+            foreach (KeyValuePair<int, int[]> tier in TierTasks)
+            {
+                withdrawTask[tier.Key.ToString()] = "[" + string.Join("-", tier.Value) + "]";
+            }
+            cfg["withdrawTask"] = withdrawTask.ToJson();
             cfg["level_name"] = levelNames.ToJson();
             cfg["user_withdraw_value"] = Map(TierValue);
             cfg["user_withdraw_level"] = Map(TierLevel);

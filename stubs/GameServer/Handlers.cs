@@ -210,8 +210,9 @@ namespace GameServer
                 return Fail(-1, "余额不足，无法提现！");
             }
             // A tier that has tasks pays once for each claim (task_gain) of one of them.
-            int type = Catalog.TierTaskType[tier];
-            if (type != 0 && player.Gained.Keys.Count(id => Catalog.FindTask(id).Type == type) <= player.Payouts.Count(p => p.Tier == tier))
+            int[] tasks;
+            if (Catalog.TierTasks.TryGetValue(tier, out tasks)
+                && player.Gained.Keys.Count(id => tasks.Contains(id)) <= player.Payouts.Count(p => p.Tier == tier))
             {
                 return Fail(-1, "请先完成提现任务");
             }
