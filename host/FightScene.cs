@@ -139,7 +139,7 @@ public static class FightScene
         uiManager.warningPanel.AddComponent<CanvasGroup>();
         uiManager.successPanel = Popup<SuccessPanelController>(ui, "SuccessPanel");
         uiManager.dialogPanel = Popup<DialogPanelController>(ui, "DialogPanel");
-        uiManager.dialogPanel.AddComponent<AudioSource>();
+        uiManager.dialogPanel.AddComponent<AudioSource>().clip = Resources.Load<AudioClip>("Sound/Telegram");
         UI(uiManager.dialogPanel, "Dialog");
         UI(uiManager.dialogPanel, "NewbieGuideAnimation");
         uiManager.pausePanel = Popup<PausePanelController>(ui, "PausePanel");
@@ -147,7 +147,7 @@ public static class FightScene
         uiManager.redEnvelopePanel = Popup<RedEnvelopePanelController>(ui, "RedEnvelopePanel");
 
         GameObject flyIcons = UI(ui, "FlyIconManager");
-        flyIcons.AddComponent<AudioSource>();
+        flyIcons.AddComponent<AudioSource>().clip = Resources.Load<AudioClip>("Sound/Diamond");
         flyIcons.AddComponent<FlyIconManager>().uiCamera = uiCamera;
         UI(flyIcons, "FlyIconContainer");
 

@@ -89,7 +89,7 @@ public static class MainScene
         girls.goldTxt = manager.goldTxt;
 
         GameObject fly = Child("FlyIconManager", ui);
-        fly.AddComponent<AudioSource>();
+        fly.AddComponent<AudioSource>().clip = Resources.Load<AudioClip>("Sound/Diamond");
         fly.AddComponent<FlyIconManager>().uiCamera = manager.UICamera;
         Child("FlyIconContainer", fly);
 

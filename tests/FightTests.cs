@@ -45,6 +45,7 @@ public class FightTests : GameTest
         Assert.StartsWith("第1战区", line.text);
         Engine.Run(0.5f);
         Assert.InRange(line.maxVisibleCharacters, 1, line.text.Length - 1);
+        Assert.True(Engine.Find("MapUI/DialogPanel").GetComponent<AudioSource>().isPlaying);
         Click("MapUI/DialogPanel/mask");
         Assert.True(line.maxVisibleCharacters >= line.text.Length);
         Click("MapUI/DialogPanel/mask");

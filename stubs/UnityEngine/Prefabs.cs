@@ -1,6 +1,7 @@
 // Stand-in for Unity's asset side: Resources.Load (TextAssets from .json/.txt, prefabs from the JSON .prefab
 // files, blank art placeholders), Instantiate's copy of an object tree, and what Unity's deserialisation
-// leaves in serialized fields (no null strings/lists, blank placeholders for unset engine/UI references).
+// leaves in serialized fields (no null strings/lists, blank placeholders for unset engine/UI references, a
+// blank clip in an unset AudioSource).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -353,6 +354,7 @@ namespace UnityEngine
                     var blank = new GameObject(f.Name) { blank = true };
                     blank.transform.Attach(mb.transform);
                     f.SetValue(mb, ft == typeof(GameObject) ? blank : (object)blank.GetComponent(ft));
+                    if (f.GetValue(mb) is AudioSource audio) audio.clip = Resources.Load<AudioClip>("Sound/" + f.Name);
                 }
                 else if (!typeof(Object).IsAssignableFrom(ft) && !ft.IsValueType)
                     try { f.SetValue(mb, Activator.CreateInstance(ft, true)); } catch (MissingMethodException) { }
