@@ -108,7 +108,7 @@ public class Bullet : MonoBehaviour {
                     ) {
                         // On leaving the area, myID 110 turns toward a random point inset by
                         // Offset*10 from each edge; with Offset 0.1 that inset is 1 unit.
-                        gameObject.transform.rotation = Quaternion.LookRotation(new Vector3(UnityEngine.Random.Range(GameMainData.Instance.myAttackMinPos.x + Offset * 10, GameMainData.Instance.myAttackMaxPos.x - Offset * 10), 0, UnityEngine.Random.Range(GameMainData.Instance.myAttackMinPos.z + Offset * 10, GameMainData.Instance.myAttackMaxPos.z - Offset * 10)));
+                        gameObject.transform.rotation = Quaternion.LookRotation(new Vector3(UnityEngine.Random.Range(GameMainData.Instance.myAttackMinPos.x + Offset * 10, GameMainData.Instance.myAttackMaxPos.x - Offset * 10), ThisPos.y, UnityEngine.Random.Range(GameMainData.Instance.myAttackMinPos.z + Offset * 10, GameMainData.Instance.myAttackMaxPos.z - Offset * 10)) - ThisPos);
                         // Each bounce uses one rebound; with none left the shot is removed on the
                         // next frame.
                         Life_3Rebound--;
