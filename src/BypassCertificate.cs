@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.Networking;
+using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 
 /// <summary>
@@ -12,7 +13,8 @@ internal class AcceptAllCertificatesSignedWithASpecificPublicKey : CertificateHa
     protected override bool ValidateCertificate(byte[] certificateData)
 	{
 		var certificate = new X509Certificate2(certificateData);
-        var pk = certificate.GetPublicKeyString();
+        var rsa = certificate.GetRSAPublicKey();
+        var pk = rsa == null ? "" : System.Convert.ToBase64String(rsa.ExportSubjectPublicKeyInfo());
 
 		if (pk.Equals(PUB_KEY))
 			return true;
