@@ -62,10 +62,11 @@ public class CyreVik_FX_LongTail : MonoBehaviour {
 
     void Create() {
         if (key) {
-            // Only vertices are trimmed; triangle indices stay tied to the list end, so they keep
-            // pointing at the newest pairs.
+            // Vertices are trimmed and the last quad's indices are dropped, since the same quad is
+            // added again below for the new pair.
             vertices.RemoveAt(0);   //移除最旧的 直到显示长度一致
             vertices.RemoveAt(0);
+            triangles.RemoveRange(triangles.Count - 6, 6);
         }
         NowPos = gameObject.transform.position;
         vertices.Add(NowPos + Vector3.Normalize(Orientations) * TailWidth * 0.5f);
