@@ -14,7 +14,7 @@ public class Enemy1GeneratorController : EnemyGeneratorController
     /// </summary>
     int queueType = 1;
     /// <summary>
-    /// Shared spawn point for queueType 1. GenerateEnemy picks it once per request, so Generate5_3
+    /// Shared spawn point for queueType 1 and 3. GenerateEnemy picks it once per request, so Generate5_3
     /// places every enemy of its wave at the same spot. Generate5_4 picks a new point before each
     /// spawn.
     /// </summary>
@@ -108,10 +108,10 @@ public class Enemy1GeneratorController : EnemyGeneratorController
         this.enemyType = enemyType;
         this.actionType = actionType;
         this.colorType = colorType;
-        // The random point is picked here only for queueType 1. Generate5_3 uses it for every
+        // The random point is picked here only for queueType 1 and 3. Generate5_3 uses it for every
         // spawn, so the whole wave lines up in one column that is up to 1.5 units to either side
         // of the spawner.
-        if (queueType == 1)
+        if (queueType == 1 || queueType == 3)
         {
             float randomGeneratePositionX = UnityEngine.Random.Range(-1.5f, 1.5f);
             randomGeneratePosition = this.transform.position + new UnityEngine.Vector3(randomGeneratePositionX, 0, 0);
@@ -414,11 +414,9 @@ public class Enemy1GeneratorController : EnemyGeneratorController
                 Generate5_2(generateFrameCount);
                 break;
             case 3:
-                // Uses the single point chosen in GenerateEnemy. This only works because that
-                // method fills randomGeneratePosition whenever queueType is 1... but case 3 takes
-                // the point from a request that may have used another queueType. With queueType 3,
-                // GenerateEnemy does not pick a new point, so the wave reuses whatever point the
-                // last queueType 1 request left behind, or the zero vector if there was none.
+                // Uses the single point chosen in GenerateEnemy, which fills
+                // randomGeneratePosition whenever queueType is 1 or 3, so each such wave gets a
+                // freshly picked point.
                 Generate5_3(generateFrameCount);//中间随机间隔30帧
                 break;
             case 4:
@@ -544,8 +542,8 @@ public class Enemy1GeneratorController : EnemyGeneratorController
 
     /// <summary>
     /// Five enemies 30 ticks apart, each at a freshly picked random x within ±1.5 of the spawner.
-    /// The pick overwrites randomGeneratePosition, so a later Generate5_3 wave sees the last point
-    /// chosen here.
+    /// The pick overwrites randomGeneratePosition, but a later Generate5_3 wave picks its own point
+    /// in GenerateEnemy.
     /// </summary>
     void Generate5_4(int generateFrameCount)
     {
