@@ -44,11 +44,11 @@ public class EnemyReflectBulletController : EnemyBulletController, IMsgReceiver
         // Reflecting the heading off the side normal mirrors its x part, so a bullet past the wall
         // heads back toward the centre.
         Vector3 direction = transform.forward;
-        if (transform.position.x > 3)
+        if (transform.position.x > 3 && transform.forward.x > 0)
         {
             direction = Vector3.Reflect(transform.forward, Vector3.left);
         }
-        else if (transform.position.x < -3)
+        else if (transform.position.x < -3 && transform.forward.x < 0)
         {
             direction = Vector3.Reflect(transform.forward, Vector3.right);
         }
