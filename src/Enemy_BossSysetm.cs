@@ -65,7 +65,7 @@ public class Enemy_BossSysetm : MonoBehaviour
         AllBlood = 0;
         foreach (Enemy_BossSysetm_Element Elements in myElement)
         {
-            AllBlood += Elements.NowBlood;
+            if (Elements.NowBlood >= 1f) AllBlood += Elements.NowBlood;
         }
     }
 
