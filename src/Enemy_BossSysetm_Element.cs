@@ -85,13 +85,13 @@ public class Enemy_BossSysetm_Element : MonoBehaviour
             {
                 SkinnedMeshRenderer sr = this.gameObject.GetComponent<SkinnedMeshRenderer>();
                 // Explosions are placed at random mesh vertices; vertices are in mesh-local space
-                // and are used here as world positions.
+                // and are converted to world positions before use.
                 int Boo_LaiID = Random.Range(0, sr.sharedMesh.vertexCount);
                 float X = sr.sharedMesh.vertices[Boo_LaiID].x;
                 float Y = sr.sharedMesh.vertices[Boo_LaiID].y;
                 float Z = sr.sharedMesh.vertices[Boo_LaiID].z;
 
-                Instantiate(TempBoo, new Vector3(X, Y, Z), gameObject.transform.rotation);
+                Instantiate(TempBoo, sr.transform.TransformPoint(new Vector3(X, Y, Z)), gameObject.transform.rotation);
             }
         }
         else
