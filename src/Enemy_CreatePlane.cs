@@ -34,7 +34,7 @@ public class Enemy_CreatePlane : MonoBehaviour
     {
         NowAngle = this.gameObject.transform.rotation.eulerAngles.y;
         // Yaw change since last frame, since OldAngle is stored in LateUpdate.
-        GoAngle =OldAngle - NowAngle;
+        GoAngle = Mathf.DeltaAngle(NowAngle, OldAngle);
         Use_Angle = Mathf.Lerp(Use_Angle, GoAngle, 0.5f * Time.deltaTime);
 
         // A turn of 1 degree per frame becomes a 50 degree roll target, eased so the roll builds

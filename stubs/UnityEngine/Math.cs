@@ -212,6 +212,12 @@ namespace UnityEngine
         public static float Min(float a, float b) => a < b ? a : b;
         public static float Clamp01(float v) => v < 0 ? 0 : v > 1 ? 1 : v;
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
+        // The shortest signed turn from current to target, in (-180, 180].
+        public static float DeltaAngle(float current, float target)
+        {
+            float d = (target - current) % 360f;
+            return d > 180f ? d - 360f : d <= -180f ? d + 360f : d;
+        }
     }
 
     public static class Random
