@@ -151,19 +151,18 @@ public class FightInfoPanelController : MonoBehaviour, IMsgReceiver
 
         JsonData stateInfo = getNowTask(arr);
 
-        // Only group "2" is null-checked. Groups "3" and "5" assume getNowTask finds a task.
+        // A group without a current task is skipped.
         if (stateInfo == null)
         {
             CashProgress.gameObject.SetActive(false);
-            return;
         }
 
-        JsonData info = withdrawTaskList[stateInfo["taskId"].ToString()];
+        JsonData info = stateInfo == null ? null : withdrawTaskList[stateInfo["taskId"].ToString()];
 
         Transform textDes = CashProgress.GetChildByName("TextTaskDes");
         
 
-        if (int.Parse(stateInfo["gain"].ToString()) == 0) {
+        if (stateInfo != null && int.Parse(stateInfo["gain"].ToString()) == 0) {
             CashProgress.gameObject.SetActive(true);
             CashProgress.GetChildByName("ImageRightRedEnvelope").GetChildByName("TextRightCash").GetComponent<TextMeshProUGUI>().text = info["content"] + "元";
             CashProgress.GetChildByName("ImageLeftRedEnvelope").GetChildByName("TextLeftCash").GetComponent<TextMeshProUGUI>().text = info["content"] + "元";
@@ -199,9 +198,9 @@ public class FightInfoPanelController : MonoBehaviour, IMsgReceiver
 
         stateInfo = getNowTask(arr);
 
-        info = withdrawTaskList[stateInfo["taskId"].ToString()];
+        info = stateInfo == null ? null : withdrawTaskList[stateInfo["taskId"].ToString()];
 
-        if (int.Parse(stateInfo["gain"].ToString()) == 0)
+        if (stateInfo != null && int.Parse(stateInfo["gain"].ToString()) == 0)
         {
             CashProgress.gameObject.SetActive(true);
             CashProgress.GetChildByName("ImageRightRedEnvelope").GetChildByName("TextRightCash").GetComponent<TextMeshProUGUI>().text = info["content"] + "元";
@@ -236,6 +235,13 @@ public class FightInfoPanelController : MonoBehaviour, IMsgReceiver
         arr = getArr(var, '-');
 
         stateInfo = getNowTask(arr);
+
+        if (stateInfo == null)
+        {
+            textDes.GetComponent<TextMeshProUGUI>().text = "";
+            CashProgress.gameObject.SetActive(false);
+            return;
+        }
 
         info = withdrawTaskList[stateInfo["taskId"].ToString()];
 
