@@ -42,9 +42,10 @@ public class Flash : MonoBehaviour
             {
                 // MaterialID is never assigned, so this is always index 0. Reading materials gives
                 // this renderer its own material copies, so the tint does not reach other objects.
-                Material mMaterial = AllSM.materials[MaterialID];
+                Material mMaterial = AllSM.sharedMaterials[MaterialID];
                 if (mMaterial.name != "Tail")//拖尾的RW动态材质不能被挪用，否则会变异导致崩溃
                 {
+                    mMaterial = AllSM.materials[MaterialID];
                     mMaterial.SetColor("_FlashColor", new Color(FlashColor.r, FlashColor.g, FlashColor.b, 1.0f));
                     mMaterial.SetFloat("_FlashIntensity", 0.0f);
                     mMaterial.SetFloat("_BloodID", BloodRatio);
@@ -56,9 +57,10 @@ public class Flash : MonoBehaviour
             MeshRenderer[] AllMR = gameObject.GetComponentsInChildren<MeshRenderer>();
             foreach (MeshRenderer AllM in AllMR)
             {
-                Material mMaterial = AllM.materials[MaterialID];
+                Material mMaterial = AllM.sharedMaterials[MaterialID];
                 if (mMaterial.name != "Tail")//拖尾的RW动态材质不能被挪用，否则会变异导致崩溃
                 {
+                    mMaterial = AllM.materials[MaterialID];
                     mMaterial.SetColor("_FlashColor", new Color(FlashColor.r, FlashColor.g, FlashColor.b, 1.0f));
                     mMaterial.SetFloat("_FlashIntensity", 0.0f);
                     mMaterial.SetFloat("_BloodID", BloodRatio);

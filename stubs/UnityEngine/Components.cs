@@ -128,6 +128,7 @@ namespace UnityEngine
         Material[] shared = { new Material("Default-Material") };
         [NonSerialized] bool instanced;
         public Material sharedMaterial => shared.Length > 0 ? shared[0] : null;
+        public Material[] sharedMaterials => (Material[])shared.Clone();
         // Reading materials gives this renderer its own copies once, named "<name> (Instance)", as Unity does.
         public Material[] materials
         {
