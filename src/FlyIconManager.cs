@@ -104,7 +104,7 @@ public class FlyIconManager : MonoBehaviour
         float s = UnityEngine.Random.Range(-range, range);
         // Bends the path through a middle point. x is (1 + range) / 2 of the way to the end, so
         // 0.9 gives 0.95 and -0.9 gives 0.05. y is the midpoint.
-        path[1] = new Vector3(transform.position.x + (endPosition.x - transform.position.x) * (1 + range) / 2, (endPosition.y + transform.position.y) / 2, 0);
+        path[1] = new Vector3(path[0].x + (endPosition.x - path[0].x) * (1 + range) / 2, (endPosition.y + path[0].y) / 2, 0);
         path[2] = new Vector3(endPosition.x, endPosition.y, 0);
 
         // Linear ease along a CatmullRom curve. The icon goes back to the pool only when the tween
