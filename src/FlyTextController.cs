@@ -11,7 +11,7 @@ public class FlyTextController : MonoBehaviour
     private TMP_Text text;
 
     /// <summary>
-    /// Counts frames since Awake and drives the grow, then rise-and-fade phases.
+    /// Counts frames since the text was last set and drives the grow, then rise-and-fade phases.
     /// </summary>
     private int frameCount = 0;
 
@@ -25,6 +25,7 @@ public class FlyTextController : MonoBehaviour
     {
         text.text = str;
         text.color = textColor;
+        frameCount = 0;
     }
 
 	/// <summary>
