@@ -168,14 +168,15 @@ public class HttpDriver : MonoBehaviour,IMsgSender
             string encryptDataJSON = StaticFunction.Instance.RSAEncrypt(dataJSON, publicKey);
             postData = System.Text.Encoding.UTF8.GetBytes(encryptDataJSON);
         }
-        catch
+        catch (Exception e)
         {
-            postData = System.Text.Encoding.UTF8.GetBytes(dataJSON);
+            Debug.LogError("数据加密失败：" + e.Message);
+            postData = null;
         }
         //多余表单数据转JSON，二进制后以Post方式发送
         //字符转Byte流采用U8编码，也就是不含BOM的UTF8编码
         UnityWebRequest engine = new UnityWebRequest(requestURL, UnityWebRequest.kHttpVerbPOST);
-        if (dataJSON == "{}")
+        if (dataJSON == "{}" || postData == null)
         {
             engine.uploadHandler = null;
         }
@@ -198,14 +199,15 @@ public class HttpDriver : MonoBehaviour,IMsgSender
             string encryptDataJSON = StaticFunction.Instance.RSAEncrypt(dataJSON, publicKey);
             postData = System.Text.Encoding.UTF8.GetBytes(encryptDataJSON);
         }
-        catch
+        catch (Exception e)
         {
-            postData = System.Text.Encoding.UTF8.GetBytes(dataJSON);
+            Debug.LogError("数据加密失败：" + e.Message);
+            postData = null;
         }
         //多余表单数据转JSON，二进制后以Post方式发送
         //字符转Byte流采用U8编码，也就是不含BOM的UTF8编码
         UnityWebRequest engine = new UnityWebRequest(requestURL, UnityWebRequest.kHttpVerbPOST);
-        if (dataJSON == "{}")
+        if (dataJSON == "{}" || postData == null)
         {
             engine.uploadHandler = null;
         }
@@ -413,14 +415,15 @@ public class HttpDriver : MonoBehaviour,IMsgSender
             string encryptDataJSON = StaticFunction.Instance.RSAEncrypt(dataJSON, publicKey);
             postData = System.Text.Encoding.UTF8.GetBytes(encryptDataJSON);
         }
-        catch
+        catch (Exception e)
         {
-            postData = System.Text.Encoding.UTF8.GetBytes(dataJSON);
+            Debug.LogError("数据加密失败：" + e.Message);
+            postData = null;
         }
         //多余表单数据转JSON，二进制后以Post方式发送
         //字符转Byte流采用U8编码，也就是不含BOM的UTF8编码
         UnityWebRequest engine = new UnityWebRequest(requestURL, UnityWebRequest.kHttpVerbPOST);
-        if (dataJSON == "{}")
+        if (dataJSON == "{}" || postData == null)
         {
             engine.uploadHandler = null;
         }
