@@ -27,6 +27,8 @@ public class LoadingPanelController : BasePanelController, IMsgReceiver
     private int progressCount;
     //当前帧计数
     private int frameCount;
+    //是否已跳转到下一个场景
+    private bool isGotoNextScene;
 
     void Awake()
     {
@@ -104,6 +106,12 @@ public class LoadingPanelController : BasePanelController, IMsgReceiver
     /// </summary>
     private void GotoNextScene()
     {
+        if (isGotoNextScene)
+        {
+            return;
+        }
+        isGotoNextScene = true;
+
         Dictionary<string, object> eventParams3 = new Dictionary<string, object>
         {
             { "exit_start_page", 1 }
