@@ -39,6 +39,7 @@ public class MainPanelController : BasePanelController, IMsgReceiver
     private Dictionary<string,JsonData> withdrawTaskInfo = new Dictionary<string, JsonData>();
     private Dictionary<string,JsonData> withdrawTaskList = new Dictionary<string, JsonData>();
     private Dictionary<string, string> withdrawTask = new Dictionary<string, string>();
+    private vp_Timer.Handle videoTimer = new vp_Timer.Handle();
 
     void Awake()
     {
@@ -106,9 +107,8 @@ public class MainPanelController : BasePanelController, IMsgReceiver
     }
 
     /// <summary>
-    /// Polls video task progress every 20 seconds for as long as the object lives. Each call
-    /// schedules the next one, so calling it again, for example on every OnEnable, starts another
-    /// parallel polling chain.
+    /// Polls video task progress every 20 seconds while the panel is enabled. Each call cancels
+    /// the pending poll and schedules the next one, so only one polling chain runs.
     /// </summary>
     void getVideo()
     {
@@ -117,13 +117,13 @@ public class MainPanelController : BasePanelController, IMsgReceiver
         l.Add(17);
         HttpManager.Instance.RequestTaskDetail(0, 20, l, false, setVideoNum);
 
-        vp_Timer.Handle Timer = new vp_Timer.Handle();
+        videoTimer.Cancel();
+        videoTimer = new vp_Timer.Handle();
 
         vp_Timer.In(20f, delegate ()
         {
-            Timer.Cancel();
             getVideo();
-        }, Timer);
+        }, videoTimer);
     }
 
     void setProfitTaskDetail(string jsonStr)
@@ -307,7 +307,7 @@ public class MainPanelController : BasePanelController, IMsgReceiver
 
     /// <summary>
     /// When a timestamp is stored under appointTime and falls on today's day of the month, the
-    /// countdown runs from that time to 23:59 the same day. Any other stored day allows claiming at
+    /// countdown runs from the current time to 23:59 the same day. Any other stored day allows claiming at
     /// once. With nothing stored, the claim flag keeps the false value that getTaskInfo set.
     /// </summary>
     public void setSubscribe()
@@ -323,9 +323,9 @@ public class MainPanelController : BasePanelController, IMsgReceiver
 
             if (last.Day == System.DateTime.Now.Day)
             {
-                // A stored time of 23:00 leaves 59 minutes, so subscribeTime becomes 3540 seconds.
+                // At 23:00 the countdown has 59 minutes left, so subscribeTime becomes 3540 seconds.
                 DateTime last_t = new DateTime(last.Year, last.Month, last.Day, 23, 59, 0);
-                TimeSpan ts2 = last_t - last;
+                TimeSpan ts2 = last_t - System.DateTime.Now;
 
                 subscribeTime = (int)ts2.TotalSeconds;
 
@@ -1228,6 +1228,7 @@ public class MainPanelController : BasePanelController, IMsgReceiver
     {
         QMsgDispatcher.UnRegisterLogicMsg(this, QMsgType.RequestAddVitalitySuccess, OnAddVitalitySuccess);
         QMsgDispatcher.UnRegisterLogicMsg(this, QMsgType.RewardedVideoClosed, OnRewardedVideoClosed);
+        videoTimer.Cancel();
         Hide();
     }
 

@@ -185,6 +185,8 @@ public class FightTests : GameTest
         Click("MapUI/PausePanel/buttonGiveUp");
         Assert.True(Engine.RunUntil(() => Shown("MainUI/MainPanel"), 5f), Engine.ScreenText());
         Assert.Contains("\"battleId\":3", ServerFixture.Post("single/battleList"));
+        // The menu left for the fight no longer polls: only the one shown now does.
+        Engine.Run(20f);
     }
 
     [Fact]
