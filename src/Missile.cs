@@ -76,6 +76,7 @@ public class Missile : MonoBehaviour
             Mathf.Abs(myPos.y) > GameMainData.Instance.WorldSize.y ||
             Mathf.Abs(myPos.z) > GameMainData.Instance.WorldSize.z)//飞过某个区域就自动删除
         {
+            GameMainData.Instance.MissileListRemove(this);
             Destroy(gameObject);
         }
     }
