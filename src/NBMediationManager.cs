@@ -27,7 +27,10 @@ public class NBMediationManager : MonoBehaviour,IMsgSender
         // Instance.
         Instance = this;
         // Requires the current Android activity to expose GetAppVersionName.
-        DataManager.Instance.appVersion = GetAppVerison();
+        if (Application.platform == RuntimePlatform.Android)
+        {
+            DataManager.Instance.appVersion = GetAppVerison();
+        }
         Debug.LogError("DataManager.Instance.appVersion:" +DataManager.Instance.appVersion);
         
         DontDestroyOnLoad(this);
@@ -160,6 +163,7 @@ public class NBMediationManager : MonoBehaviour,IMsgSender
         public void OnInterstitialAdShowFailed(string scene, string error)
         {
             Debug.LogError("UnityApp Interstitial OnInterstitialAdShowFailed:"+scene);
+            this.SendLogicMsg(QMsgType.InterstitialAdClosed);
         }
 
         public void OnInterstitialAdClicked(string scene)
