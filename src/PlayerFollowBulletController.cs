@@ -171,6 +171,11 @@ public class PlayerFollowBulletController : PlayerBulletController
             trailRenderer.enabled = false;
         }
         
+        if(pathTweener != null){
+            pathTweener.Kill();
+            pathTweener = null;
+        }
+
         //归还
         PoolManager.Instance.ReturnObject(gameObject);
         CancelInvoke();

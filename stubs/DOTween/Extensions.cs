@@ -93,5 +93,7 @@ namespace DG.Tweening
         public static T Play<T>(this T t) where T : Tween { if (!t.complete) t.playing = true; return t; }
 
         public static T Pause<T>(this T t) where T : Tween { t.playing = false; return t; }
+
+        public static void Kill(this Tween t) => t.killed = true;
     }
 }
