@@ -166,6 +166,11 @@ public class PlayerMissile1Controller : PlayerMissileController
     /// </summary>
     public override void ReturnGameObject()
     {
+        if (pathTweener != null)
+        {
+            pathTweener.Kill();
+            pathTweener = null;
+        }
         PoolManager.Instance.ReturnObject(this.gameObject);
         CancelInvoke();
         this.trailRenderer.enabled = false;
