@@ -35,11 +35,10 @@ public class PlayerPlanMove : MonoBehaviour
                 gameObject.transform.position = Vector3.Lerp(gameObject.transform.position, newPoss, PlanMain.PlanSpeed * Time.deltaTime);
                 PlanMain.Plane_Amin.SetFloat("XMove", (newPos.x - transform.position.x) * 2f);
                 PlanMain.Plane_Amin.SetFloat("YMove", (newPos.z - transform.position.z) * 2f);
-                // Snaps to the target and clears the shared move flag once within 0.001. A capped
-                // target may never get that close.
-                if (Vector3.Distance(gameObject.transform.position, newPos) < 0.001f)
+                // Snaps to the capped target and clears the shared move flag once within 0.001.
+                if (Vector3.Distance(gameObject.transform.position, newPoss) < 0.001f)
                 {
-                    gameObject.transform.position = newPos;
+                    gameObject.transform.position = newPoss;
                     GameMainData.Instance.PlayerPlanMove_Key = false;
                 }
             }
