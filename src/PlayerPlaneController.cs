@@ -130,11 +130,12 @@ public class PlayerPlaneController : MonoBehaviour {
     }
 
     void Start() {
-        // Reset runs before the random gun is picked, so gunType is 0 and picking 0 returns early
-        // without mounting a gun.
+        // Reset runs before the random gun is picked; the stored type is then cleared so any
+        // picked type, 0 included, mounts a gun.
         FightPlayerInfoManager.Instance.Reset();
         FightInfoPanelController.Instance.RefreshAll();
         int randomGunType = Random.Range(0,5);
+        FightPlayerInfoManager.Instance.gunType = -1;
         SwitchFireGun(randomGunType);
         // Early players get a stronger start: unlocked stage 3 or below gives gun level 3, up to 7
         // gives 2, later keeps 1.

@@ -33,6 +33,8 @@ public class FightTests : GameTest
     {
         Click("MapUI/DialogPanel/buttonContinue");
         Assert.True(Engine.RunUntil(() => PlayerPlaneController.Instance.playerState == PlayerState.Fight, 5f));
+        // Whichever of the five guns the plane picks, it is mounted.
+        Assert.NotNull(PlayerPlaneController.Instance.playerFireGunController);
     }
 
     private static Transform Container(string name) => Engine.Find("MapManager/" + name).transform;
