@@ -39,12 +39,12 @@ public class PlayerScattingFireGunController : PlayerFireGunController
             var controller = obj.GetComponent<PlayerBulletController>();
             controller.generatePosition = this.transform.position;
             // Shots nearer the centre get a smaller range, so they straighten sooner. At level 3
-            // the ranges are 0, 0.05 and 0.05; at level 4 they are 0, 0, 0.05 and 0.05.
+            // the ranges are 0.05, 0 and 0.05; at level 4 they are 0.05, 0, 0 and 0.05.
             if(FightPlayerInfoManager.Instance.gunLevel % 2 == 0){
-                int temp = i / 2;
+                int temp = Mathf.Abs(2 * i - (FightPlayerInfoManager.Instance.gunLevel - 1)) / 2;
                 controller.reflectRange = temp * 0.05f;
             }else{
-                int temp = (i + 1) / 2;
+                int temp = Mathf.Abs(i - FightPlayerInfoManager.Instance.gunLevel / 2);
                 controller.reflectRange = temp * 0.05f;
             }
 
