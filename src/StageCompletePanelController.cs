@@ -152,6 +152,7 @@ public class StageCompletePanelController : MonoBehaviour, IMsgReceiver
         // server requests twice.
         if(Time.time - lastButtonGiveUpClickTime < 3f) return;
         if(Time.time - lastButtonContinueClickTime < 3f)return;
+        if (isButtonGiveUpClick || isButtonGetRewardClick) return;
         lastButtonGiveUpClickTime = Time.time;
         
         isButtonGiveUpClick = true;
@@ -234,6 +235,7 @@ public class StageCompletePanelController : MonoBehaviour, IMsgReceiver
     {
         if(Time.time - lastButtonGiveUpClickTime < 3f) return;
         if(Time.time - lastButtonContinueClickTime < 3f)return;
+        if (isButtonGiveUpClick || isButtonGetRewardClick) return;
         lastButtonContinueClickTime = Time.time;
 
         isRepeatStage = false;
