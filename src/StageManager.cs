@@ -310,8 +310,8 @@ public class StageManager : MonoBehaviour, IMsgSender
         this.isPause = false;
         QMsgDispatcher.SendLogicMsg(this, QMsgType.GameResume);
         // Resuming delays the next wave by one interval rather than firing one that came due while
-        // paused.
-        this.nextStepStartTime = Time.time + this.enemyGenerateInterval;
+        // paused; a later due time, such as the boss's wait, stays.
+        this.nextStepStartTime = Mathf.Max(this.nextStepStartTime, Time.time + this.enemyGenerateInterval);
     }
 
     public void StartBossFight()
