@@ -29,7 +29,12 @@ public class SuccessPanelController : MonoBehaviour
     private void OnDisable()
     {
         // Close also runs on disable, so hiding the panel early still ends the fight.
-        Close();
+        if (sequence != null && sequence.IsActive())
+        {
+            sequence.Kill();
+            sequence = null;
+            Close();
+        }
     }
 
     public void Show()
@@ -45,7 +50,11 @@ public class SuccessPanelController : MonoBehaviour
         sequence.Append(textReady.transform.DOLocalMove(new Vector3(-1000, 100, 0), 0.5f));
         // 2.5 is where the Ready slide-out starts (0.5 + 2), so both texts leave together.
         sequence.Insert(2.5f, textFight.transform.DOLocalMove(new Vector3(1000, 0, 0), 0.5f));
-        sequence.AppendCallback(Close);
+        sequence.AppendCallback(() =>
+        {
+            sequence = null;
+            Close();
+        });
     }
 
     void Close()

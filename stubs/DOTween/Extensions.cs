@@ -95,5 +95,8 @@ namespace DG.Tweening
         public static T Pause<T>(this T t) where T : Tween { t.playing = false; return t; }
 
         public static void Kill(this Tween t) => t.killed = true;
+
+        // Active until it is killed or done.
+        public static bool IsActive(this Tween t) => !t.killed && !t.complete;
     }
 }
