@@ -922,7 +922,7 @@ IOS编译：SampleGames
         {
             Data.TxtCommand[33] = new _TxtLanguage();
 
-            Data.TxtCommand[33].txtLanguage = new _Txt[5];
+            Data.TxtCommand[33].txtLanguage = new _Txt[6];
 
             Data.TxtCommand[33].txtLanguage[0] = new _Txt();
             Data.TxtCommand[33].txtLanguage[0].mytxt = "(Gloss)";
@@ -933,7 +933,9 @@ IOS编译：SampleGames
             Data.TxtCommand[33].txtLanguage[3] = new _Txt();
             Data.TxtCommand[33].txtLanguage[3].mytxt = "(光沢)";
             Data.TxtCommand[33].txtLanguage[4] = new _Txt();
-            Data.TxtCommand[33].txtLanguage[4].mytxt = "(блеск)";
+            Data.TxtCommand[33].txtLanguage[4].mytxt = "(Brilho)";
+            Data.TxtCommand[33].txtLanguage[5] = new _Txt();
+            Data.TxtCommand[33].txtLanguage[5].mytxt = "(блеск)";
         }
 
         {
