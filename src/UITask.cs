@@ -21,8 +21,8 @@ public class UITask : MonoBehaviour, IMsgReceiver
     private JsonData dayTaskInfo;
     private JsonData targetTaskInfo;
     /// <summary>
-    /// lastIndex records which tab the pending HTTP replies and claims belong to. Switching tabs
-    /// before a reply arrives sends that reply to the other tab.
+    /// lastIndex records the selected tab, which claims belong to. List and detail replies are
+    /// handled for the tab that requested them.
     /// </summary>
     private int lastIndex;//1-日常 2-目标
     private Dictionary<int, JsonData> dayKeyInfo = new Dictionary<int, JsonData>();
@@ -116,7 +116,7 @@ public class UITask : MonoBehaviour, IMsgReceiver
             // visibility.
             if (dayTaskList == null)
             {
-                HttpManager.Instance.RequestTaskList(0, 10, day_task, true, setTaskList);
+                HttpManager.Instance.RequestTaskList(0, 10, day_task, true, s => runForTab(1, s, setTaskList));
             }
 
             Transform content1 = CustomExtendMethod.GetChildByName(transform, "task1");
@@ -148,7 +148,7 @@ public class UITask : MonoBehaviour, IMsgReceiver
             lastIndex = 2;
             if (targetTaskList == null)
             {
-                HttpManager.Instance.RequestTaskList(0, 10, target_task, true, setTaskList);
+                HttpManager.Instance.RequestTaskList(0, 10, target_task, true, s => runForTab(2, s, setTaskList));
             }
 
             Transform content2 = CustomExtendMethod.GetChildByName(transform, "task2");
@@ -159,6 +159,20 @@ public class UITask : MonoBehaviour, IMsgReceiver
         }
     }
 
+    private void runForTab(int tab, string jsonStr, System.Action<string> handler)
+    {
+        int cur = lastIndex;
+        lastIndex = tab;
+        try
+        {
+            handler(jsonStr);
+        }
+        finally
+        {
+            lastIndex = cur;
+        }
+    }
+
     private void setTaskList(string jsonStr)
     {
         JsonData jd = JsonMapper.ToObject(jsonStr);
@@ -166,12 +180,12 @@ public class UITask : MonoBehaviour, IMsgReceiver
         {
             dayTaskList = jd["data"];
             // The detail request is chained only after the list arrives, so setTask always has
-            // both halves for the current tab.
-            HttpManager.Instance.RequestTaskDetail(0, 10, day_task, true, setTaskInfo);
+            // both halves for the requesting tab.
+            HttpManager.Instance.RequestTaskDetail(0, 10, day_task, true, s => runForTab(1, s, setTaskInfo));
         } else
         {
             targetTaskList = jd["data"];
-            HttpManager.Instance.RequestTaskDetail(0, 10, target_task, true, setTaskInfo);
+            HttpManager.Instance.RequestTaskDetail(0, 10, target_task, true, s => runForTab(2, s, setTaskInfo));
         }
     }
 
