@@ -66,6 +66,7 @@ public class UIPrize : MonoBehaviour, IMsgReceiver
     List<PrizeItem> prizeList = new List<PrizeItem>();
 
     private bool isPlaying;
+    private bool waitVideo;
     private Sequence sequence;
 
     private void Awake()
@@ -74,8 +75,7 @@ public class UIPrize : MonoBehaviour, IMsgReceiver
         QMsgDispatcher.RegisterLogicMsg(this, QMsgType.prizewinning, startDraw);
         QMsgDispatcher.RegisterLogicMsg(this, QMsgType.prizeInfo_gain, prizeInfo_gain);
         QMsgDispatcher.RegisterLogicMsg(this, QMsgType.prizeInfo_list, prizeInfo_list);
-        // Any rewarded-video close triggers a draw while this wheel exists, not only videos
-        // started from it.
+        // A rewarded-video close triggers a draw only for a video started from this wheel.
         QMsgDispatcher.RegisterLogicMsg(this, QMsgType.RewardedVideoClosed, videoOver);
         
     }
@@ -201,7 +201,7 @@ public class UIPrize : MonoBehaviour, IMsgReceiver
     //抽奖按钮
     public void onDrawBtn()
     {
-        // Blocks a second request while the wheel is still spinning.
+        // Blocks a second request while a draw is pending or the wheel is still spinning.
         if (isPlaying)
         {
             MainUIManager.Instance.ShowTips("正在抽奖！");
@@ -221,17 +221,24 @@ public class UIPrize : MonoBehaviour, IMsgReceiver
 				BIManager.Instance.Track(BIEventName.lottery_ad.ToString(), dict);
                 // No callback is given; the draw starts from the RewardedVideoClosed message
                 // instead.
+                waitVideo = true;
                 NBMediationManager.Instance.ShowRewardedVideo(ShowRewardedVideoType.None,null);
             }
         }
     }
     void videoOver(params object[] paramList)
     {
+        if (!waitVideo)
+        {
+            return;
+        }
+        waitVideo = false;
         onDraw();
     }
     //抽大奖
     private void onDraw()
     {
+        isPlaying = true;
         HttpManager.Instance.RequestLotteryResult();
     }
     private void startDraw(params object[] paramList)

@@ -79,6 +79,8 @@ public class PopupTests : GameTest
         string wheel = Popups + "UIPrize(Clone)/";
         Assert.Equal("1", Text(wheel + "tishi/num"));
 
+        // A double tap draws once.
+        Engine.Click(wheel + "btn0");
         Click(wheel + "btn0");
         Engine.Run(0.2f);
         Click(wheel + "ButtonClose");
