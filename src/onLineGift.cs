@@ -93,7 +93,7 @@ public class onLineGift : MonoBehaviour, IMsgReceiver
             }
         }
         gameObject.SetActive(false);
-        if (int.Parse(onLineInfo["times"]) >= 0)
+        if (int.Parse(onLineInfo["times"]) > 0)
         {
             gameObject.SetActive(true);
             // Countdown ticks once per second through Invoke, one second after the reply.
