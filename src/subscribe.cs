@@ -238,6 +238,11 @@ public class subscribe : MonoBehaviour
 
         }
 
+        if (selectInfo == null && infos.Count > 0)
+        {
+            selectInfo = infos[0];
+        }
+
         setInfo();
     }
 
