@@ -29,7 +29,7 @@ public class userInfo : MonoBehaviour
         // On a network error the icon keeps whatever sprite it already had.
         if (!wr.isNetworkError)
         {
-            Texture2D myTexture = new Texture2D(width, height);
+            Texture2D myTexture;
             myTexture = texD1.texture;
             // The sprite spans the whole downloaded texture with a centred pivot, whatever the
             // avatar's size.
