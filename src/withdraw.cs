@@ -303,6 +303,7 @@ public class withdraw : MonoBehaviour,IMsgReceiver
             }
             else
             {
+                if (selectInfo == null) return;
                 item.GetChildByName("child3").gameObject.SetActive(true);
                 int num = int.Parse(selectInfo["gain"].ToString());
                 int num1 = int.Parse(selectInfo["finish"].ToString());
@@ -394,6 +395,12 @@ public class withdraw : MonoBehaviour,IMsgReceiver
                     item.gameObject.SetActive(false);
                     continue;
                 }
+                if (taskId == "-1")
+                {
+                    print = false;
+                }
+                else
+                {
                 taskInfo = withdrawTaskInfo[taskId];
                 if (i == 5)
                 {
@@ -411,6 +418,7 @@ public class withdraw : MonoBehaviour,IMsgReceiver
                 if (gain==1) print = false;
                 item.GetChildByName("txt2").GetComponent<TMPro.TextMeshProUGUI>().text = taskInfo1["title"].ToString();
                 item.GetChildByName("icon").GetChildByName("txt").GetComponent<TMPro.TextMeshProUGUI>().text = taskInfo1["content"].ToString()+"元";
+                }
 
             }
             item.GetChildByName("tx").gameObject.SetActive(false);
@@ -552,6 +560,11 @@ public class withdraw : MonoBehaviour,IMsgReceiver
         if (withdrawTask.ContainsKey(index.ToString()))
         {
             string taskId= getNowTaskId(withdrawTask[index.ToString()]);
+            if (taskId == "-1")
+            {
+                MainUIManager.Instance.ShowTips("当前档位已提现！");
+                return;
+            }
             JsonData info = withdrawTaskInfo[taskId];
             int gain = int.Parse(info["gain"].ToString());
             int finish = int.Parse(info["finish"].ToString());
