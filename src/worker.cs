@@ -80,8 +80,8 @@ public class worker : MonoBehaviour, IMsgReceiver
     }
 
     /// <summary>
-    /// Also runs on user_cost, so it can run more than once; setWorkerList adds to uiList with Add,
-    /// which throws on a key that is already present.
+    /// Also runs on user_cost, so it can run more than once; setWorkerList removes the rows it built
+    /// before and builds them again.
     /// </summary>
     private void setUserProp(params object[] paramList)
     {
@@ -116,6 +116,8 @@ public class worker : MonoBehaviour, IMsgReceiver
 
     private void setWorkerList()
     {
+        foreach (var row in uiList.Values) Destroy(row.gameObject);
+        uiList.Clear();
         for (var i = 0; i < workerList.Count; i++)
         {
             var itemWork = Instantiate(item);
