@@ -910,17 +910,16 @@ public class MainPanelController : BasePanelController, IMsgReceiver
         if (nt1 == null)
         {
             CashProgress.gameObject.SetActive(false);
-            return;
         }
 
         // The task id from the detail record must also be present in withdrawTaskList, which is
         // filled by setWithdrawTask; a missing id throws here.
-        JsonData c1 = withdrawTaskList[nt1["taskId"].ToString()];
+        JsonData c1 = nt1 == null ? null : withdrawTaskList[nt1["taskId"].ToString()];
 
 
         Transform cp = CustomExtendMethod.GetChildByName(CashProgress, "TextTaskDes");
 
-        if (int.Parse(nt1["gain"].ToString()) == 0)
+        if (nt1 != null && int.Parse(nt1["gain"].ToString()) == 0)
         {
             CashProgress.gameObject.SetActive(true);
 
@@ -971,12 +970,11 @@ public class MainPanelController : BasePanelController, IMsgReceiver
         if (nt1 == null)
         {
             CashProgress.gameObject.SetActive(false);
-            return;
         }
 
-        c1 = withdrawTaskList[nt1["taskId"].ToString()];
+        c1 = nt1 == null ? null : withdrawTaskList[nt1["taskId"].ToString()];
 
-        if (int.Parse(nt1["gain"].ToString()) == 0)
+        if (nt1 != null && int.Parse(nt1["gain"].ToString()) == 0)
         {
             CashProgress.gameObject.SetActive(true);
 
