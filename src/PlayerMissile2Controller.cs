@@ -143,6 +143,11 @@ public class PlayerMissile2Controller : PlayerMissileController
 
     public override void ReturnGameObject()
     {
+        if (pathTweener != null)
+        {
+            pathTweener.Kill();
+            pathTweener = null;
+        }
         PoolManager.Instance.ReturnObject(this.gameObject);
         CancelInvoke();
         this.trailRenderer.enabled = false;
