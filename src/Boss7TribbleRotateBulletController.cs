@@ -46,13 +46,12 @@ public class Boss7TribbleRotateBulletController : EnemyBulletController, IMsgRec
 
         transform.Translate(Vector3.forward * speed);
         Vector3 direction = transform.forward;
-        // Past |x| > 3 the heading is mirrored off the side wall; a bullet still beyond the line
-        // on the next step keeps flipping.
-        if (transform.position.x > 3)
+        // Past |x| > 3 a heading still going outward is mirrored off the side wall.
+        if (transform.position.x > 3 && transform.forward.x > 0)
         {
             direction = Vector3.Reflect(transform.forward, Vector3.left);
         }
-        else if (transform.position.x < -3)
+        else if (transform.position.x < -3 && transform.forward.x < 0)
         {
             direction = Vector3.Reflect(transform.forward, Vector3.right);
         }
