@@ -1,4 +1,4 @@
-// Jobs 17-22 played in the host's FightScene, entered as the game enters it (a new player's login, or
+// The fight played in the host's FightScene, entered as the game enters it (a new player's login, or
 // GO on the main menu), on the server and ad stand-ins: a stage fought from the briefing to the
 // results, pause and give up, game over and the revive ad, the in-fight red envelope, the rescued
 // girl; and the rules the fight rests on (hits, flash, shield and death; mission flags; drag).

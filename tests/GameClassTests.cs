@@ -1,4 +1,4 @@
-// The game's own classes that the first commit lacked (PlayerInfo, SceneLoadManager) and a rule the
+// The game's own classes PlayerInfo and SceneLoadManager and a rule the
 // fight rests on, through the game's code.
 using System;
 using System.Collections.Generic;

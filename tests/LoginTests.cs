@@ -1,4 +1,4 @@
-// Job 1 through the game's own HttpManager chain: a returning player found again, and logging in with no
+// Login through the game's own HttpManager chain: a returning player found again, and logging in with no
 // network; the first run's login itself is StartTests.FirstRunShowsTheTermsThenRegistersAndFliesTheFirstStage.
 using System;
 using System.Collections.Generic;

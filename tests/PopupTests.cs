@@ -1,4 +1,4 @@
-// Jobs 5-15 played from the main menu as a returning player reaches it on the server stand-in: the
+// Played from the main menu as a returning player reaches it on the server stand-in: the
 // popups loaded from their prefabs, the online gift, gift box and helper girls of the menu itself.
 // Every button is pressed by its path, as a player taps it.
 using System;

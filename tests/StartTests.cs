@@ -1,4 +1,4 @@
-// Jobs 1-4, 16, 23-25 played from the host's start scene on the server stand-in: consent, login, the
+// Played from the host's start scene on the server stand-in: consent, login, the
 // main menu's energy and sign-in, stage select, alerts, tips and the energy ad.
 using System;
 using System.Linq;
