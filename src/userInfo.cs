@@ -24,13 +24,10 @@ public class userInfo : MonoBehaviour
         DownloadHandlerTexture texD1 = new DownloadHandlerTexture(true);
         wr.downloadHandler = texD1;
         yield return wr.SendWebRequest();
-        int width = 1920;
-        int height = 1080;
         // On a network error the icon keeps whatever sprite it already had.
         if (!wr.isNetworkError)
         {
-            Texture2D myTexture;
-            myTexture = texD1.texture;
+            Texture2D myTexture = texD1.texture;
             // The sprite spans the whole downloaded texture with a centred pivot, whatever the
             // avatar's size.
             Sprite sp1 = Sprite.Create(myTexture, new Rect(0, 0, myTexture.width, myTexture.height), new Vector2(0.5f, 0.5f));
