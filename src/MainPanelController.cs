@@ -118,7 +118,6 @@ public class MainPanelController : BasePanelController, IMsgReceiver
         HttpManager.Instance.RequestTaskDetail(0, 20, l, false, setVideoNum);
 
         videoTimer.Cancel();
-        videoTimer = new vp_Timer.Handle();
 
         vp_Timer.In(20f, delegate ()
         {
