@@ -152,11 +152,6 @@ public class FightInfoPanelController : MonoBehaviour, IMsgReceiver
         JsonData stateInfo = getNowTask(arr);
 
         // A group without a current task is skipped.
-        if (stateInfo == null)
-        {
-            CashProgress.gameObject.SetActive(false);
-        }
-
         JsonData info = stateInfo == null ? null : withdrawTaskList[stateInfo["taskId"].ToString()];
 
         Transform textDes = CashProgress.GetChildByName("TextTaskDes");

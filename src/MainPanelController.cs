@@ -906,11 +906,6 @@ public class MainPanelController : BasePanelController, IMsgReceiver
 
         JsonData nt1 = getNowTask(l1);
 
-        if (nt1 == null)
-        {
-            CashProgress.gameObject.SetActive(false);
-        }
-
         // The task id from the detail record must also be present in withdrawTaskList, which is
         // filled by setWithdrawTask; a missing id throws here.
         JsonData c1 = nt1 == null ? null : withdrawTaskList[nt1["taskId"].ToString()];
@@ -965,11 +960,6 @@ public class MainPanelController : BasePanelController, IMsgReceiver
         l1 = getArr(t1, '-');
 
         nt1 = getNowTask(l1);
-
-        if (nt1 == null)
-        {
-            CashProgress.gameObject.SetActive(false);
-        }
 
         c1 = nt1 == null ? null : withdrawTaskList[nt1["taskId"].ToString()];
 
