@@ -325,7 +325,7 @@ public class HttpDriver : MonoBehaviour,IMsgSender
         UnityWebRequest engine;
         if (requestType == HttpRequestType.Get)
         {
-            string strData = JsonMapper.ToJson(data);
+            string strData = HttpUtility.GetOriginalDataString(data);
             if (strData != "")
             {
                 requestURL = requestURL + "?" + strData;
@@ -466,7 +466,7 @@ public class HttpDriver : MonoBehaviour,IMsgSender
         UnityWebRequest engine;
         if (requestType == HttpRequestType.Get)
         {
-            string strData = JsonMapper.ToJson(data);
+            string strData = HttpUtility.GetOriginalDataString(data);
             if (strData != "")
             {
                 requestURL = requestURL + "?" + strData;
